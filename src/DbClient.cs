@@ -180,7 +180,7 @@ namespace tManager
         /// Execute a command of a specified command type
         /// and return all data as a DataReader object.
         /// </summary>
-        public IDataReader ExecuteDataReader(CommandType commandType, string commandText, IDataParameter[] parameters)
+        public IDataReader ExecuteDataReader(CommandType commandType, string commandText, IDataParameter[] parameters = null)
         {
             return ExecuteDataReader(commandType, commandText, parameters, 60000);
         }

@@ -83,7 +83,7 @@ namespace tManager {
             nodeImages.Images.Add(new Icon("Vorlage.ICO"));
             nodeImages.Images.Add(new Icon("MacroundKbt.ICO"));
             TV.ImageList = nodeImages;
-            var hNode = (TreeNode) oMain.TemplateTree.Nodes[0].Clone();
+            var hNode = (TreeNode) oMain.TV.Nodes[0].Clone();
             TV.Nodes.Add(hNode);
             // With the tag -1, the first expand of the root loads the rows with PARNR = -1.
             TV.Nodes[0].Tag = -1;
@@ -93,7 +93,7 @@ namespace tManager {
         private void Fill_List(String cListe)
         {
             // Without a selection in the main tree nothing is loaded, not even a passed list.
-            if (oMain.TemplateTree.SelectedNode == null)
+            if (oMain.TV.SelectedNode == null)
             {
                 return;
             }
@@ -103,7 +103,7 @@ namespace tManager {
             // main tree.
             if (String.IsNullOrEmpty(cListe))
             {
-                var subMyReader = Form1.SearchTxtNr(oMain.TemplateTree.SelectedNode.Tag.ToString(), Globals.cQuellPfad,
+                var subMyReader = Form1.SearchTxtNr(oMain.TV.SelectedNode.Tag.ToString(), Globals.cQuellPfad,
                                                     Globals.ctmDatabase);
                 if (!subMyReader.HasRows)
                 {

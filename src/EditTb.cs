@@ -125,12 +125,14 @@ namespace tManager
             this.lAbort = false;
             this.lDotm = false;
             this.lNoCloseButton = false;
-            // A node tagged "-1" with no children only shows the message and sets lAbort.
-            // Construction continues past this point.
-            if (oTvi2.Tag.ToString() == "-1" && oTvi2.Nodes.Count < 1)
+            // No node, or a node tagged "-1" with no children, only shows the message and sets
+            // lAbort. Construction continues past this point when there is a node.
+            if (oTvi2 == null || oTvi2.Tag.ToString() == "-1" && oTvi2.Nodes.Count < 1)
             {
                 MessageBox.Show(this.rm.GetString("msg_new_categorie"));
                 this.lAbort = true;
+                if (oTvi2 == null)
+                    return;
             }
             string userName = Environment.UserName;
             ((DbConnection)this.conn).ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType;
@@ -257,7 +259,7 @@ namespace tManager
                 }
                 catch
                 {
-                    MessageBox.Show(this.rm.GetString("msg_word_problem"), "msg_attention");
+                    MessageBox.Show(this.rm.GetString("msg_word_problem"), this.rm.GetString("msg_attention"));
                     return;
                 }
             }
@@ -450,14 +452,14 @@ namespace tManager
             }
             if (this.Bez.Text.IndexOf("|") > 0 | this.Bez.Text.IndexOf(";") > 0)
             {
-                MessageBox.Show(this.rm.GetString("msg_no_chr"), "msg_attention");
+                MessageBox.Show(this.rm.GetString("msg_no_chr"), this.rm.GetString("msg_attention"));
                 return false;
             }
             // Detached so the main form's handler does not run for the SaveAs calls below.
             this.oMain.tmEditor1.BeforeDocumentSaved -= new EventHandler(this.oMain.tmEditor1_BeforeDocumentSaved);
             if (!((DbDataReader)this.DsReader).HasRows)
             {
-                MessageBox.Show(this.rm.GetString("Error while Saving"), "msg_attention");
+                MessageBox.Show(this.rm.GetString("msg_no_save"), this.rm.GetString("msg_attention"));
                 return false;
             }
             // NF is the sort position among siblings. Under a category (ImageIndex 1) the new
@@ -538,7 +540,7 @@ namespace tManager
                     this.DsReader["NF"] = (object)nSort;
                     this.DsReader.WriteRecord();
                     // FormClosing_Event passes this number to ShowTb.
-                    Form1.TextNumber = nNewNr.ToString().TrimEnd(new char[0]);
+                    Form1.glcTxtNr = nNewNr.ToString().TrimEnd(new char[0]);
                 }
                 catch
                 {
@@ -835,7 +837,7 @@ namespace tManager
                     }
                     else
                     {
-                        MessageBox.Show(this.rm.GetString("msg_no_sortfound"), "msg_attention");
+                        MessageBox.Show(this.rm.GetString("msg_no_sortfound"), this.rm.GetString("msg_attention"));
                     }
                     ++nSort;
                     oNextNode = oNextNode == null ? (TreeNode)null : oNextNode.NextNode;
@@ -843,8 +845,8 @@ namespace tManager
                 // This selects the new node in the main tree and suppresses the reload when the
                 // form closes.
                 this.lShow = false;
-                this.oMain.TemplateTree.SelectedNode = treeNode;
-                this.oMain.TemplateTree.Focus();
+                this.oMain.TV.SelectedNode = treeNode;
+                this.oMain.TV.Focus();
             }
             else
             {
@@ -857,7 +859,7 @@ namespace tManager
             if (this.lNew)
                 this.DsReader.Seek(new object[1] { treeNode.Tag }, AdsExtendedReader.SeekType.HardSeek);
             this.oMain.SetItemIcon(this.DsReader, this.oTvi);
-            this.oMain.TemplateTree.SelectedNode.SelectedImageIndex = this.oTvi.ImageIndex;
+            this.oMain.TV.SelectedNode.SelectedImageIndex = this.oTvi.ImageIndex;
             this.oTvi.ToolTipText = this.tbComment.Text.TrimEnd(new char[0]);
             return true;
         }
@@ -1116,7 +1118,7 @@ namespace tManager
                     {
                         this.oMain.tmEditor1.Open(fileName);
                         this.VkpDatei.Text = fileName;
-                        ((AxHost)this.oMain.tmEditor1).MakeDirty();
+                        this.oMain.tmEditor1.MakeDirty();
                     }
                     else
                     {
@@ -1184,7 +1186,7 @@ namespace tManager
             // The main view reloads TextNumber after a new block left unchanged, or after changes
             // were discarded.
             if (this.lNew && !this.oMain.tmEditor1.IsDirty() || this.oMain.tmEditor1.IsDirty() && this.lAbort)
-                this.oMain.ShowTb(Form1.TextNumber, true);
+                this.oMain.ShowTb(Form1.glcTxtNr, true);
             this.oMain.tabPage2.Controls.Add((Control)this.oMain.tmEditor1);
             this.oMain.tmEditor1.Toolbars = false;
             this.oMain.tmEditor1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
@@ -1209,7 +1211,7 @@ namespace tManager
             if (this.DsReader.IsRecordLocked())
                 this.DsReader.UnlockRecord();
             if (this.VkpDatei.Text.Length == 0 && this.lShow)
-                this.oMain.ShowTb(Form1.TextNumber, true);
+                this.oMain.ShowTb(Form1.glcTxtNr, true);
             GlobalMethods.CloseDataServer(this.conn, this.DsReader, this.cmd);
             if (this.oMain.lFastPreview)
                 this.oMain.tmEditor1.Hide();

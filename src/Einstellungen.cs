@@ -145,7 +145,7 @@ namespace tManager
 				chkLokal.Checked = false;
 			}
 			// Local saving cannot be changed while the main list shows entries.
-			if (oMain.EntryListView.Items.Count>0) {chkLokal.Enabled = false;} 
+			if (oMain.LV.Items.Count>0) {chkLokal.Enabled = false;} 
 			else {chkLokal.Enabled = true;}
 
 			cEntry = oUserini.IniReadValue("Optionen", "ASKDEL");
@@ -368,7 +368,7 @@ namespace tManager
 			{
 				this.chkInsertAndClose.Checked = true;
 			}
-			if (oMain.lNoDragDrop == true)
+			if (oUserini.IniReadValue("SEARCH", "MAXWIN", "0") == "1")
 			{
 				this.chkWinMax.Checked = true;
 			}
@@ -591,7 +591,7 @@ namespace tManager
 
 			// Replaces the leading edit-mode digit of the stored password with the current
 			// nEditArt and keeps the encrypted rest.
-			string cTest = oIni.IniReadValue("Optionen", "Passwort").Substring(1);
+			string cTest = oIni.IniReadValue("Optionen", "Passwort").PadRight(1).Substring(1);
 			cTest = Globals.nEditArt.ToString() + cTest;
 			oIni.IniWriteValue("Optionen", "Passwort", cTest);
 
@@ -710,7 +710,7 @@ namespace tManager
 			if (rbCheckbox.Checked == true)
 			{
 				oIni.IniWriteValue("Optionen", "QueryMode", "1");
-				oMain.TemplateTree.CheckBoxes = true;
+				oMain.TV.CheckBoxes = true;
 			}
 			else
 			{
@@ -1918,7 +1918,7 @@ namespace tManager
 			resources.ApplyResources(this.button1, "button1");
 			this.button1.Name = "button1";
 			this.button1.UseVisualStyleBackColor = true;
-			this.button1.Click += new System.EventHandler(this.PshDelTemplate_Click);
+			this.button1.Click += new System.EventHandler(this.PshDelComment_Click);
 			// 
 			// Psh_VrlComment
 			// 

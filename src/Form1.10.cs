@@ -449,7 +449,7 @@ namespace tManager
             string cVkpDatei = oReadQuelle["WORDVRL"].ToString();
 
             // exportieren
-            string cZipDatei = Globals.cUserPath + "\\tbliste.zip";
+            string cZipDatei = Globals.cUserPath + "\\tbListe.zip";
             try
             {
                 // The TXT field of a combo block holds a zip archive; it is unpacked into the user
@@ -464,7 +464,7 @@ namespace tManager
             }
 
             // A missing TbListe.adt means the archive held no block list, so nothing is merged.
-            if (!File.Exists(Globals.cUserPath + "\\TbListe.adt"))
+            if (!File.Exists(Globals.cUserPath + "\\tbListe.adt"))
             {
                 MessageBox.Show(rm.GetString("msg_no_project"), rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Stop);
                 oReadQuelle.Close();
@@ -491,7 +491,7 @@ namespace tManager
             myCommand.Unprepare();
 
             // refresh view
-            FillTab1("TMGENERATOR");
+            FillTab1("tmGenerator");
 
 
             return true;

@@ -100,7 +100,7 @@ namespace tManager
                                 return false;
                             }
                             // Archiv aus Datenbank extrahieren und entpacken
-                            string cArchiv = Globals.cTempPfad + @"\tbliste.zip";
+                            string cArchiv = Globals.cTempPfad + @"\tbListe.zip";
                             try
                             {
                                 ExportBlob(s, cArchiv, "TXT");
@@ -160,7 +160,7 @@ namespace tManager
                                 // Cross-thread checks are off only while the COM form server runs
                                 // and are switched back on both on success and on failure.
                                 Control.CheckForIllegalCrossThreadCalls = false;
-                                dynamic wTmFormServer = System.Activator.CreateInstance(Type.GetTypeFromProgID("tmFormular.Server"));
+                                dynamic wTmFormServer = System.Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("tmFormular.Server"));
                                 // Anzeige des Fomulars starten
                                 wTmFormServer.InsertForm(tmEditor1);
                                 if (!wTmFormServer.LOK)

@@ -126,7 +126,7 @@ namespace tManager
 		{
 			if (cDatei.ToUpper().IndexOf(Globals.cVkpPfad.ToUpper()) == -1)
 			{
-				MessageBox.Show(rm.GetString("msg_no_dynpath"), "msg_attention");
+				MessageBox.Show(rm.GetString("msg_no_dynpath"), rm.GetString("msg_attention"));
 				return "";
 			}
 			int tx = Globals.cVkpPfad.Length;

@@ -13,15 +13,6 @@ namespace tManager
     public partial class Form1 : System.Windows.Forms.Form
     {
 
-        public static ResourceManager rm;
-        private System.Windows.Forms.TextBox tbListe;
-        private System.Windows.Forms.TextBox Bez;
-
-        public System.Windows.Forms.TreeView TV;
-        public System.Windows.Forms.ListView LV;
-
-        public AxEDWordLib.AxEDWord tmEditor1;
-
         /// <summary>
         /// A node without children is not treated as a category, so nothing is printed for a single
         /// text block.

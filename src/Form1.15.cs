@@ -58,7 +58,7 @@ namespace tManager
 				
 				// The designer is reached through COM late binding; a null type means the ProgID
 				// is not registered on this machine.
-				Type ta = Type.GetTypeFromProgID("tmFormular.Server");
+				Type ta = Office.RunningObjects.GetTypeFromProgID("tmFormular.Server");
 				if (ta == null) {
 					MessageBox.Show(rm.GetString("msg_form_not_working"), rm.GetString("msg_information"));
 					CheckForIllegalCrossThreadCalls = true;

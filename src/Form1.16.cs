@@ -5,10 +5,7 @@ using System.Linq;
 using System.Text;
 using System.Windows.Forms;
 using Advantage.Data.Provider;
-using AxEDWORDLib;
-using avDAO;
 using Ionic.Zip;
-using TextMaker20.Services;
 
 namespace tManager
 {
@@ -243,7 +240,8 @@ namespace tManager
             Application.UseWaitCursor = false;
 
 
-            GenPreView fPreview = new GenPreView(this);
+            VorschauListe fPreview = new VorschauListe(this);
+            fPreview.Controls.Add(tmEditor1);
             tmEditor1.Open(Globals.cUserPath + @"\tmp_genPreview.docx");
 
             if (!lInsert)
@@ -259,11 +257,9 @@ namespace tManager
                 tmEditor1.CopyToClipboard();
                 tmEditor1.NewDoc();
                 Focus();
-                Process oProcess = Process.Start(Globals.WorkDir + @"\tmscript.exe");
                 // Waits at most 2 seconds; the script may still be running when this method
                 // returns.
-                oProcess.WaitForExit(2000);
-                oProcess.Close();
+                Office.TmScript.Start(Globals.WorkDir + @"\tmscript.exe");
 
             }
 

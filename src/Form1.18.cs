@@ -75,10 +75,10 @@ namespace tManager
             }
             else
             {
-                // Without a selected node the form is opened with no parent node and false as its
-                // second argument.
+                // Without a selected node EditTb only asks for a category and sets lAbort.
                 EditTb EditForm = new EditTb(null, false, this);
-                EditForm.ShowDialog();
+                if (!EditForm.lAbort)
+                    EditForm.ShowDialog();
             }
         }
 

@@ -47,7 +47,7 @@ namespace tManager
 			{
 				// Attaches only to an Excel instance that is already running. If none is
 				// registered, a COMException is thrown and the user is told.
-				m_excel = System.Runtime.InteropServices.Marshal.GetActiveObject("Excel.Application");
+				m_excel = Office.RunningObjects.GetActiveObject("Excel.Application");
 			}
 			catch (COMException)
 			{
@@ -90,7 +90,7 @@ namespace tManager
 				}
 				else
 				{
-					Marshal.ReleaseComObject((object)osh);
+					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject((object)osh);
 					m_excel = null;
 					GC.Collect();
 					aDlg.Close();
@@ -108,7 +108,7 @@ namespace tManager
 				}
 				else
 				{
-					Marshal.ReleaseComObject((object)osh);
+					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject((object)osh);
 					m_excel = null;
 					GC.Collect();
 					aDlg.Close();
@@ -225,13 +225,13 @@ namespace tManager
 					MessageBox.Show(no_tbs, rm.GetString("msg_attention"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 					GlobalMethods.CloseDataServer(conn, null, aCmd);
 					Application.UseWaitCursor = false;
-					Marshal.ReleaseComObject((object)range);
-					Marshal.ReleaseComObject((object)osh);
+					if (Marshal.IsComObject(range)) Marshal.ReleaseComObject((object)range);
+					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject((object)osh);
 				}
 
-				Marshal.ReleaseComObject((object)range);
-				Marshal.ReleaseComObject((object)osh);
-				Marshal.ReleaseComObject((object)owb);
+				if (Marshal.IsComObject(range)) Marshal.ReleaseComObject((object)range);
+				if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject((object)osh);
+				if (Marshal.IsComObject(owb)) Marshal.ReleaseComObject((object)owb);
 				GlobalMethods.CloseDataServer(conn, null, aCmd);
 			}
 			catch
@@ -240,7 +240,7 @@ namespace tManager
 				MessageBox.Show(rm.GetString("msg_generror_excel"));
 			}
 
-			Marshal.FinalReleaseComObject(m_excel);
+			if (Marshal.IsComObject(m_excel)) Marshal.FinalReleaseComObject(m_excel);
 			m_excel = null;
 
 			aDlg.Close();

@@ -1,12 +1,6 @@
 using System;
 using System.Data;
 using System.Windows.Forms;
-using LgmObjects;
-using LgmLib;
-using EinstellenComp;
-using ISO_MSO;
-using JD;
-using DB_Declarations;
 using texManager;
 using System.Text;
 using Advantage.Data.Provider;
@@ -122,36 +116,12 @@ namespace tManager
 					return;
 				}
 
-				conn = new AdsConnection();
-				conn.ConnectionString = "data source=" + Globals.cQuellPfad
-					+ "; ServerType = " + Globals.AdsServerType
-					+ "; Shared=FALSE";
-				conn.Open();
-
-				cmd = new AdsCommand(Globals.ctmDatabase, conn);
-				cmd.CommandType = CommandType.TableDirect;
-
-				rd = cmd.ExecuteExtendedReader();
-
-				IntPtr hTable = rd.AdsHandle;
-				IntPtr hIndex;    // Must be defined.
-				uint res;
-
-				// The index file was deleted after the pack, so every tag the code looks up by
-				// name must be recreated here. "NR" is the tag that DeleteTb_LV seeks on, and the
-				// others are ordered by the expressions shown. The result codes in res are
-				// overwritten each time and are never checked.
-				res = ACE.AdsCreateIndex61(hTable, null, "KURZ", "UPPER(KUERZEL)", "", "", ACE.ADS_DEFAULT, 1024, out hIndex);
-				res = ACE.AdsCreateIndex61(hTable, null, "NR", "STR(NR,8,0)", "", "", ACE.ADS_DEFAULT, 1024, out hIndex);
-				res = ACE.AdsCreateIndex61(hTable, null, "PARNR", "Str(PARNR,5,0);TXTFLD;Upper(BEZ)", "", "", ACE.ADS_DEFAULT, 1024, out hIndex);
-				res = ACE.AdsCreateIndex61(hTable, null, "BEZ", "UPPER(BEZ)", "", "", ACE.ADS_DEFAULT, 1024, out hIndex);
-				res = ACE.AdsCreateIndex61(hTable, null, "SORT", "Str(PARNR,5,0);Str(NF,8,0)", "", "", ACE.ADS_DEFAULT, 1024, out hIndex);
-				res = ACE.AdsCreateIndex61(hTable, null, "ART", "ART", "", "", ACE.ADS_DEFAULT, 1024, out hIndex);
-
-				GlobalMethods.CloseDataServer(conn, rd, cmd);
+				// The index file was deleted after the pack, so every tag is created again.
+				bool lOk = CreateIndex(Globals.cQuellPfad, Globals.ctmDatabase);
 
 				mg.Close();
-				MessageBox.Show(rm.GetString("msg_reorg_ok"), rm.GetString("msg_attention"));
+				if (lOk)
+					MessageBox.Show(rm.GetString("msg_reorg_ok"), rm.GetString("msg_attention"));
 			}
 			catch
 			{
@@ -663,7 +633,7 @@ namespace tManager
 					GlobalMethods.CloseDataServer(conn, reader2, cmd);
 					Save_GenData();
 				}
-				FillTab1("TMGENERATOR");
+				FillTab1("tmGenerator");
 
 				return true;
 			}

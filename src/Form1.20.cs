@@ -7,7 +7,6 @@ using System.Text;
 using System.Threading;
 using System.Resources;
 using AxEDWordLib;
-using EDWordLib;
 using Advantage.Data.Provider;
 using System.Data;
 using System.IO.Compression;
@@ -23,7 +22,7 @@ namespace tManager
 	{
 		private void Psh_LinkDir(object sender, System.EventArgs e)
 		{
-			if(MessageBox.Show(rm.GetString("ques_linkDir"), "msg_Attention",
+			if(MessageBox.Show(rm.GetString("ques_linkDir"), rm.GetString("msg_attention"),
 				MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.No)
 				return;
 
@@ -204,13 +203,13 @@ namespace tManager
 			dynamic oActiveObject;
 			try
 			{
-				oActiveObject = Marshal.GetActiveObject("Word.Application");
+				oActiveObject = Office.RunningObjects.GetActiveObject("Word.Application");
 			}
 			catch (COMException)
 			{
 				MsgInfo oM = new MsgInfo(rm.GetString("msg_no_word3"));
 				oM.Show();
-				oActiveObject = Activator.CreateInstance(Type.GetTypeFromProgID("Word.Application"));
+				oActiveObject = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("Word.Application"));
 				oM.Close();
 				try { oWordDoc.Close(); }	catch {	}
 				oWord.Quit();

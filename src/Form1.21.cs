@@ -12,8 +12,6 @@ using Advantage.Data.Provider;
 
 using AxEDWordLib;
 using Ionic.Zip;
-using TM;
-using EDWord;
 
 namespace tManager
 {
@@ -347,14 +345,14 @@ namespace tManager
 			// The file name is captured before the dialog opens, so the save reads the file the
 			// editor held at that point.
 			string documentFullName = tmEditor1.GetDocumentFullName();
-			DocEditor docEditor = new DocEditor(this, mode_prvGen: true);
+			DocEditor docEditor = new DocEditor(this, lEditor: true);
 			richEdit.Hide();
 			((Control)(object)tmEditor1).Show();
 			docEditor.ShowDialog();
 			// Toolbars are turned off again once the edit dialog closes.
 			tmEditor1.Toolbars = false;
 			// The edited file is written back only when the dialog was confirmed.
-			if (docEditor.lOk)
+			if (docEditor.Accepted)
 			{
 				SavePrvGenerator(documentFullName);
 			}

@@ -3,15 +3,11 @@ using System.Collections.Generic;
 using System.Drawing;
 using System.Text;
 using System.Windows.Forms;
-using globalUtilities;
-using static globalUtilities.GlobalUtilities;
 using System.Data;
 using texManager.Properties;
 using AxEDWordLib;
-using InCapsulateInterf;
 using Advantage.Data.Provider;
 using SplitButtonDemo;
-using static tManager.Globales;
 
 namespace tManager
 {
@@ -366,7 +362,7 @@ namespace tManager
         resources.ApplyResources(this.ts_NewDoc, "ts_NewDoc");
         this.ts_NewDoc.Margin = new System.Windows.Forms.Padding(0, 1, 6, 2);
         this.ts_NewDoc.Name = "ts_NewDoc";
-        this.ts_NewDoc.Click += new System.EventHandler(this.Click_Edit_New);
+        this.ts_NewDoc.Click += new System.EventHandler(this.Click_NewTb);
         // 
         // ts_Edit
         // 
@@ -477,7 +473,7 @@ namespace tManager
         // 
         resources.ApplyResources(this.OpenTBDbMenuItem, "OpenTBDbMenuItem");
         this.OpenTBDbMenuItem.Name = "OpenTBDbMenuItem";
-        this.OpenTBDbMenuItem.Click += new System.EventHandler(this.PshChangeDb_Click);
+        this.OpenTBDbMenuItem.Click += new System.EventHandler(this.Click_PshChangeDb);
         // 
         // NewTbDbMenuItem
         // 

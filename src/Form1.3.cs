@@ -6,7 +6,6 @@ using System.Drawing;
 using System.Data;
 using System.Resources;
 using System.Text;
-using tManager.Utilities;
 using System.Collections.Generic;
 using System.Linq;
 using texManager.Properties;
@@ -505,7 +504,7 @@ namespace tManager
 			cKuerzel = LV.SelectedItems[0].Tag.ToString();
 			cPath = LV.SelectedItems[0].SubItems[3].Text;
 			
-			AdsDataReader dreader = SearchTxtNr(cKuerzel, Globals.cUserPath, "TMGENERATOR");
+			AdsDataReader dreader = SearchTxtNr(cKuerzel, Globals.cUserPath, "tmGenerator");
 
 			if (dreader.Read())
 			{
@@ -606,7 +605,7 @@ namespace tManager
 		/// </summary>
 		public void FillTblVorschau(ListView oLv, string cPath)
 		{
-			if (!File.Exists(cPath + @"\TbListe.adt"))
+			if (!File.Exists(cPath + @"\tbListe.adt"))
 			{
 				MessageBox.Show(rm.GetString("msg_no_project"), rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return;
@@ -680,7 +679,7 @@ namespace tManager
 			}
 			dreader.Read();
 
-			string cTempFile = Globals.cUserPath + @"\tbliste.zip";
+			string cTempFile = Globals.cUserPath + @"\tbListe.zip";
 			try
 			{
 				if (ExportBlob(dreader, cTempFile, "TXT"))

@@ -784,9 +784,9 @@ namespace tManager
 			string cCheck = "";
 			while (reader.Read())
 			{
-				if (ExportBlob(reader, Globals.cTempPfad + @"tm_kombi.txt", "TXT"))
+				if (ExportBlob(reader, Globals.cTempPfad + @"\tm_kombi.txt", "TXT"))
 				{
-					string cInhalt = File.ReadAllText(Globals.cTempPfad + @"tm_kombi.txt", Encoding.GetEncoding(437));
+					string cInhalt = File.ReadAllText(Globals.cTempPfad + @"\tm_kombi.txt", Encoding.GetEncoding(437));
 					if (cInhalt.Length > 0)
 					{
 						try

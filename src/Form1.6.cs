@@ -8,9 +8,8 @@ using System.Threading;
 using System.Runtime.InteropServices;
 using System.IO;
 using System.Drawing.Printing;
-using EDWordLib;
 using System.Linq;
-using tManager.Ini;
+using Ini;
 using Ionic.Zip;
 
 namespace tManager {
@@ -133,7 +132,7 @@ namespace tManager {
             oInfo.Activate();
             // If the dialog is cancelled, lCloseDot stays false, so the second Word instance is
             // never opened and never quit.
-            if (oDocEditor.lOk) {
+            if (oDocEditor.Accepted) {
                lCloseDot = true;
                oWord = GlobalMethods.CreateWordApplication();
                oDoc = oWord.Documents.Open(cDocCreator);

@@ -135,7 +135,7 @@ namespace tManager
 
                 // Late-bound creation through the ProgID, so the form component must be registered
                 // on the machine.
-                tmForm = Activator.CreateInstance(Type.GetTypeFromProgID("tmFormular.Server"));
+                tmForm = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("tmFormular.Server"));
 
                 tmForm.InsertForm(oWord);
 

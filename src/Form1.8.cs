@@ -5,7 +5,6 @@ using System.Data;
 using System.IO;
 using System.Resources;
 using System.Windows.Forms;
-using velmeDor;
 
 namespace tManager {
     public partial class Form1 : Form {

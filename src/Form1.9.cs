@@ -163,9 +163,7 @@ namespace tManager
 				
 				// The wait is capped at 2 seconds, so execution continues even if tmscript.exe is
 				// still running.
-				System.Diagnostics.Process oProcStart = System.Diagnostics.Process.Start(Globals.WorkDir + "\\tmscript.exe");
-				oProcStart.WaitForExit(2000);
-				oProcStart.Close();
+				Office.TmScript.Start(Globals.WorkDir + "\\tmscript.exe");
 				
 				if(lAddAddIns){
 					try{
@@ -206,7 +204,7 @@ namespace tManager
 					// Cross-thread checks are off only while the form server works on tmEditor1,
 					// and are restored on both exit paths.
 					System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = false;
-					dynamic oFormular = Activator.CreateInstance(Type.GetTypeFromProgID("tmFormular.Server"));
+					dynamic oFormular = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("tmFormular.Server"));
 					
 					oFormular.InsertForm(oMain.tmEditor1);
 					
@@ -378,9 +376,7 @@ namespace tManager
 						
 						oMain.Focus();
 						
-						System.Diagnostics.Process oProcStart = System.Diagnostics.Process.Start(cPath + "\\tmscript.exe");
-						oProcStart.WaitForExit(2000);
-						oProcStart.Close();
+						Office.TmScript.Start(cPath + "\\tmscript.exe");
 					} else {
 						
 						string cPath = System.IO.Directory.GetCurrentDirectory();
@@ -409,9 +405,7 @@ namespace tManager
 						try{
 							oMain.Focus();
 							
-							System.Diagnostics.Process oProcStart = System.Diagnostics.Process.Start(cPath + "\\tmscript.exe");
-							oProcStart.WaitForExit(2000);
-							oProcStart.Close();
+							Office.TmScript.Start(cPath + "\\tmscript.exe");
 						} catch {
 							MessageBox.Show("Process could not be executed!");
 						}

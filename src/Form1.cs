@@ -8,7 +8,6 @@ using System.Windows.Forms;
 using System.Runtime.InteropServices;
 using System.Globalization;
 using System.Threading;
-using tManager.Properties;
 using Advantage.Data.Provider;
 using System.Data.Common;
 using System.Resources;
@@ -511,7 +510,7 @@ namespace tManager
                     // The reader and connection are closed before the update so the table is not
                     // held open while its structure changes.
                     GlobalMethods.CloseDataServer(conn, reader, cmd);
-                    if (!UpdateGenDb(Globals.cUserPath, "TMGENERATOR"))
+                    if (!UpdateGenDb(Globals.cUserPath, "tmGenerator"))
                     {
                         GlobalMethods.CloseDataServer(conn, reader, cmd);
                         return false;
@@ -534,7 +533,7 @@ namespace tManager
             cmd.Unprepare();
             // Only after the structure check is the grid filled and the list path stored as the
             // current one.
-            FillTab1("TMGENERATOR");
+            FillTab1("tmGenerator");
             Save_GeneratorPath(cFile);
 
             Cursor.Current = Cursors.Default;

@@ -30,7 +30,7 @@ namespace tManager
         /// Returns the Word application to automate, or null. oVorschau may be null; otherwise
         /// IsOpened, CloseDoc, NewDoc and GetDocumentName are resolved on it at run time.
         /// </summary>
-        public static object GetWordObjekt(bool lStart, Form oWin, dynamic oVorschau)
+        public static object GetWordObjekt(bool lStart, Form oWin, dynamic oVorschau = null)
         {
             int iTry = 0;     // Count the tries
             int iMaxTry = 0; // Maximum tries to wait until Word bekommt er focus
@@ -41,13 +41,13 @@ namespace tManager
                 {
 #pragma warning disable CA1416 // Plattformkompatibilität überprüfen
                     iTry = 1;
-                    if (Process.GetProcessesByName("WINWORD").Length == 0)
+                    if (Process.GetProcessesByName("WINWORD").Length == 0 && !Office.RunningObjects.IsRunning("Word.Application"))
                     {
                         // Word ist nicht vorhanden
                         if (lStart)
                         {
                             MsgInfo oInfo;
-                            oInfo = new MsgInfo(Form1.Resources.GetString("msg_start_word")); oInfo.Show();
+                            oInfo = new MsgInfo(Form1.rm.GetString("msg_start_word")); oInfo.Show();
                             oWord = CreateWordApplication();
                             oWord.Visible = true;
                             // Set only here, where this method itself started Word.
@@ -56,7 +56,7 @@ namespace tManager
                         }
                         else
                         {
-                            MessageBox.Show(Form1.Resources.GetString("msg_no_aktive_dokument"), Form1.Resources.GetString("msg_attention"));
+                            MessageBox.Show(Form1.rm.GetString("msg_no_aktive_dokument"), Form1.rm.GetString("msg_attention"));
                             oWord = null;
                         }
                         break;
@@ -69,14 +69,14 @@ namespace tManager
                             // A WINWORD process can exist without a registered running object. A
                             // new instance is then created and only made visible at the end of
                             // this path.
-                            oWord = Marshal.GetActiveObject("Word.Application");
+                            oWord = Office.RunningObjects.GetActiveObject("Word.Application");
                         }
                         catch (COMException)
                         {
                             // Word is not running
                             MsgInfo oInfo;
-                            oInfo = new MsgInfo(Form1.Resources.GetString("msg_no_word3")); oInfo.Show();
-                            oWord = Activator.CreateInstance(Type.GetTypeFromProgID("Word.Application"));
+                            oInfo = new MsgInfo(Form1.rm.GetString("msg_no_word3")); oInfo.Show();
+                            oWord = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("Word.Application"));
                             oInfo.Close();
                         }
 
@@ -100,10 +100,10 @@ namespace tManager
 
                                     // Wenn Vorschaudokument geöffnet war, erneut versuchen, das
                                     // Worapplication-Objekt zu holen
-                                    oWord = Marshal.GetActiveObject("Word.Application");
+                                    oWord = Office.RunningObjects.GetActiveObject("Word.Application");
 
                                     {
-                                        MsgInfo oInfo = new MsgInfo(Form1.Resources.GetString("msg_no_word3")); oInfo.Show();
+                                        MsgInfo oInfo = new MsgInfo(Form1.rm.GetString("msg_no_word3")); oInfo.Show();
                                         // Any failure of NewDoc is swallowed; the Word object is
                                         // still returned.
                                         try
@@ -121,7 +121,7 @@ namespace tManager
                             }
                             else
                             {
-                                Marshal.FinalReleaseComObject(oWord);
+                                if (Marshal.IsComObject(oWord)) Marshal.FinalReleaseComObject(oWord);
                                 oWord = null;
                                 break;
                             }
@@ -136,7 +136,7 @@ namespace tManager
                             if (oVorschau != null && oVorschau.IsOpened())
                             {
                                 oVorschau.CloseDoc();
-                                MsgInfo oInfo = new MsgInfo(Form1.Resources.GetString("msg_no_word3")); oInfo.Show();
+                                MsgInfo oInfo = new MsgInfo(Form1.rm.GetString("msg_no_word3")); oInfo.Show();
                                 oWord = CreateWordApplication();
                                 oWord.Visible = true;
                                 try
@@ -161,9 +161,9 @@ namespace tManager
                                 oVorschau.CloseDoc();
                                 // The old reference is fully released before fetching a new one,
                                 // so only one reference to the instance is held here.
-                                Marshal.FinalReleaseComObject(oWord);
-                                oWord = Marshal.GetActiveObject("Word.Application");
-                                MsgInfo oInfo = new MsgInfo(Form1.Resources.GetString("msg_no_word3")); oInfo.Show();
+                                if (Marshal.IsComObject(oWord)) Marshal.FinalReleaseComObject(oWord);
+                                oWord = Office.RunningObjects.GetActiveObject("Word.Application");
+                                MsgInfo oInfo = new MsgInfo(Form1.rm.GetString("msg_no_word3")); oInfo.Show();
                                 try
                                 {
                                     oVorschau.NewDoc();
@@ -198,7 +198,7 @@ namespace tManager
                         }
                         else
                         {
-                            MessageBox.Show(Form1.Resources.GetString("msg_word_abort"));
+                            MessageBox.Show(Form1.rm.GetString("msg_word_abort"));
                             oWord = null;
                             break;
                         }
@@ -218,7 +218,7 @@ namespace tManager
 
             // GetTypeFromProgID returns null when the ProgID is not registered, which is reported
             // as an installation problem.
-            Type wordApplication = Type.GetTypeFromProgID("Word.Application");
+            Type wordApplication = Office.RunningObjects.GetTypeFromProgID("Word.Application");
 
             if (wordApplication == null)
             {
@@ -250,12 +250,12 @@ namespace tManager
                     var xWin = Process.GetProcessesByName("EXCEL");
                     try
                     {
-                        oWin = Marshal.GetActiveObject("Excel.Application");
+                        oWin = Office.RunningObjects.GetActiveObject("Excel.Application");
                     }
                     catch (COMException)
                     {
                         MsgInfo oInfo = new MsgInfo("No Excel found!"); oInfo.Show();
-                        oWin = Activator.CreateInstance(Type.GetTypeFromProgID("Excel.Application"));
+                        oWin = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("Excel.Application"));
                         oInfo.Close();
                     }
                     oWin.Visible = true;
@@ -294,7 +294,7 @@ namespace tManager
             string sDetailedMessage = "Failed to create Excel application. Check whether Excel installation is correct.";
 
 
-            Type excelApplication = Type.GetTypeFromProgID("Excel.Application");
+            Type excelApplication = Office.RunningObjects.GetTypeFromProgID("Excel.Application");
 
             if (excelApplication == null)
             {
@@ -354,10 +354,10 @@ namespace tManager
 
             if (!File.Exists(cRet))
             {
-                MessageBox.Show(Form1.Resources.GetString("msg_dokument")
-                    + cRet.TrimEnd() + Form1.Resources.GetString("msg_nicht_gefunden")
-                        + "\r\n" + Form1.Resources.GetString("msg_bitte_pruefen"),
-                        Form1.Resources.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Hand,
+                MessageBox.Show(Form1.rm.GetString("msg_dokument")
+                    + cRet.TrimEnd() + Form1.rm.GetString("msg_nicht_gefunden")
+                        + "\r\n" + Form1.rm.GetString("msg_bitte_pruefen"),
+                        Form1.rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Hand,
                             MessageBoxDefaultButton.Button1);
                 // Callers must test for the "ERROR " prefix; the message has already been shown.
                 cRet = "ERROR " + cRet; ;
@@ -393,7 +393,8 @@ namespace tManager
         public static void ShowWord()
         {
             // Holt Word in den Vordergrund
-            Form1.SetForegroundWindow(Form1.FindWindow("OpusApp", null));
+            if (Environment.OSVersion.Platform == PlatformID.Win32NT)
+                Form1.SetForegroundWindow(Form1.FindWindow("OpusApp", null));
         }
 
         /// <summary>

@@ -87,7 +87,7 @@ namespace tManager
       string text1 = listViewItem.Tag.ToString();
       string text2 = this.LV.Items[num + 1].Tag.ToString();
       AdsConnection adsConnection = new AdsConnection();
-      adsConnection.ConnectionString = "data source=" + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
+      adsConnection.ConnectionString = "data source=" + Globals.cTempPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
       adsConnection.Open();
       AdsCommand adsCommand = adsConnection.CreateCommand();
       adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT-1 Where TBNR = " + Convert.ToInt32(text1).ToString();
@@ -115,7 +115,7 @@ namespace tManager
       string text1 = listViewItem.Tag.ToString();
       string text2 = this.LV.Items[num - 1].Tag.ToString();
       AdsConnection adsConnection = new AdsConnection();
-      adsConnection.ConnectionString = "data source=" + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
+      adsConnection.ConnectionString = "data source=" + Globals.cTempPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
       adsConnection.Open();
       AdsCommand adsCommand = adsConnection.CreateCommand();
       adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT+1 Where TBNR = " + Convert.ToInt32(text1).ToString();
@@ -273,7 +273,7 @@ namespace tManager
     {
       if (this.LV.CheckedItems.Count == 0)
         this.LV.SelectedItems[0].Checked = true;
-      dynamic wordObjekt = GlobalMethods.GetWordObjekt(true, (Control) this, this.owForm1.tmEditor1);
+      dynamic wordObjekt = GlobalMethods.GetWordObjekt(true, this, this.owForm1.tmEditor1);
       try
       {
         // Checked lines are typed in list order with nothing between them. TrimEnd with an empty
@@ -345,7 +345,7 @@ namespace tManager
             // upgrade fails, the import stops.
             if (adsDataReader.FieldCount < this.owForm1.GeneratorFields)
             {
-              if (!this.owForm1.UpdateGenDb(Globals.cUserPath, "TMGENERATOR"))
+              if (!this.owForm1.UpdateGenDb(Globals.cUserPath, "tmGenerator"))
               {
                 GlobalMethods.CloseDataServer(adsConnection, adsDataReader, adsCommand);
                 return;

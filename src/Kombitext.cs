@@ -141,9 +141,9 @@ namespace tManager {
             // nArt 1 copies the main window's keyboard list, any other value its entry list. The
             // items are cloned because a ListViewItem can belong to only one ListView.
             if (nArt == (byte)1) {
-                this.LV.Items.AddRange(this.oMain.KeyboardListView.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>((Func<ListViewItem, ListViewItem>)(item => (ListViewItem)item.Clone())).ToArray<ListViewItem>());
+                this.LV.Items.AddRange(this.oMain.KbLV.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>((Func<ListViewItem, ListViewItem>)(item => (ListViewItem)item.Clone())).ToArray<ListViewItem>());
             } else {
-                this.LV.Items.AddRange(this.oMain.EntryListView.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>((Func<ListViewItem, ListViewItem>)(item => (ListViewItem)item.Clone())).ToArray<ListViewItem>());
+                this.LV.Items.AddRange(this.oMain.LV.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>((Func<ListViewItem, ListViewItem>)(item => (ListViewItem)item.Clone())).ToArray<ListViewItem>());
             }
             GlobalMethods.CloseDataServer(adsConnection2, (AdsDataReader)adsDataReader, adsCommand);
         }
@@ -167,7 +167,7 @@ namespace tManager {
             imageList.Images.Add(new Icon("TBFORM.ICO"));
             this.TV.ImageList = imageList;
             // The main tree's root is cloned, and Tag -1 marks it as the root for TV_Expanded.
-            TreeNode node = (TreeNode)this.oMain.TemplateTree.Nodes[0].Clone();
+            TreeNode node = (TreeNode)this.oMain.TV.Nodes[0].Clone();
             this.TV.Nodes.Add(node);
             this.TV.Nodes[0].Tag = (object)-1;
         }
@@ -312,7 +312,7 @@ namespace tManager {
             adsConnection.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + ";Shared=True";
             adsConnection.Open();
             AdsCommand adsCommand = adsConnection.CreateCommand();
-            string s = this.oMain.TemplateTree.SelectedNode.Tag.ToString().TrimEnd();
+            string s = this.oMain.TV.SelectedNode.Tag.ToString().TrimEnd();
             adsCommand.CommandText = "select *  from [" + Globals.ctmDatabase + "] Where NR = :nr";
             adsCommand.Parameters.Add(new AdsParameter("nr", s));
             AdsExtendedReader adsExtendedReader = adsCommand.ExecuteExtendedReader();
@@ -328,8 +328,8 @@ namespace tManager {
                     this.Save(adsExtendedReader);
                 // The main window's keyboard list is replaced by clones of this list. A
                 // ListViewItem can belong to only one ListView.
-                this.oMain.KeyboardListView.Items.Clear();
-                this.oMain.KeyboardListView.Items.AddRange(this.LV.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>((Func<ListViewItem, ListViewItem>)(item => (ListViewItem)item.Clone())).ToArray<ListViewItem>());
+                this.oMain.KbLV.Items.Clear();
+                this.oMain.KbLV.Items.AddRange(this.LV.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>((Func<ListViewItem, ListViewItem>)(item => (ListViewItem)item.Clone())).ToArray<ListViewItem>());
                 GlobalMethods.CloseDataServer(adsConnection, (AdsDataReader)adsExtendedReader, adsCommand);
                 this.Close();
             }
@@ -393,7 +393,7 @@ namespace tManager {
                         Reader["ART"] = (object)"2";
                         Reader["NF"] = (object)nF;
                         Reader.WriteRecord();
-                        Form1.TextNumber = num3.ToString().TrimEnd();
+                        Form1.glcTxtNr = num3.ToString().TrimEnd();
                     }
                     catch {
                         int num2 = (int)MessageBox.Show(this.rm.GetString("msg_no_newtb"), this.rm.GetString("msg_attention"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
@@ -496,8 +496,8 @@ namespace tManager {
                 adsConnection.Close();
                 Reader.Close();
                 adsCommand.Unprepare();
-                this.oMain.TemplateTree.SelectedNode = treeNode;
-                this.oMain.TemplateTree.Focus();
+                this.oMain.TV.SelectedNode = treeNode;
+                this.oMain.TV.Focus();
             } else
                 this.tvItem.Text = this.Bez.Text;
             return true;
@@ -656,11 +656,11 @@ namespace tManager {
             // must exist and must not be locked.
             string filename = new IniFile(Globals.cUserPath + "\\TMUSER.INI").IniReadValue("PFADE", "AUTOTEXTFILE");
             if (!File.Exists(filename)) {
-                int num = (int)MessageBox.Show(Form1.Resources.GetString("msg_no_AutoTextFile"));
+                int num = (int)MessageBox.Show(Form1.rm.GetString("msg_no_AutoTextFile"));
             } else if (GlobalMethods.IsFileLocked(filename)) {
                 int num1 = (int)MessageBox.Show("Text Block File is locked!\r\n" + filename, "STOP");
             } else {
-                MsgInfo msgInfo = new MsgInfo(Form1.Resources.GetString("msg_autotext_Update"));
+                MsgInfo msgInfo = new MsgInfo(Form1.rm.GetString("msg_autotext_Update"));
                 msgInfo.Show();
                 AdsDataReader adsDataReader;
                 dynamic winWord = GlobalMethods.CreateWordApplication();

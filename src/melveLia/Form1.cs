@@ -1,6 +1,5 @@
 using System;
 using System.Windows.Forms;
-using melveLia;
 using System.Resources;
 using Advantage.Data.Provider;
 using Microsoft.Win32;
@@ -12,14 +11,14 @@ using System.Data;
 using System.Dynamic;
 using Ionic.Zip;
 
-namespace melveLia
+namespace tManager
 {
     public partial class Form1 : Form
     {
         public void psh_NewList_dG(object sender, System.EventArgs e)
         {
             // Answering No returns before the table is touched.
-            if (MessageBox.Show(Resources.GetString("msg_del_entry"), Resources.GetString("msg_question"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.No) return;
+            if (MessageBox.Show(rm.GetString("msg_del_entry"), rm.GetString("msg_question"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.No) return;
 
             AdsConnection oTmConn = new AdsConnection();
             oTmConn.ConnectionString = "data source=" + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=FALSE";
@@ -35,7 +34,7 @@ namespace melveLia
 
             GlobalMethods.CloseDataServer(oTmConn, oTmDataReader, oTmCommand);
 
-            this.EntryListView.Items.Clear();
+            this.LV.Items.Clear();
             // An empty path clears TMGENERATOR but keeps the last ZIPPATH, because
             // Save_GeneratorPath only writes ZIPPATH for a non-empty path.
             Save_GeneratorPath("");
@@ -56,9 +55,9 @@ namespace melveLia
 
         private void Click_InsertTL_dG(object sender, System.EventArgs e)
         {
-            if (this.TemplateTree.CheckBoxes && cQueryMode == "1")
+            if (this.TV.CheckBoxes && cQueryMode == "1")
             {
-                CallRecursive(this.TemplateTree);
+                CallRecursive(this.TV);
             }
             else
                 InsertTL_LV();
@@ -181,11 +180,10 @@ namespace melveLia
                     if (cische == "")
                         continue;
 
-                    // Only KURZBEZ is trimmed and uppercased, so an entry matches only when the
-                    // search item is already uppercase and has no trailing blanks.
+                    // Matched without case, as GenList_Save looks the short name up.
                     oCommand.CommandText = @"UPDATE tmGenerator SET CHK = '1' WHERE RTRIM(Upper(KURZBEZ)) = :cKurzbez";
                     oCommand.Parameters.Clear();
-                    oCommand.Parameters.Add(new AdsParameter("cKurzbez", cische));
+                    oCommand.Parameters.Add(new AdsParameter("cKurzbez", cische.ToUpper()));
                     try
                     {
                         // Zero updated rows means the short name is not in the list yet, so it is
@@ -233,14 +231,14 @@ namespace melveLia
             string cFormResult = "";
             nPhInstanz = 0;
 
-            if (TextNumber == "") return;
+            if (glcTxtNr == "") return;
 
             if (!lTvAktiv) { return; }
 
             if (tabControl1.SelectedTab != tabPage2)
                 tabControl1.SelectTab(tabPage2);
 
-            oDr = SearchTxtNr(TextNumber, Globals.cQuellPfad, Globals.ctmDatabase);
+            oDr = SearchTxtNr(glcTxtNr, Globals.cQuellPfad, Globals.ctmDatabase);
             if (!oDr.HasRows)
             {
                 oDr.Close();
@@ -254,7 +252,7 @@ namespace melveLia
 
             string cAddMacro;
             // Image index 4 entries never use an additional template.
-            if (TemplateTree.SelectedNode.ImageIndex == 4)
+            if (TV.SelectedNode.ImageIndex == 4)
                 cAddMacro = "";
             else
             {
@@ -272,18 +270,18 @@ namespace melveLia
 
             // Entries with image index 4 or 7 always return inside this branch. They never reach
             // the insertion code below.
-            if (TemplateTree.SelectedNode.ImageIndex == 4 || TemplateTree.SelectedNode.ImageIndex == 7)
+            if (TV.SelectedNode.ImageIndex == 4 || TV.SelectedNode.ImageIndex == 7)
             {
                 // TMALLPRG builds a preview instead of inserting. The macro is then cleared so no
                 // macro runs afterwards.
                 if (cMacro.ToUpper() == "TMALLPRG")
                 {
-                    GeneratePreView("tbListe", this.KeyboardListView, this, true);
+                    GeneratePreView("tbListe", this.KbLV, this, true);
                     cMacro = "";
                     nMakroArt = GlobalMethods.MakroArt(ref cMacro);
                 }
                 else
-                    docInsertKombi(TextNumber);
+                    docInsertKombi(glcTxtNr);
 
                 if (oDr["FORM"].ToString().Length > 0)
                 {
@@ -318,7 +316,7 @@ namespace melveLia
                 cDocument = tempVorschau;
                 if (oDr["ART"].ToString() == "4")
                 {
-                    MessageBox.Show(Resources.GetString("msg_no_FPDotm"), "Information", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    MessageBox.Show(rm.GetString("msg_no_FPDotm"), "Information", MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     oDr.Close();
                     return;
                 }
@@ -339,7 +337,7 @@ namespace melveLia
             // Formular einfügen Ende =============================
             if (oDr["ART"].ToString() == "6")
             {
-                MessageBox.Show(Resources.GetString("msg_no_form_insert"), "Information");
+                MessageBox.Show(rm.GetString("msg_no_form_insert"), "Information");
                 oDr.Close();
                 return;
             }
@@ -362,7 +360,7 @@ namespace melveLia
                 Type type;
                 dynamic instance;
 
-                type = Type.GetTypeFromProgID("tmFormular.Server");
+                type = Office.RunningObjects.GetTypeFromProgID("tmFormular.Server");
                 instance = Activator.CreateInstance(type);
 
                 instance.InsertForm((dynamic)objWordApp);

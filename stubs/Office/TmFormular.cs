@@ -1,0 +1,17 @@
+// Stands in for the tmFormular form server ("tmFormular.Server"), whose dialogs fill a form into
+// a document and edit a form definition: here no dialog opens and each form is accepted as it is.
+using System.Runtime.InteropServices;
+
+namespace tmFormular
+{
+    [ComVisible(true), ProgId("tmFormular.Server")]
+    public class Server
+    {
+        public bool LOK { get; private set; }
+        public string CFORMBEZ { get; private set; } = "";
+        public void InsertForm(object target) { LOK = target != null; }
+        public void EditForm(string name) { CFORMBEZ = name; }
+        public void FormShow() { LOK = CFORMBEZ.Length > 0; }
+        public void Ende() { }
+    }
+}
