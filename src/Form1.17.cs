@@ -141,6 +141,8 @@ namespace tManager
 			while (oReader.Read())
 			{
 				netwErr = false;
+				// External files (ART 7) have no source record; the pass below reloads them.
+				if (oReader["ART"].ToString() == "7") continue;
 				string txtNr = oReader["NR"].ToString().TrimEnd();
 				txtpfad = Globals.cQuellPfad;
 				dbName = oReader["DBNAME"].ToString().TrimEnd();

@@ -462,9 +462,9 @@ namespace tManager
 
 
             string cDirName = dir.Name.ToString();
-            // The root directory becomes a category record with level 0 and child number 0, and
-            // its node Tag is 0.
-            if (AddRecord($@"{cDirName}", "", 0, 0, true))
+            // The root directory becomes a top-level category record (PARNR -1) with child number 0,
+            // and its node Tag is 0.
+            if (AddRecord($@"{cDirName}", "", -1, 0, true))
             {
                 aNode.Tag = nParNr = 0;
             }
@@ -475,7 +475,7 @@ namespace tManager
             {
                 // TreeView it recursively.
                 oglMsg.SetText(subDir.ToString());
-                if (AddRecord($@"{subDir.ToString()}", "", nLvl, nChdNr, true))
+                if (AddRecord($@"{subDir.Name}", "", nLvl, nChdNr, true))
                 {
                     // AddRecord leaves the new record's number in nAktTbNr; that number becomes
                     // the parent for everything added below this subdirectory.
@@ -493,7 +493,7 @@ namespace tManager
             foreach (FileInfo file in files)
             {
                 oglMsg.SetText(file.ToString());
-                string cWord = file.ToString();
+                string cWord = file.Name;
                 string cTxtNr = cWord.ToString();
                 cTxtNr = cTxtNr = System.IO.Path.GetFileNameWithoutExtension(cWord);
                 // In the root directory ';' and '|' in file names are replaced by '_', for example
@@ -501,7 +501,7 @@ namespace tManager
                 cTxtNr = cTxtNr.Replace(";", "_");
                 cTxtNr = cTxtNr.Replace("|", "_");
                 // The full path is stored with the record so the document can be opened later.
-                string cPath = @file.DirectoryName + "\\" + file.ToString();
+                string cPath = @file.DirectoryName + "\\" + file.Name;
                 if (AddRecord($@"{cTxtNr}", cPath, nLvl, nChdNr, false))
                 {
                     TreeNode cAktNode = new TreeNode(cWord);
@@ -536,7 +536,7 @@ namespace tManager
             {
                 // TreeView it recursively.
                 oglMsg.SetText(subDir.ToString());
-                string cDirName = subDir.ToString();
+                string cDirName = subDir.Name;
                 if (AddRecord($@"{cDirName}", "", nLvl, nChdNr, true))
                 {
                     createFileSystem(subDir, childNode, nParNr);
@@ -561,10 +561,10 @@ namespace tManager
             foreach (FileInfo file in files)
             {
                 oglMsg.SetText(file.ToString());
-                string cWord = file.ToString();
+                string cWord = file.Name;
                 string cTxtNr = cWord.ToString();
                 cTxtNr = cTxtNr = System.IO.Path.GetFileNameWithoutExtension(cWord);
-                string cFilePath = @file.DirectoryName + "\\" + file.ToString();
+                string cFilePath = @file.DirectoryName + "\\" + file.Name;
                 if (AddRecord($@"{cTxtNr}", cFilePath, nLvl, nChdNr, false))
                 {
                     TreeNode cAktNode = new TreeNode(cTxtNr);

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
+using System.Linq;
 using System.Windows.Forms;
 using Advantage.Data.Provider;
 
@@ -25,17 +26,22 @@ namespace tManager
             {
                 return;
             }
-            bool lPrv = Globals.lVorschau;
-            Globals.lVorschau = false;
-            e.Node.Nodes.Clear();
-            // TV_BuildChild hängt an TV.SelectedNode an
-            TV.SelectedNode = e.Node;
-            TV_BuildChild(Convert.ToInt32(e.Node.Tag));
-            if (lCatSort)
+            e.Node.LastNode.Remove();
+            TreeNode oDb = new TreeNode();
+            TV_AddChilds(Convert.ToInt32(e.Node.Tag), oDb);
+            // Vor dem Laden vorn eingefügte Einträge (neu, verschoben) stehen schon im Zweig
+            foreach (TreeNode oTn in oDb.Nodes.Cast<TreeNode>().ToList())
+            {
+                if (!e.Node.Nodes.Cast<TreeNode>().Any(oVorh => oVorh.Tag.ToString() == oTn.Tag.ToString()))
+                {
+                    oTn.Remove();
+                    e.Node.Nodes.Add(oTn);
+                }
+            }
+            if (lCatSort && e.Node.Nodes.Count > 0)
             {
                 SortNodes(e.Node.Nodes, true);
             }
-            Globals.lVorschau = lPrv;
         }
 
         private void TV_AfterSelect(object sender, TreeViewEventArgs e)
@@ -252,8 +258,8 @@ namespace tManager
             TV_InsertNode(oZiel, oParent, oNode);
         }
 
-        // Platz in der Geschwistergruppe: unter einer Kategorie NF 1, sonst NF von oZiel + 1;
-        // die folgenden Geschwister rücken um eins auf (wie Click_Edit_DoubleEintrag).
+        // Platz in der Geschwistergruppe: unter einer Kategorie NF 0 (erster Eintrag, wie EditTb),
+        // sonst NF von oZiel + 1; die folgenden Geschwister rücken um eins auf.
         private int TV_NfPlatz(TreeNode oZiel, int nParNr, AdsCommand oCmd)
         {
             int nNf = 0;
@@ -262,16 +268,16 @@ namespace tManager
                 AdsDataReader oDr = SearchTxtNr(oZiel.Tag.ToString(), Globals.cQuellPfad, Globals.ctmDatabase);
                 if (oDr.Read())
                 {
-                    nNf = Convert.ToInt32(oDr["NF"]);
+                    nNf = Convert.ToInt32(oDr["NF"]) + 1;
                 }
                 oDr.Close();
             }
-            oCmd.CommandText = "Update [" + Globals.ctmDatabase + "] Set NF = NF+1 WHERE PARNR = :parnr AND NF > :nf";
+            oCmd.CommandText = "Update [" + Globals.ctmDatabase + "] Set NF = NF+1 WHERE PARNR = :parnr AND NF >= :nf";
             TV_Parameter(oCmd, "parnr", nParNr);
             TV_Parameter(oCmd, "nf", nNf);
             oCmd.ExecuteNonQuery();
             oCmd.Parameters.Clear();
-            return nNf + 1;
+            return nNf;
         }
 
         private void TV_InsertNode(TreeNode oZiel, TreeNode oParent, TreeNode oNode)

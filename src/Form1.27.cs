@@ -126,12 +126,15 @@ namespace tManager
             {
                 // The preview of a generator entry moved the editor into tabPage5.
                 if (!tabPage2.Controls.Contains(tmEditor1))
+                {
                     tabPage2.Controls.Add(tmEditor1);
+                    tmEditor1.BringToFront();
+                }
                 if (!string.IsNullOrEmpty(glcTxtNr))
                     ShowTb(glcTxtNr, true);
             }
             else if (e.TabPage == tabPage1 && LV.Items.Count == 0)
-                FillTab1("TMGENERATOR");
+                FillTab1("tmGenerator");
         }
 
         private void Tab_Sel_Change_Down(object sender, TabControlEventArgs e)
@@ -139,7 +142,7 @@ namespace tManager
             if (e.TabPage == tabPage6)
                 FillTab5();
             else if (e.TabPage == tabPage5 && LV.SelectedItems.Count > 0)
-                ExternPreview(LV.SelectedItems[0].Tag.ToString(), Globals.cUserPath, "TMGENERATOR");
+                ExternPreview(LV.SelectedItems[0].Tag.ToString(), Globals.cUserPath, "tmGenerator");
             else if (e.TabPage == tabPage4)
                 Load_GenData();
         }

@@ -1,0 +1,264 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using tManager;
+using Xunit;
+
+namespace texManager.Tests
+{
+    // Generator list jobs (J41-J61) run through Form1's handlers; tmGenerator and tmGenerator.xml read back.
+    public class GeneratorTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        TestEnv env;
+        Form1 f;
+
+        static object Field(object o, string name) => o.GetType().GetField(name, All).GetValue(o);
+        T Ctl<T>(string name) => (T)Field(f, name);
+
+        void Click(string handler, EventArgs e = null) =>
+            env.Run(() => typeof(Form1).GetMethod(handler, All).Invoke(f, new object[] { f, e ?? EventArgs.Empty }));
+
+        // Answers the program's file dialog (Mono's FileDialog form) with a file name, every other dialog with Yes.
+        void AnswerFile(string path) => env.Answer = (dlg, text) =>
+        {
+            object owner = dlg.GetType().GetField("owner", All)?.GetValue(dlg);
+            if (!(owner is FileDialog)) return DialogResult.Yes;
+            ((ComboBox)Field(owner, "fileNameComboBox")).Text = path;
+            ((Button)Field(owner, "openSaveButton")).PerformClick();
+            return DialogResult.None;
+        };
+
+        DataTable Gen() => env.Query("select * from tmGenerator order by SORT", env.UserPath);
+        string[] Col(string col) => Gen().Rows.Cast<DataRow>().Select(r => r[col].ToString().Trim()).ToArray();
+
+        // Database with three top-level blocks, window started, blocks A, B (and C) added as the user does.
+        TestEnv Start(int add)
+        {
+            env = new TestEnv();
+            env.CreateDatabase();
+            env.AddBlock(-1, "Anrede", "AN", "Sehr geehrte Damen und Herren");
+            env.AddBlock(-1, "Text", "TX", "Inhalt");
+            env.AddBlock(-1, "Gruss", "GR", "Mit freundlichen Gruessen");
+            f = env.Start();
+            for (int i = 0; i < add; i++)
+            {
+                f.TV.SelectedNode = f.TV.Nodes[0].Nodes[i];
+                Click("Click_InsertTL_dG");
+            }
+            return env;
+        }
+
+        void Select(int i)
+        {
+            f.LV.SelectedItems.Cast<ListViewItem>().ToList().ForEach(it => it.Selected = false);
+            f.LV.Items[i].Selected = true;
+        }
+
+        [Fact]
+        public void AddTwoBlocks_GivesTwoRowsInOrder()
+        {
+            using (Start(2))
+            {
+                Assert.Equal(new[] { "Anrede", "Text" }, f.LV.Items.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Equal(new[] { "Anrede", "Text" }, Col("BEZ"));
+                Assert.Equal(new[] { "1", "2" }, Col("NR"));
+                Assert.Equal(new[] { "0", "1" }, Col("SORT"));
+                Assert.Equal("Inhalt", System.Text.Encoding.UTF8.GetString((byte[])Gen().Rows[1]["TXT"]));
+            }
+        }
+
+        [Fact]
+        public void InsertAfterSelection_RenumbersSort()
+        {
+            using (Start(2))
+            {
+                Select(0);
+                f.TV.SelectedNode = f.TV.Nodes[0].Nodes[2];
+                Click("click_InsertGenerator");
+                Assert.Equal(new[] { "Anrede", "Gruss", "Text" }, Col("BEZ"));
+                Assert.Equal(new[] { "0", "1", "2" }, Col("SORT"));
+            }
+        }
+
+        [Fact]
+        public void UpDown_SwapSort()
+        {
+            using (Start(3))
+            {
+                Select(2);
+                Click("Click_BtnUp");
+                Assert.Equal(new[] { "Anrede", "Gruss", "Text" }, Col("BEZ"));
+                Assert.Equal(new[] { "Anrede", "Gruss", "Text" }, f.LV.Items.Cast<ListViewItem>().Select(i => i.Text));
+                Select(0);
+                Click("Click_BtnDown");
+                Assert.Equal(new[] { "Gruss", "Anrede", "Text" }, Col("BEZ"));
+                Assert.Equal(new[] { "0", "1", "2" }, Col("SORT"));
+            }
+        }
+
+        [Fact]
+        public void Remove_Renumbers()
+        {
+            using (Start(3))
+            {
+                Select(0);
+                Click("Click_DeleteTb");
+                Assert.Equal(new[] { "Text", "Gruss" }, Col("BEZ"));
+                Assert.Equal(new[] { "0", "1" }, Col("SORT"));
+                Assert.Equal(2, f.LV.Items.Count);
+            }
+        }
+
+        [Fact]
+        public void Tick_Persists()
+        {
+            using (Start(2))
+            {
+                Click("LV_Enter_Focus");
+                env.Run(() => f.LV.Items[1].Checked = false);
+                Assert.Equal(new[] { "1", "" }, Col("CHK"));
+                f.Close();
+                f = env.Start();
+                Assert.Equal(new[] { true, false }, f.LV.Items.Cast<ListViewItem>().Select(i => i.Checked));
+            }
+        }
+
+        [Fact]
+        public void SaveNewOpen_GivesSameRowsAndHeader()
+        {
+            using (Start(2))
+            {
+                string gfil = Path.Combine(env.Root, "Brief.gfil");
+                Ctl<TextBox>("vrlName").Text = "Brief an Kunden";
+                Ctl<TextBox>("vrlShortName").Text = "BK";
+                AnswerFile(gfil);
+                Click("Click_SaveDok");
+                Assert.True(File.Exists(gfil));
+                Assert.Equal(gfil, env.IniRead("Pfade", "TMGENERATOR"));
+
+                Click("psh_NewList_dG");
+                Assert.Empty(f.LV.Items);
+                Assert.Equal(0, Gen().Rows.Count);
+                Ctl<TextBox>("vrlName").Text = "";
+
+                Click("PshOpenDok_Click");
+                Assert.Equal(new[] { "Anrede", "Text" }, Col("BEZ"));
+                Assert.Equal(new[] { "Anrede", "Text" }, f.LV.Items.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Contains("LongName=\"Brief an Kunden\"", File.ReadAllText(Path.Combine(env.UserPath, "tmGenerator.xml")));
+                TabControl tabs = Ctl<TabControl>("tabGenerator");
+                env.Run(() => tabs.SelectedTab = Ctl<TabPage>("tabPage4"));
+                Assert.Equal("Brief an Kunden", Ctl<TextBox>("vrlName").Text);
+                Assert.Equal("BK", Ctl<TextBox>("vrlShortName").Text);
+
+                // "open last list" (LV context menu) reads the same file again
+                Click("psh_NewList_dG");
+                Click("click_LoadGenList");
+                Assert.Equal(new[] { "Anrede", "Text" }, Col("BEZ"));
+            }
+        }
+
+        [Fact]
+        public void OpenOlderList_UpdatesStructure_AndWritesItBack()
+        {
+            using (Start(0))
+            {
+                string dir = Path.Combine(env.Root, "old");
+                Directory.CreateDirectory(dir);
+                foreach (string ext in new[] { ".adt", ".adm", ".adi", ".xml" })
+                    File.Copy(Path.Combine(TestEnv.WorkDir, "tmGenerator" + ext), Path.Combine(dir, "tmGenerator" + ext));
+                foreach (string col in new[] { "WORDVRL", "DATUM", "KURZBEZ" })
+                    TestEnv.Sql(dir, "ALTER TABLE tmGenerator DROP COLUMN " + col);
+                TestEnv.Sql(dir, "INSERT INTO tmGenerator (TBNR, SORT, BEZ, DBNAME, NR, CHK, ART) VALUES (1, 0, 'Alt', 'Test', 2, '1', '1')");
+                string gfil = Path.Combine(env.Root, "Alt.gfil");
+                using (var zip = new Ionic.Zip.ZipFile())
+                {
+                    foreach (string file in Directory.GetFiles(dir)) zip.AddFile(file, "");
+                    zip.Save(gfil);
+                }
+
+                AnswerFile(gfil);
+                Click("PshOpenDok_Click");
+
+                Assert.Equal(new[] { "Alt" }, f.LV.Items.Cast<ListViewItem>().Select(i => i.Text));
+                Assert.Equal(f.GeneratorFields, Gen().Columns.Count);
+                // answered Yes to "save the new structure": the list file now holds the current table
+                string back = Path.Combine(env.Root, "back");
+                using (var zip = Ionic.Zip.ZipFile.Read(gfil)) zip.ExtractAll(back);
+                DataTable t = env.Query("select * from tmGenerator", back);
+                Assert.Equal(f.GeneratorFields, t.Columns.Count);
+                Assert.Equal("Alt", t.Rows.Cast<DataRow>().Single()["BEZ"].ToString().Trim());
+            }
+        }
+
+        [Fact]
+        public void Refresh_TakesChangedTitle()
+        {
+            using (Start(2))
+            {
+                string file = Path.Combine(env.Root, "Extern.docx");
+                File.WriteAllText(file, "extern");
+                AnswerFile(file);
+                Click("OpenFile_Click");
+                TestEnv.Sql(env.DbPath, "UPDATE Test SET BEZ = 'Anrede neu' WHERE NR = 1");
+                env.Answer = (dlg, text) => DialogResult.Yes;
+                env.Dialogs.Clear();
+                Click("PshUpdate_click");
+                Assert.Equal(new[] { "Anrede neu", "Text", "Extern" }, Col("BEZ"));
+                Assert.Equal("Anrede neu", f.LV.Items[0].Text);
+                Assert.Single(env.Dialogs);
+            }
+        }
+
+        [Fact]
+        public void ExternalFile_AddsArt7Row()
+        {
+            using (Start(1))
+            {
+                string file = Path.Combine(env.Root, "Vertrag.docx");
+                File.WriteAllText(file, "extern");
+                AnswerFile(file);
+                Click("OpenFile_Click");
+                DataRow r = Gen().Rows[1];
+                Assert.Equal("Vertrag", r["BEZ"].ToString().Trim());
+                Assert.Equal("7", r["ART"].ToString().Trim());
+                Assert.Equal("-" + file, r["DOKPFAD"].ToString().Trim());
+                Assert.Equal(9, f.LV.Items[1].ImageIndex);
+            }
+        }
+
+        [Fact]
+        public void DetailsTab_ShowsRowFields()
+        {
+            using (Start(3))
+            {
+                Select(2);
+                TabControl tabs = Ctl<TabControl>("tabGenerator");
+                env.Run(() => tabs.SelectedTab = Ctl<TabPage>("tabPage6"));
+                Assert.Equal("Gruss", Ctl<TextBox>("Bez").Text.Trim());
+                Assert.Equal("GR", Ctl<TextBox>("Kurzbez").Text.Trim());
+                Assert.Equal(env.DbPath + "\\Test", Ctl<TextBox>("SpeicherOrt").Text);
+            }
+        }
+
+        [Fact]
+        public void CombinationMenu_TicksAllParts()
+        {
+            using (Start(0))
+            {
+                TestEnv.Sql(env.UserPath, "INSERT INTO tbListe (TBNR, SORT, BEZ, CHK) VALUES (1, 0, 'Teil 1', '1'), (2, 1, 'Teil 2', '1')");
+                f.FillTblVorschau(f.KbLV, env.UserPath);
+                ToolStripMenuItem item = Ctl<ToolStripMenuItem>("MenuItem1");
+                item.Checked = false;
+                Click("listview_Menu_CheckedChanged");
+                Assert.Equal(new[] { "", "" }, env.Query("select CHK from tbListe", env.UserPath).Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+                item.Checked = true;
+                Click("listview_Menu_CheckedChanged");
+                Assert.Equal(new[] { "1", "1" }, env.Query("select CHK from tbListe", env.UserPath).Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            }
+        }
+    }
+}
