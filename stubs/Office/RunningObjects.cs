@@ -38,12 +38,12 @@ namespace Office
             lock (active) return active.ContainsKey(progId);
         }
 
-        internal static void Register(string progId, object o)
+        public static void Register(string progId, object o)
         {
             lock (active) if (!active.ContainsKey(progId)) active[progId] = o;
         }
 
-        internal static void Revoke(object o)
+        public static void Revoke(object o)
         {
             lock (active) foreach (var k in active.Where(p => p.Value == o).Select(p => p.Key).ToList()) active.Remove(k);
         }

@@ -1,13 +1,16 @@
 // Stands in for Microsoft Word ("Word.Application") as the program drives it late-bound: a
-// document is its text ("\r" ends a paragraph), files are read and written as text (RTF is
-// stripped on reading and written for .rtf targets), Find works on that text, and Run(macro)
-// records the macro and its arguments in "<document>.macros.log" instead of running VBA.
+// document is its text ("\r" ends a paragraph); files are read as text (RTF stripped, the text
+// of .docx files taken) and written as text (RTF for .rtf targets); Find works on that text, and
+// Run(macro) records the macro and its arguments in "<document>.macros.log" (an unsaved
+// document's log lies in the temp folder) instead of running VBA.
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Dynamic;
 using System.IO;
+using System.IO.Compression;
 using System.Linq;
+using System.Net;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -420,7 +423,7 @@ namespace Office.Word
         public static string Read(string file)
         {
             string s = File.ReadAllText(file, Encoding.UTF8);
-            s = Lines(s.StartsWith(@"{\rtf") ? FromRtf(s) : s);
+            s = Lines(s.StartsWith(@"{\rtf") ? FromRtf(s) : s.StartsWith("PK") ? FromDocx(file) : s);
             return s.EndsWith("\r") ? s : s + "\r";
         }
 
@@ -435,6 +438,18 @@ namespace Office.Word
             foreach (char c in s.EndsWith("\r") ? s.Substring(0, s.Length - 1) : s)
                 sb.Append(c == '\\' || c == '{' || c == '}' ? "\\" + c : c == '\r' ? "\\par\r\n" : c == '\t' ? "\\tab " : c > 127 ? "\\u" + (short)c + "?" : c.ToString());
             return sb.Append("\\par\r\n}").ToString();
+        }
+
+        /// <summary>The paragraphs of a Word 2007 document (word/document.xml), field codes left out.</summary>
+        static string FromDocx(string file)
+        {
+            using (var zip = new ZipArchive(File.OpenRead(file)))
+            using (var r = new StreamReader(zip.GetEntry("word/document.xml").Open()))
+            {
+                string x = Regex.Replace(r.ReadToEnd(), "<w:instrText[^>]*>.*?</w:instrText>|<w:delText[^>]*>.*?</w:delText>", "");
+                x = Regex.Replace(Regex.Replace(x, "<w:tab/>", "\t"), "</w:p>", "\r");
+                return WebUtility.HtmlDecode(Regex.Replace(x, "<[^>]+>", ""));
+            }
         }
 
         static readonly string[] skipped = { "fonttbl", "colortbl", "stylesheet", "info", "pict", "object", "header", "footer", "listtable", "listoverridetable", "rsidtbl", "generator", "xmlnstbl" };

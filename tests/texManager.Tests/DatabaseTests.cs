@@ -1,0 +1,297 @@
+using System;
+using System.Data;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using System.Windows.Forms;
+using Advantage.Data.Provider;
+using tManager;
+using Xunit;
+
+namespace texManager.Tests
+{
+    // Database jobs (J07, J08, J12-J15, J38, J67) run through Form1's menu handlers; tables, files, tree and TMUSER.INI read back.
+    public class DatabaseTests
+    {
+        const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
+        TestEnv env;
+        Form1 f;
+
+        static object Field(object o, string name) => o.GetType().GetField(name, All).GetValue(o);
+        object Call(string method, params object[] args) => typeof(Form1).GetMethod(method, All).Invoke(f, args);
+        void Click(string handler) => env.Run(() => Call(handler, f, EventArgs.Empty));
+
+        // Answers Mono's file dialog with a file name (several as "\"a\" \"b\""), every other dialog with Yes.
+        void AnswerFile(string path) => env.Answer = (dlg, text) =>
+        {
+            object owner = dlg.GetType().GetField("owner", All)?.GetValue(dlg);
+            if (!(owner is FileDialog)) return DialogResult.Yes;
+            ((ComboBox)Field(owner, "fileNameComboBox")).Text = path;
+            ((Button)Field(owner, "openSaveButton")).PerformClick();
+            return DialogResult.None;
+        };
+
+        TestEnv Start(Action<TestEnv> fill = null)
+        {
+            env = new TestEnv();
+            env.CreateDatabase();
+            fill?.Invoke(env);
+            f = env.Start();
+            return env;
+        }
+
+        string[] Children(TreeNode n) => n.Nodes.Cast<TreeNode>().Select(c => c.Text).ToArray();
+        DataRow[] Rows(string where = "") => env.Query("select * from [" + Globals.ctmDatabase + "] " + where + " order by NR", Globals.cQuellPfad).Rows.Cast<DataRow>().ToArray();
+
+        string Doc(string name, string text)
+        {
+            string file = Path.Combine(env.Root, name);
+            File.WriteAllText(file, text);
+            return file;
+        }
+
+        [Fact]
+        public void NewDatabase_CreatesFiles_OpensEmptyTree_WritesIni()
+        {
+            using (Start(e => e.AddBlock(-1, "Alt", "AL", "alt")))
+            {
+                string dir = Path.Combine(env.Root, "neu");
+                Directory.CreateDirectory(dir);
+                AnswerFile(Path.Combine(dir, "neu.adt"));
+                Click("PshNewTb");
+
+                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                    Assert.True(File.Exists(Path.Combine(dir, "neu" + ext)), ext);
+                Assert.Equal("neu", env.IniRead("DATABASE", "Name"));
+                Assert.Equal(dir, env.IniRead("DATABASE", "SOURCEPATH"));
+                TreeNode root = f.TV.Nodes.Cast<TreeNode>().Single();
+                Assert.Equal("neu", root.Text);
+                Assert.Empty(root.Nodes);
+                Assert.Empty(Rows());
+            }
+        }
+
+        [Fact]
+        public void ImportDocs_AddsOneBlockPerFile_WithText_ShownInPreview()
+        {
+            int kat = 0;
+            using (Start(e => kat = e.AddCategory("K")))
+            {
+                Doc("a1.docx", "Alpha");
+                Doc("a2.docx", "Beta");
+                f.TV.SelectedNode = f.TV.Nodes[0].Nodes[0];
+                AnswerFile(Path.Combine(env.Root, "\"a1.docx\" \"a2.docx\""));
+                Click("Psh_ImportDocs");
+
+                DataRow[] rows = Rows("where PARNR = " + kat);
+                Assert.Equal(new[] { "a1", "a2" }, rows.Select(r => r["BEZ"].ToString().Trim()));
+                Assert.All(rows, r => Assert.Equal("X", r["TXTFLD"].ToString()));
+                Assert.Equal("Alpha", Encoding.UTF8.GetString((byte[])rows[0]["TXT"]));
+                TreeNode k = f.TV.Nodes[0].Nodes[0];
+                Assert.Equal(new[] { "a1", "a2" }, Children(k));
+
+                f.tabControl1.SelectedIndex = 0;
+                env.Run(() => f.TV.SelectedNode = k.Nodes[1]);
+                Assert.Contains("Beta", (string)((dynamic)f.tmEditor1.ActiveDocument()).Content.Text);
+            }
+        }
+
+        [Fact]
+        public void LinkDocs_AddsBlocksPointingAtTheFiles()
+        {
+            using (Start(e => e.AddBlock(-1, "Da", "DA", "da")))
+            {
+                string b1 = Doc("b1.docx", "Bravo");
+                f.TV.SelectedNode = f.TV.Nodes[0].Nodes[0];
+                AnswerFile(b1);
+                Click("Psh_LinkDocs");
+
+                DataRow row = Rows("where BEZ = 'b1'").Single();
+                Assert.Equal("-" + b1, row["WORDVRL"].ToString().Trim());
+                Assert.Equal(-1, Convert.ToInt32(row["PARNR"]));
+                Assert.Equal(DBNull.Value, row["TXT"]);
+                Assert.Equal(new[] { "Da", "b1" }, Children(f.TV.Nodes[0]));
+            }
+        }
+
+        string OtherDb(string name)
+        {
+            string dir = Path.Combine(env.Root, "other");
+            Directory.CreateDirectory(dir);
+            foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                File.Copy(Path.Combine(TestEnv.WorkDir, "tmnew" + ext), Path.Combine(dir, name + ext), true);
+            TestEnv.Sql(dir, "INSERT INTO [" + name + "] (NR, NF, PARNR, TXTFLD, BEZ, ART) VALUES (1, 1, -1, 'X', 'Anderer', '1')");
+            return Path.Combine(dir, name + ".adt");
+        }
+
+        [Fact]
+        public void OpenDatabase_SwitchesTreeAndIni()
+        {
+            using (Start(e => e.AddBlock(-1, "Eigener", "EI", "x")))
+            {
+                AnswerFile(OtherDb("other"));
+                Click("Click_PshChangeDb");
+
+                Assert.Equal("other", env.IniRead("DATABASE", "Name"));
+                Assert.Equal("other", Globals.ctmDatabase);
+                Assert.Equal(new[] { "Anderer" }, Children(f.TV.Nodes[0]));
+            }
+        }
+
+        [Theory]
+        [InlineData("other_VS")]
+        [InlineData("tbListe")]
+        [InlineData("tmGenerator")]
+        public void OpenDatabase_RefusesVersionAndListTables(string name)
+        {
+            using (Start(e => e.AddBlock(-1, "Eigener", "EI", "x")))
+            {
+                AnswerFile(OtherDb(name));
+                Click("Click_PshChangeDb");
+
+                Assert.Contains(env.Dialogs, d => d.StartsWith("Information"));
+                Assert.Equal("Test", env.IniRead("DATABASE", "Name"));
+                Assert.Equal(new[] { "Eigener" }, Children(f.TV.Nodes[0]));
+            }
+        }
+
+        // The six index tags of the main table can be activated.
+        static void AssertTags(string dir, string table)
+        {
+            AdsConnection conn = new AdsConnection("data source=" + dir + "; ServerType = ADS_LOCAL_SERVER; Shared=TRUE");
+            conn.Open();
+            AdsExtendedReader rd = new AdsCommand(table, conn) { CommandType = CommandType.TableDirect }.ExecuteExtendedReader();
+            foreach (string tag in new[] { "KURZ", "NR", "PARNR", "BEZ", "SORT", "ART" })
+                rd.ActiveIndex = tag;
+            rd.Close();
+            conn.Close();
+        }
+
+        [Fact]
+        public void CheckDatabase_MissingTable_IsRefused()
+        {
+            using (Start())
+            {
+                Assert.False((bool)Call("CheckDatabase", env.DbPath, "Fehlt"));
+                Assert.Contains(env.Dialogs, d => d.Contains("Fehlt.adt"));
+            }
+        }
+
+        [Fact]
+        public void CheckDatabase_MissingIndex_IsBuilt()
+        {
+            using (Start(e => e.AddBlock(-1, "A", "AA", "a")))
+            {
+                string db = OtherDb("ohneindex");
+                string dir = Path.GetDirectoryName(db);
+                File.Delete(Path.ChangeExtension(db, ".adi"));
+
+                Assert.True((bool)Call("CheckDatabase", dir, "ohneindex"));
+                Assert.True(File.Exists(Path.ChangeExtension(db, ".adi")));
+                AssertTags(dir, "ohneindex");
+            }
+        }
+
+        [Fact]
+        public void Reorganise_KeepsRows_RebuildsIndex_ReloadsTree()
+        {
+            using (Start(e => { e.AddBlock(-1, "A", "AA", "a"); e.AddBlock(-1, "B", "BB", "b"); e.AddBlock(-1, "C", "CC", "c"); }))
+            {
+                TestEnv.Sql(env.DbPath, "DELETE FROM [Test] WHERE NR = 2");
+                Click("Click_Reorganisation");
+
+                Assert.Equal(new[] { "A", "C" }, Rows().Select(r => r["BEZ"].ToString().Trim()));
+                Assert.True(File.Exists(Path.Combine(env.DbPath, "Test.adi")));
+                AssertTags(env.DbPath, "Test");
+                Assert.Equal(new[] { "A", "C" }, Children(f.TV.Nodes[0]));
+                Assert.Contains(env.Dialogs, d => d.Contains("reorganised"));
+            }
+        }
+
+        [Fact]
+        public void LinkDir_RebuildsTreeFromFolders()
+        {
+            using (Start(e => e.AddBlock(-1, "Weg", "WE", "x")))
+            {
+                string top = Path.Combine(env.Root, "tree");
+                Directory.CreateDirectory(Path.Combine(top, "s1"));
+                Directory.CreateDirectory(Path.Combine(top, "s2"));
+                File.WriteAllText(Path.Combine(top, "t.docx"), "T");
+                File.WriteAllText(Path.Combine(top, "s1", "c.docx"), "C");
+                File.WriteAllText(Path.Combine(top, "s2", "d.docx"), "D");
+                env.Answer = (dlg, text) =>
+                {
+                    object owner = dlg.GetType().GetField("owner", All)?.GetValue(dlg);
+                    if (!(owner is FolderBrowserDialog)) return DialogResult.Yes;
+                    ((FolderBrowserDialog)owner).SelectedPath = top;
+                    return DialogResult.OK;
+                };
+                Click("Psh_LinkDir");
+
+                DataRow[] rows = Rows();
+                Assert.Equal(3, rows.Count(r => r["TXTFLD"].ToString() != "X"));
+                Assert.Equal(new[] { "-" + Path.Combine(top, "s1") + "\\c.docx" }, rows.Where(r => r["BEZ"].ToString().Trim() == "c").Select(r => r["WORDVRL"].ToString().Trim()));
+                TreeNode tree = f.TV.Nodes[0].Nodes.Cast<TreeNode>().Single();
+                Assert.Equal("tree", tree.Text);
+            }
+        }
+
+        [Fact]
+        public void UpdateOldDatabase_LeavesBackup_ConvertsCombinationLists()
+        {
+            using (Start())
+            {
+                string dir = Path.Combine(env.Root, "alt");
+                Directory.CreateDirectory(dir);
+                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                    File.Copy(Path.Combine(TestEnv.WorkDir, "tmnew" + ext), Path.Combine(dir, "alt" + ext));
+                foreach (string col in new[] { "COMMENT", "HIDDEN", "PH", "DL" })
+                    TestEnv.Sql(dir, "ALTER TABLE [alt] DROP COLUMN " + col);
+                TestEnv.Sql(dir, "INSERT INTO [alt] (NR, NF, PARNR, TXTFLD, BEZ, ART, TXT) VALUES (5, 1, -1, 'X', 'Kombi', '2', :txt)",
+                    "txt", Encoding.ASCII.GetBytes("+Anrede|1;Gruss|2"));
+                AnswerFile(Path.Combine(dir, "alt.adt"));
+                Click("Psh_UpdateTextDb");
+
+                Assert.True(File.Exists(Path.Combine(dir, "alt-DS80.adt")));
+                byte[] txt = (byte[])env.Query("select TXT from [alt] where NR = 5", dir).Rows[0][0];
+                Assert.Equal("PK", Encoding.ASCII.GetString(txt, 0, 2));
+            }
+        }
+
+        [Fact]
+        public void Versioning_CreatesVersionTable()
+        {
+            env = new TestEnv();
+            using (env)
+            {
+                env.CreateDatabase();
+                env.Ini("OPTIONEN", "SAVEVERSION", "1");
+                f = env.Start();
+                Assert.True(File.Exists(Path.Combine(env.DbPath, "Test_VS.adt")));
+            }
+        }
+
+        [Fact]
+        public void SelectLanguage_SetsLinkFolderAndIni()
+        {
+            string en = null;
+            using (Start(e =>
+            {
+                en = Path.Combine(e.Root, "en");
+                Directory.CreateDirectory(en);
+                TestEnv.Sql(e.DbPath, "CREATE TABLE [Test_LF.tmf] (LANGUAGE CHAR(20), PATH CHAR(254))");
+                TestEnv.Sql(e.DbPath, "INSERT INTO [Test_LF.tmf] (LANGUAGE, PATH) VALUES ('DE', :p)", "p", e.Root);
+                TestEnv.Sql(e.DbPath, "INSERT INTO [Test_LF.tmf] (LANGUAGE, PATH) VALUES ('EN', :p)", "p", en);
+            }))
+            {
+                ToolStripDropDownItem sel = (ToolStripDropDownItem)Field(f, "tSLangSel");
+                Assert.Equal(new[] { "DE", "EN" }, sel.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+                env.Run(() => sel.DropDownItems[1].PerformClick());
+
+                Assert.Equal("EN", env.IniRead("OPTIONEN", "TBLANG"));
+                Assert.Equal(en, Globals.cVkpPfad);
+            }
+        }
+    }
+}
