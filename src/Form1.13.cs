@@ -103,7 +103,7 @@ namespace tManager
 			string key = ow.Version;
 			if (!string.IsNullOrEmpty(key))
 			{
-				Registry.SetValue(@"HKEY_CURRENT_USER\SOFTWARE\Microsoft\Office\" + key + "\\WORD\\Options\\", "ExportPictureWithMetafile", 0, RegistryValueKind.String);
+				Registry.SetValue(@"HKEY_CURRENT_USER\SOFTWARE\Microsoft\Office\" + key + "\\WORD\\Options\\", "ExportPictureWithMetafile", "0", RegistryValueKind.String);
 			}
 			// Quits the instance only when lDelWordInstance is set. The flag is then reset so a
 			// later call does not quit an instance it did not start.

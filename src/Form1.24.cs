@@ -27,7 +27,7 @@ namespace tManager
             this.Load += new EventHandler(Form1_Load);
 
             // Programmordner: Vorlagen, Icons und TMMAIN.INI liegen dort und werden teils aus dem aktuellen Verzeichnis gelesen
-            Globals.WorkDir = Path.GetDirectoryName(typeof(Form1).Assembly.Location);
+            Globals.WorkDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
             Environment.CurrentDirectory = Globals.WorkDir;
             Globals.cUserPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "texManager");
             Directory.CreateDirectory(Globals.cUserPath);
@@ -172,7 +172,7 @@ namespace tManager
             }
             tmEditor1.CloseDoc();
             // Das vom Programm gestartete Word beenden
-            if (Globals.lDelWordInstance && System.Diagnostics.Process.GetProcessesByName("WINWORD").Length > 0)
+            if (Globals.lDelWordInstance && (System.Diagnostics.Process.GetProcessesByName("WINWORD").Length > 0 || Office.RunningObjects.IsRunning("Word.Application")))
                 ((dynamic)GlobalMethods.GetWordObjekt(false, this)).Quit();
             AdsConnection.FlushConnectionPool();
         }

@@ -98,6 +98,7 @@ namespace tManager
         private void SelectDocs(bool lLink)
         {
             OpenFileDialog FileDlg = new OpenFileDialog();
+            FileDlg.InitialDirectory = Globals.cQuellPfad;
             FileDlg.Filter = "doc(x) files (*.doc*)|*.doc*|rtf files (*.rtf)|*.rtf";
             FileDlg.Multiselect = true;
             FileDlg.Title = rm.GetString("msg_vkp_doc_title");

@@ -781,7 +781,7 @@ namespace tManager
                     dtWartDat = Convert.ToDateTime(cWartDat);
                 }
 
-                DateTime fileDate = System.IO.File.GetLastWriteTime(Globals.WorkDir + @"\texmanager.exe");
+                DateTime fileDate = System.IO.File.GetLastWriteTime(Globals.WorkDir + @"\texManager.exe");
                 // Maintenance is checked against the date of texmanager.exe: a program file newer
                 // than the maintenance end gives 3.
                 if (DateTime.Compare(dtWartDat, fileDate) < 0)

@@ -11,7 +11,7 @@ namespace AxEDWordLib
     public class AxEDWord : Control, ISupportInitialize
     {
         readonly Office.Word.Application app = new Office.Word.Application(true);
-        readonly TextBox box = new TextBox { Multiline = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, AcceptsReturn = true, AcceptsTab = true, WordWrap = true };
+        readonly TextBox box = new TextBox { Multiline = true, ScrollBars = ScrollBars.Both, Dock = DockStyle.Fill, AcceptsReturn = true, AcceptsTab = true, WordWrap = true, ReadOnly = true };
         Document doc;
         bool showing;
 
@@ -73,7 +73,7 @@ namespace AxEDWordLib
 
         public bool Save()
         {
-            if (doc == null || doc.Path.Length == 0) return false;
+            if (doc == null || doc.Folder.Length == 0) return false;
             doc.Save();
             return true;
         }

@@ -9,8 +9,8 @@ using System.Runtime.InteropServices;
 
 namespace Microsoft.Office.Interop.Excel
 {
-    public enum XlSearchDirection { xlNext = 1, xlPrevious = 2 }
-    public enum XlDirection { xlUp = -4162, xlDown = -4121, xlToLeft = -4159, xlToRight = -4161 }
+    public enum XlSearchDirection { xlNext = 1 }
+    public enum XlDirection { xlUp = -4162 }
 
     [ComVisible(true), ProgId("Excel.Application")]
     public class Application

@@ -1,6 +1,7 @@
 // Stands in for Microsoft Word ("Word.Application") as the program drives it late-bound: a
 // document is its text ("\r" ends a paragraph); files are read as text (RTF stripped, the text
-// of .docx files taken) and written as text (RTF for .rtf targets); Find works on that text, and
+// and content controls of .docx files taken) and written as text (RTF for .rtf targets); Find
+// works on that text, Save leaves an unchanged document's file alone, and
 // Run(macro) records the macro and its arguments in "<document>.macros.log" (an unsaved
 // document's log lies in the temp folder) instead of running VBA.
 using System;
@@ -10,7 +11,7 @@ using System.Dynamic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
-using System.Net;
+using System.Xml.Linq;
 using System.Reflection;
 using System.Runtime.InteropServices;
 using System.Text;
@@ -68,7 +69,7 @@ namespace Office.Word
         public Templates Templates { get; } = new Templates();
         public bool Visible { get; set; }
         public bool ScreenUpdating { get; set; } = true;
-        public string StartupPath { get; set; } = Path.Combine(Path.GetTempPath(), "STARTUP");
+        public string StartupPath => Directory.CreateDirectory(Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "Microsoft", "Word", "STARTUP")).FullName;
         public string Version => "16.0";
         public void Activate() { }
 
@@ -102,24 +103,25 @@ namespace Office.Word
         }
     }
 
-    public class Documents : Com, IEnumerable
+    public class Documents : Com
     {
         readonly Application app;
         internal Documents(Application app) { this.app = app; }
 
         public int Count => app.List.Count;
-        public IEnumerator GetEnumerator() => app.List.ToList().GetEnumerator();
 
         public Document Add(object Template = null, object NewTemplate = null)
         {
             string t = Template as string;
-            return app.Add(new Document(app, string.IsNullOrEmpty(t) ? "\r" : Text.Read(t), null));
+            var ccs = new List<ContentControl>();
+            return app.Add(new Document(app, string.IsNullOrEmpty(t) ? "\r" : Text.Read(t, ccs), null, ccs));
         }
 
         public Document Open(object FileName, params object[] rest)
         {
             string f = (string)FileName;
-            return app.Add(new Document(app, Text.Read(f), f));
+            var ccs = new List<ContentControl>();
+            return app.Add(new Document(app, Text.Read(f, ccs), f, ccs));
         }
     }
 
@@ -130,28 +132,30 @@ namespace Office.Word
         internal readonly List<string> Log = new List<string>();
         internal event EventHandler Changed;
 
-        internal Document(Application app, string content, string fullName)
+        internal Document(Application app, string content, string fullName, List<ContentControl> ccs = null)
         {
             Application = app;
             text = content;
             FullName = fullName ?? "Dokument" + ++Application.nDoc;
             Selection = new Selection(this);
             Fields = new Fields(this);
+            ContentControls = ccs ?? new List<ContentControl>();
+            foreach (var cc in ContentControls) cc.Range = new Range(this, cc.start, cc.end);
             Saved = true;
         }
 
         public Application Application { get; }
         public string FullName { get; private set; }
         public string Name => FullName.Substring(FullName.LastIndexOfAny(new[] { '/', '\\' }) + 1);
-        public string Path => FullName.Length > Name.Length ? FullName.Substring(0, FullName.Length - Name.Length - 1) : "";
-        public bool Saved { get; set; }
+        internal string Folder => FullName.Length > Name.Length ? FullName.Substring(0, FullName.Length - Name.Length - 1) : "";
+        internal bool Saved { get; set; }
         public Selection Selection { get; }
         public Window ActiveWindow => new Window(this);
         public Range Content => new Range(this, 0, text.Length);
         public IEnumerable StoryRanges => new[] { Content };
         public Fields Fields { get; }
         public Variables Variables { get; } = new Variables();
-        public IEnumerable ContentControls => new object[0];
+        public List<ContentControl> ContentControls { get; }
         public string AttachedTemplate { get; set; } = "Normal.dotm";
         public int ProtectionType => -1;
         public void UpdateStyles() { }
@@ -159,7 +163,7 @@ namespace Office.Word
 
         public void Save()
         {
-            if (Path.Length > 0) SaveAs(FullName);
+            if (Folder.Length > 0 && !Saved) SaveAs(FullName);
         }
 
         public void SaveAs(object FileName, object FileFormat = null, params object[] rest)
@@ -173,7 +177,7 @@ namespace Office.Word
 
         public void Close(object SaveChanges = null, params object[] rest) { Application.Remove(this); }
 
-        internal string LogFile => (Path.Length > 0 ? FullName : System.IO.Path.Combine(System.IO.Path.GetTempPath(), Name)) + ".macros.log";
+        internal string LogFile => (Folder.Length > 0 ? FullName : Path.Combine(Path.GetTempPath(), Name)) + ".macros.log";
         internal void WriteLog() { File.WriteAllLines(LogFile, Log); }
 
         /// <summary>Replaces text[s, e) and moves every range of the document with it.</summary>
@@ -203,10 +207,7 @@ namespace Office.Word
             doc.ranges.Add(this);
         }
 
-        public Document Document => doc;
         public Application Application => doc.Application;
-        public int Start => start;
-        public int End => end;
         public Fields Fields => doc.Fields;
         public Range NextStoryRange => null;
         public Find Find => find ?? (find = new Find(this));
@@ -341,16 +342,38 @@ namespace Office.Word
         }
     }
 
+    /// <summary>A content control of a .docx file; a check box counts as ticked while it shows ☒.</summary>
+    public class ContentControl : Com
+    {
+        internal int start, end;
+        public object Tag { get; internal set; }
+        public int Type { get; internal set; }
+        public Range Range { get; internal set; }
+        public Placeholder PlaceholderText { get; internal set; }
+        public List<ListEntry> DropdownListEntries { get; } = new List<ListEntry>();
+        public bool Checked => Range.Text.Contains("\u2612");
+        public void SetPlaceholderText(object Text) { PlaceholderText = new Placeholder { Value = Convert.ToString(Text) }; }
+    }
+
+    public class Placeholder : Com
+    {
+        public string Value { get; internal set; }
+    }
+
+    public class ListEntry : Com
+    {
+        public string Text { get; internal set; }
+        public string Value { get; internal set; }
+    }
+
     public class Variables : Com
     {
         readonly Dictionary<string, Variable> vars = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
-        public int Count => vars.Count;
-        public Variable this[object name] => vars.TryGetValue(Convert.ToString(name), out var v) ? v : vars[Convert.ToString(name)] = new Variable { Name = Convert.ToString(name) };
+        public Variable this[object name] => vars.TryGetValue(Convert.ToString(name), out var v) ? v : vars[Convert.ToString(name)] = new Variable();
     }
 
     public class Variable : Com
     {
-        public string Name { get; set; }
         public string Value { get; set; }
     }
 
@@ -369,7 +392,7 @@ namespace Office.Word
 
     public class Font : Com
     {
-        public float Size { get; set; } = 10;
+        internal float Size = 10;
         public void Grow() { Size++; }
     }
 
@@ -380,7 +403,7 @@ namespace Office.Word
 
         public AddIn Add(string FileName, object Install = null)
         {
-            return list[FileName] = new AddIn { Name = FileName, Installed = Install is bool b && b };
+            return list[FileName] = new AddIn { Installed = Install is bool b && b };
         }
 
         public AddIn Item(object Index) => list[Convert.ToString(Index)];
@@ -388,7 +411,6 @@ namespace Office.Word
 
     public class AddIn : Com
     {
-        public string Name { get; set; }
         public bool Installed { get; set; }
     }
 
@@ -406,7 +428,6 @@ namespace Office.Word
     public class BuildingBlockEntries : Com
     {
         internal readonly List<string[]> entries = new List<string[]>();
-        public int Count => entries.Count;
 
         public object Add(string Name, object Type, string Category, Range Range, object Description = null, params object[] rest)
         {
@@ -420,14 +441,14 @@ namespace Office.Word
     {
         internal static string Lines(string s) => s.Replace("\r\n", "\r").Replace('\n', '\r');
 
-        public static string Read(string file)
+        internal static string Read(string file, List<ContentControl> ccs = null)
         {
             string s = File.ReadAllText(file, Encoding.UTF8);
-            s = Lines(s.StartsWith(@"{\rtf") ? FromRtf(s) : s.StartsWith("PK") ? FromDocx(file) : s);
+            s = Lines(s.StartsWith(@"{\rtf") ? FromRtf(s) : s.StartsWith("PK") ? FromDocx(file, ccs ?? new List<ContentControl>()) : s);
             return s.EndsWith("\r") ? s : s + "\r";
         }
 
-        public static void Write(string file, string text, bool rtf)
+        internal static void Write(string file, string text, bool rtf)
         {
             File.WriteAllText(file, rtf ? ToRtf(text) : text.Replace("\r", "\r\n"), rtf ? Encoding.ASCII : Encoding.UTF8);
         }
@@ -440,15 +461,41 @@ namespace Office.Word
             return sb.Append("\\par\r\n}").ToString();
         }
 
-        /// <summary>The paragraphs of a Word 2007 document (word/document.xml), field codes left out.</summary>
-        static string FromDocx(string file)
+        static readonly XNamespace W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main", W14 = "http://schemas.microsoft.com/office/word/2010/wordml";
+
+        /// <summary>The paragraphs of a Word 2007 document (word/document.xml) and its content controls; field codes left out.</summary>
+        static string FromDocx(string file, List<ContentControl> ccs)
         {
             using (var zip = new ZipArchive(File.OpenRead(file)))
-            using (var r = new StreamReader(zip.GetEntry("word/document.xml").Open()))
             {
-                string x = Regex.Replace(r.ReadToEnd(), "<w:instrText[^>]*>.*?</w:instrText>|<w:delText[^>]*>.*?</w:delText>", "");
-                x = Regex.Replace(Regex.Replace(x, "<w:tab/>", "\t"), "</w:p>", "\r");
-                return WebUtility.HtmlDecode(Regex.Replace(x, "<[^>]+>", ""));
+                Func<string, XDocument> part = n => zip.GetEntry(n) is ZipArchiveEntry z ? XDocument.Load(z.Open()) : new XDocument(new XElement("none"));
+                var glossary = part("word/glossary/document.xml").Descendants(W + "docPart").ToDictionary(p => (string)p.Descendants(W + "name").First().Attribute(W + "val"), p => p.Element(W + "docPartBody"));
+                var sb = new StringBuilder();
+                Walk(part("word/document.xml").Root, sb, ccs, glossary);
+                return sb.ToString();
+            }
+        }
+
+        static void Walk(XElement e, StringBuilder sb, List<ContentControl> ccs, Dictionary<string, XElement> glossary)
+        {
+            string n = e.Name.LocalName;
+            if (n == "t") sb.Append(e.Value);
+            else if (n == "tab" || n == "br") sb.Append(n == "tab" ? '\t' : '\r');
+            else if (n != "instrText" && n != "delText" && n != "pPr" && n != "rPr" && n != "sdtPr")
+            {
+                int start = sb.Length;
+                foreach (var c in e.Elements()) Walk(c, sb, ccs, glossary);
+                if (n == "p") sb.Append('\r');
+                if (n != "sdt") return;
+                var pr = e.Element(W + "sdtPr");
+                var list = pr.Element(W + "comboBox") ?? pr.Element(W + "dropDownList");
+                var cc = new ContentControl { start = start, end = sb.Length, Tag = (string)pr.Element(W + "tag")?.Attribute(W + "val") };
+                cc.Type = pr.Element(W14 + "checkbox") != null ? 8 : list == null ? (pr.Element(W + "text") != null ? 1 : 0) : list.Name.LocalName == "comboBox" ? 3 : 4;
+                cc.DropdownListEntries.AddRange((list?.Elements(W + "listItem") ?? new XElement[0]).Select(i => new ListEntry { Text = (string)i.Attribute(W + "displayText"), Value = (string)i.Attribute(W + "value") }));
+                string ph = (string)pr.Element(W + "placeholder")?.Element(W + "docPart")?.Attribute(W + "val");
+                if (pr.Element(W + "showingPlcHdr") != null) cc.PlaceholderText = new Placeholder { Value = sb.ToString(start, sb.Length - start) };
+                else if (ph != null && glossary.TryGetValue(ph, out var body)) cc.PlaceholderText = new Placeholder { Value = string.Concat(body.Descendants(W + "t").Select(t => t.Value)) };
+                ccs.Add(cc);
             }
         }
 

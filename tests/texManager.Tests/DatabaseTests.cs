@@ -21,14 +21,15 @@ namespace texManager.Tests
         static object Field(object o, string name) => o.GetType().GetField(name, All).GetValue(o);
         object Call(string method, params object[] args) => typeof(Form1).GetMethod(method, All).Invoke(f, args);
         void Click(string handler) => env.Run(() => Call(handler, f, EventArgs.Empty));
+        bool Check(string dir, string table) { bool ok = false; env.Run(() => ok = (bool)Call("CheckDatabase", dir, table)); return ok; }
 
         // Answers Mono's file dialog with a file name (several as "\"a\" \"b\""), every other dialog with Yes.
         void AnswerFile(string path) => env.Answer = (dlg, text) =>
         {
             object owner = dlg.GetType().GetField("owner", All)?.GetValue(dlg);
             if (!(owner is FileDialog)) return DialogResult.Yes;
-            ((ComboBox)Field(owner, "fileNameComboBox")).Text = path;
-            ((Button)Field(owner, "openSaveButton")).PerformClick();
+            ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", All).GetValue(owner)).Text = path;
+            ((Button)typeof(FileDialog).GetField("openSaveButton", All).GetValue(owner)).PerformClick();
             return DialogResult.None;
         };
 
@@ -173,7 +174,7 @@ namespace texManager.Tests
         {
             using (Start())
             {
-                Assert.False((bool)Call("CheckDatabase", env.DbPath, "Fehlt"));
+                Assert.False(Check(env.DbPath, "Fehlt"));
                 Assert.Contains(env.Dialogs, d => d.Contains("Fehlt.adt"));
             }
         }
@@ -187,7 +188,7 @@ namespace texManager.Tests
                 string dir = Path.GetDirectoryName(db);
                 File.Delete(Path.ChangeExtension(db, ".adi"));
 
-                Assert.True((bool)Call("CheckDatabase", dir, "ohneindex"));
+                Assert.True(Check(dir, "ohneindex"));
                 Assert.True(File.Exists(Path.ChangeExtension(db, ".adi")));
                 AssertTags(dir, "ohneindex");
             }
@@ -225,7 +226,8 @@ namespace texManager.Tests
                     object owner = dlg.GetType().GetField("owner", All)?.GetValue(dlg);
                     if (!(owner is FolderBrowserDialog)) return DialogResult.Yes;
                     ((FolderBrowserDialog)owner).SelectedPath = top;
-                    return DialogResult.OK;
+                    dlg.DialogResult = DialogResult.OK;
+                    return DialogResult.None;
                 };
                 Click("Psh_LinkDir");
 

@@ -1,9 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Text;
 using System.Windows.Forms;
+using Advantage.Data.Provider;
 using tManager;
 using Xunit;
 
@@ -16,7 +19,7 @@ namespace texManager.Tests
         TestEnv env;
         Form1 f;
 
-        static object Field(object o, string name) => o.GetType().GetField(name, All).GetValue(o);
+        static object Field(object o, string name, Type t = null) => (t ?? o.GetType()).GetField(name, All).GetValue(o);
         T Ctl<T>(string name) => (T)Field(f, name);
 
         void Click(string handler, EventArgs e = null) =>
@@ -27,13 +30,25 @@ namespace texManager.Tests
         {
             object owner = dlg.GetType().GetField("owner", All)?.GetValue(dlg);
             if (!(owner is FileDialog)) return DialogResult.Yes;
-            ((ComboBox)Field(owner, "fileNameComboBox")).Text = path;
-            ((Button)Field(owner, "openSaveButton")).PerformClick();
+            ((ComboBox)Field(owner, "fileNameComboBox", typeof(FileDialog))).Text = path;
+            ((Button)Field(owner, "openSaveButton", typeof(FileDialog))).PerformClick();
             return DialogResult.None;
         };
 
-        DataTable Gen() => env.Query("select * from tmGenerator order by SORT", env.UserPath);
-        string[] Col(string col) => Gen().Rows.Cast<DataRow>().Select(r => r[col].ToString().Trim()).ToArray();
+        // One column of a table in SORT order (default: tmGenerator in the user folder).
+        string[] Col(string col, string table = "tmGenerator", string folder = null)
+        {
+            var conn = new AdsConnection("data source=" + (folder ?? env.UserPath) + "; ServerType = ADS_LOCAL_SERVER; Shared=TRUE");
+            conn.Open();
+            try
+            {
+                var values = new List<string>();
+                using (IDataReader r = new AdsCommand("select " + col + " from " + table + " order by SORT", conn).ExecuteReader())
+                    while (r.Read()) values.Add(r[0] is byte[] b ? Encoding.UTF8.GetString(b) : r[0].ToString().Trim());
+                return values.ToArray();
+            }
+            finally { conn.Close(); }
+        }
 
         // Database with three top-level blocks, window started, blocks A, B (and C) added as the user does.
         TestEnv Start(int add)
@@ -67,7 +82,7 @@ namespace texManager.Tests
                 Assert.Equal(new[] { "Anrede", "Text" }, Col("BEZ"));
                 Assert.Equal(new[] { "1", "2" }, Col("NR"));
                 Assert.Equal(new[] { "0", "1" }, Col("SORT"));
-                Assert.Equal("Inhalt", System.Text.Encoding.UTF8.GetString((byte[])Gen().Rows[1]["TXT"]));
+                Assert.Equal("Inhalt", Col("TXT")[1]);
             }
         }
 
@@ -142,7 +157,7 @@ namespace texManager.Tests
 
                 Click("psh_NewList_dG");
                 Assert.Empty(f.LV.Items);
-                Assert.Equal(0, Gen().Rows.Count);
+                Assert.Empty(Col("BEZ"));
                 Ctl<TextBox>("vrlName").Text = "";
 
                 Click("PshOpenDok_Click");
@@ -155,7 +170,8 @@ namespace texManager.Tests
                 Assert.Equal("BK", Ctl<TextBox>("vrlShortName").Text);
 
                 // "open last list" (LV context menu) reads the same file again
-                Click("psh_NewList_dG");
+                Select(0);
+                Click("Click_DeleteTb");
                 Click("click_LoadGenList");
                 Assert.Equal(new[] { "Anrede", "Text" }, Col("BEZ"));
             }
@@ -184,13 +200,13 @@ namespace texManager.Tests
                 Click("PshOpenDok_Click");
 
                 Assert.Equal(new[] { "Alt" }, f.LV.Items.Cast<ListViewItem>().Select(i => i.Text));
-                Assert.Equal(f.GeneratorFields, Gen().Columns.Count);
+                Assert.Equal(new[] { "Alt" }, Col("BEZ"));
+                Assert.Equal(new[] { "" }, Col("WORDVRL"));
                 // answered Yes to "save the new structure": the list file now holds the current table
                 string back = Path.Combine(env.Root, "back");
                 using (var zip = Ionic.Zip.ZipFile.Read(gfil)) zip.ExtractAll(back);
-                DataTable t = env.Query("select * from tmGenerator", back);
-                Assert.Equal(f.GeneratorFields, t.Columns.Count);
-                Assert.Equal("Alt", t.Rows.Cast<DataRow>().Single()["BEZ"].ToString().Trim());
+                Assert.Equal(new[] { "" }, Col("WORDVRL", folder: back));
+                Assert.Equal(new[] { "Alt" }, Col("BEZ", folder: back));
             }
         }
 
@@ -222,10 +238,9 @@ namespace texManager.Tests
                 File.WriteAllText(file, "extern");
                 AnswerFile(file);
                 Click("OpenFile_Click");
-                DataRow r = Gen().Rows[1];
-                Assert.Equal("Vertrag", r["BEZ"].ToString().Trim());
-                Assert.Equal("7", r["ART"].ToString().Trim());
-                Assert.Equal("-" + file, r["DOKPFAD"].ToString().Trim());
+                Assert.Equal(new[] { "Anrede", "Vertrag" }, Col("BEZ"));
+                Assert.Equal(new[] { "1", "7" }, Col("ART"));
+                Assert.Equal("-" + file, Col("DOKPFAD")[1]);
                 Assert.Equal(9, f.LV.Items[1].ImageIndex);
             }
         }
@@ -254,10 +269,10 @@ namespace texManager.Tests
                 ToolStripMenuItem item = Ctl<ToolStripMenuItem>("MenuItem1");
                 item.Checked = false;
                 Click("listview_Menu_CheckedChanged");
-                Assert.Equal(new[] { "", "" }, env.Query("select CHK from tbListe", env.UserPath).Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+                Assert.Equal(new[] { "", "" }, Col("CHK", "tbListe"));
                 item.Checked = true;
                 Click("listview_Menu_CheckedChanged");
-                Assert.Equal(new[] { "1", "1" }, env.Query("select CHK from tbListe", env.UserPath).Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+                Assert.Equal(new[] { "1", "1" }, Col("CHK", "tbListe"));
             }
         }
     }

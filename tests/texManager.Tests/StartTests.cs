@@ -98,5 +98,34 @@ namespace texManager.Tests
                 Assert.Single(env.Dialogs);
             }
         }
+
+        [Fact]
+        public void RegisteredWithoutMaintenance_EndsProgram()
+        {
+            using (var env = new TestEnv())
+            {
+                File.WriteAllText(Path.Combine(env.UserPath, "TMRTVER12.DLL"), "");
+                Form1 f = env.Start();
+                Assert.True(f.IsDisposed);
+                Assert.Single(env.Dialogs);
+            }
+        }
+
+        [Fact]
+        public void InstallAndUninstall_AddAndRemoveWordAddIn()
+        {
+            using (var env = new TestEnv())
+            {
+                env.Ini("PFADE", "WORDSTARTUP", "");
+                Form1 f = env.Start(1);
+                Assert.True(f.IsDisposed);
+                string addIn = Path.Combine((string)((dynamic)GlobalMethods.CreateWordApplication()).StartupPath, "tmCPWordCtrl.dotm");
+                Assert.True(File.Exists(addIn));
+
+                f = env.Start(2);
+                Assert.True(f.IsDisposed);
+                Assert.False(File.Exists(addIn));
+            }
+        }
     }
 }

@@ -28,7 +28,7 @@ namespace texManager.Tests
 {
     public sealed class TestEnv : IDisposable
     {
-        public static readonly string WorkDir = Path.GetDirectoryName(typeof(Form1).Assembly.Location);
+        public static readonly string WorkDir = AppDomain.CurrentDomain.BaseDirectory;
         public readonly string Root, UserPath, DbPath;
         public string DbName = "Test";
         public Form1 Form;
@@ -111,7 +111,12 @@ namespace texManager.Tests
             {
                 AdsCommand cmd = new AdsCommand(sql, conn);
                 DataTable dt = new DataTable();
-                using (IDataReader reader = cmd.ExecuteReader()) dt.Load(reader);
+                using (IDataReader reader = cmd.ExecuteReader())
+                {
+                    for (int i = 0; i < reader.FieldCount; i++) dt.Columns.Add(reader.GetName(i), typeof(object));
+                    object[] v = new object[reader.FieldCount];
+                    while (reader.Read()) { reader.GetValues(v); dt.Rows.Add(v); }
+                }
                 return dt;
             }
             finally { conn.Close(); }
@@ -120,8 +125,11 @@ namespace texManager.Tests
         // As Program.Main: new Form1(mode, file), then the window is shown, which runs its Load.
         public Form1 Start(byte mode = 0, string file = "")
         {
-            Form = new Form1(mode, file);
-            Run(() => Form.Show());
+            Run(() =>
+            {
+                Form = new Form1(mode, file);
+                Form.Show();
+            });
             return Form;
         }
 

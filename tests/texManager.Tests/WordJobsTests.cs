@@ -1,5 +1,4 @@
 using System;
-using System.Data;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -153,6 +152,38 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void DocumentCreator_WritesContentControlsAsVariablesOfTheOpenDocument()
+        {
+            Start();
+            try
+            {
+                string sdt = "<w:sdt><w:sdtPr><w:tag w:val=\"{0}\"/>{1}</w:sdtPr><w:sdtContent><w:r><w:t>{2}</w:t></w:r></w:sdtContent></w:sdt>";
+                string body = string.Format(sdt, "+Name", "<w:placeholder><w:docPart w:val=\"P1\"/></w:placeholder><w:text/>", "Muster") + string.Format(sdt, "+Ort", "<w:showingPlcHdr/><w:text/>", "Ort eingeben")
+                    + string.Format(sdt, "+Agb", "<w14:checkbox><w14:checked w14:val=\"1\"/></w14:checkbox>", "\u2612");
+                string docx = Path.Combine(env.Root, "Vorlage.docx");
+                using (var zip = new Ionic.Zip.ZipFile())
+                {
+                    string ns = "xmlns:w=\"http://schemas.openxmlformats.org/wordprocessingml/2006/main\" xmlns:w14=\"http://schemas.microsoft.com/office/word/2010/wordml\"";
+                    zip.AddEntry("word/document.xml", "<w:document " + ns + "><w:body><w:p>" + body + "</w:p></w:body></w:document>");
+                    zip.AddEntry("word/glossary/document.xml", "<w:glossaryDocument " + ns + "><w:docParts><w:docPart><w:docPartPr><w:name w:val=\"P1\"/></w:docPartPr><w:docPartBody><w:p><w:r><w:t>Name eingeben</w:t></w:r></w:p></w:docPartBody></w:docPart></w:docParts></w:glossaryDocument>");
+                    zip.Save(docx);
+                }
+                env.Answer = (dlg, text) =>
+                {
+                    object owner = dlg.GetType().GetField("owner", All)?.GetValue(dlg);
+                    if (!(owner is FileDialog)) return DialogResult.Yes;
+                    ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", All).GetValue(owner)).Text = docx;
+                    ((Button)typeof(FileDialog).GetField("openSaveButton", All).GetValue(owner)).PerformClick();
+                    return DialogResult.None;
+                };
+                Click("mnu_wordformact");
+                dynamic vars = word.ActiveDocument.Variables;
+                Assert.Equal(new[] { "Muster", " ", "TRUE" }, new[] { "Name", "Ort", "Agb" }.Select(n => (string)vars[n].Value));
+            }
+            finally { End(); }
+        }
+
+        [Fact]
         public void ExcelJob_TicksTheRowsTheSheetMarks()
         {
             Start();
@@ -165,8 +196,8 @@ namespace texManager.Tests
                 File.WriteAllLines(csv, new[] { "Titel;TB-ID;TB-SELECT", "Alpha;A;X", "Beta;B;", "Ende;;" });
                 xl.ActiveWorkbook = new Excel.Workbook(csv);
                 Click("click_ExcelCreator");
-                var chk = env.Query("select KURZBEZ, CHK from tmGenerator order by SORT", env.UserPath).Rows.Cast<DataRow>();
-                Assert.Equal(new[] { "A:1", "B:0" }, chk.Select(r => r[0].ToString().Trim() + ":" + r[1].ToString().Trim()));
+                // the job refreshes the list from tmGenerator
+                Assert.Equal(new[] { "A:True", "B:False" }, f.LV.Items.Cast<ListViewItem>().Select(i => i.Text + ":" + i.Checked));
             }
             finally { Office.RunningObjects.Revoke(xl); End(); }
         }
