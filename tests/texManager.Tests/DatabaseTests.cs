@@ -47,7 +47,7 @@ namespace texManager.Tests
 
         string Doc(string name, string text)
         {
-            string file = Path.Combine(env.Root, name);
+            string file = Path.Combine(env.DbPath, name);
             File.WriteAllText(file, text);
             return file;
         }
@@ -82,7 +82,7 @@ namespace texManager.Tests
                 Doc("a1.docx", "Alpha");
                 Doc("a2.docx", "Beta");
                 f.TV.SelectedNode = f.TV.Nodes[0].Nodes[0];
-                AnswerFile(Path.Combine(env.Root, "\"a1.docx\" \"a2.docx\""));
+                AnswerFile("\"a1.docx\" \"a2.docx\"");
                 Click("Psh_ImportDocs");
 
                 DataRow[] rows = Rows("where PARNR = " + kat);

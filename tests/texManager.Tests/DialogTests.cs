@@ -44,6 +44,7 @@ namespace texManager.Tests
                 node.Expand();
                 node = node.Nodes.Cast<TreeNode>().First(n => n.Text == part);
             }
+            node.Expand();
             f.TV.SelectedNode = node;
             return node;
         }
@@ -91,7 +92,7 @@ namespace texManager.Tests
             using (var env = Library(out int kat, out int tb))
             {
                 Form1 f = env.Form;
-                Select(f, "Briefe");
+                Select(f, "Briefe/Gruss");
                 env.Answer = (d, text) => text.Contains("already exists") ? DialogResult.No : DialogResult.Yes;
                 On<EditTb>(env, d =>
                 {
