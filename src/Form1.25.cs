@@ -96,8 +96,8 @@ namespace tManager
             switch (e.KeyCode)
             {
                 case Keys.Escape:
-                    // Generierung und Vorschau fragen lEscape nach DoEvents ab
-                    lEscape = true;
+                    // Generierung und Vorschau (nur dann ist KeyPreview an) fragen lEscape nach DoEvents ab
+                    lEscape = KeyPreview;
                     break;
                 case Keys.Delete:
                     Click_Edit_Del(sender, e);
@@ -161,16 +161,14 @@ namespace tManager
             string cDatei = Globals.cUserPath + "\\tm_Form.wdf";
             File.Delete(cDatei);
 
-            dynamic dynFormDesigner;
-            try
-            {
-                dynFormDesigner = Microsoft.VisualBasic.Interaction.CreateObject("tmFormular.Server");
-            }
-            catch
+            // wie Click_Edit_Edit: Formular-Designer, hier für ein neues Formular
+            Type ta = Office.RunningObjects.GetTypeFromProgID("tmFormular.Server");
+            if (ta == null)
             {
                 MessageBox.Show(rm.GetString("msg_form_not_working"), rm.GetString("msg_information"));
                 return;
             }
+            dynamic dynFormDesigner = Activator.CreateInstance(ta);
             dynFormDesigner.EditForm("");
             Application.DoEvents();
             dynFormDesigner.FormShow();

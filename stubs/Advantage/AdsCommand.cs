@@ -6,6 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Data;
 using System.Data.Common;
+using System.IO;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Mono.Data.Sqlite;
@@ -50,6 +51,7 @@ namespace Advantage.Data.Provider
 			bool direct = CommandType == CommandType.TableDirect;
 			var q = new SqlText(CommandText, direct);
 			string folder = connection.CheckedFolder;
+			q.MakeFile(folder);
 			var reader = Store.Run(folder, direct ? "[" + CommandText.Trim() + "]" : CommandText, s => q.Execute(s, parameters));
 			reader.Connection = connection;
 			reader.Folder = folder;
@@ -104,7 +106,7 @@ namespace Advantage.Data.Provider
 		const string Id = @"(\[[^\]]+\]|[\w$]+)";
 		readonly string sql, list, a, b;
 		readonly string table;   // the one table a SELECT reads, so its rows can be written back
-		readonly int kind;       // 0 query, 1 other statement, 2 INSERT ... SELECT *, 3 ADD COLUMN ... AutoInc
+		readonly int kind;       // 0 query, 1 other statement, 2 INSERT ... SELECT *, 3 ADD COLUMN ... AutoInc, 4 CREATE TABLE (a new file)
 
 		internal SqlText(string text, bool tableDirect)
 		{
@@ -137,6 +139,10 @@ namespace Advantage.Data.Provider
 			{
 				a = Name(g.Groups[1].Value); b = Name(g.Groups[2].Value); kind = 2;
 			}
+			else if ((g = Regex.Match(s, @"^create\s+table\s+" + Id + @"(.*)$", O)).Success)
+			{
+				a = Name(g.Groups[1].Value); b = g.Groups[2].Value; kind = 4;
+			}
 			else if ((g = Regex.Match(s, @"^select\s+(.*?)\s+from\s+" + Id + @"(.*)$", O)).Success)
 			{
 				var items = SplitList(g.Groups[1].Value);
@@ -153,6 +159,14 @@ namespace Advantage.Data.Provider
 			}
 			else kind = 1;
 			sql = s;
+		}
+
+		// CREATE TABLE: the table's file is made empty first, so that it is attached like every other table.
+		internal void MakeFile(string folder)
+		{
+			if (kind != 4) return;
+			string file = Path.Combine(folder, Path.HasExtension(a) ? a : a + ".adt");
+			if (!File.Exists(file)) File.WriteAllBytes(file, new byte[0]);
 		}
 
 		// "[dir\Texte.adt]" -> "Texte"; "Texte_LF.tmf" stays.
@@ -186,6 +200,8 @@ namespace Advantage.Data.Provider
 					.Where(c => c != pk && source.Contains(c, StringComparer.OrdinalIgnoreCase)).Select(c => "[" + c + "]"));
 				return new AdsExtendedReader(s.Exec("INSERT INTO [" + a + "] (" + cols + ") SELECT " + cols + " FROM [" + b + "]"));
 			}
+			if (kind == 4)
+				return new AdsExtendedReader(s.Exec("CREATE TABLE " + s.Alias(a) + ".[" + a + "]" + b));
 			if (kind == 3)
 			{
 				string al = s.Alias(a);

@@ -239,19 +239,45 @@ namespace texManager.Tests
             }
         }
 
+        // A table of the old 20-field layout with a combination text (ART 2) holding its list as "name|NR;...".
+        string OldDb()
+        {
+            string dir = Path.Combine(env.Root, "alt");
+            Directory.CreateDirectory(dir);
+            foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                File.Copy(Path.Combine(TestEnv.WorkDir, "tmnew" + ext), Path.Combine(dir, "alt" + ext));
+            foreach (string col in new[] { "COMMENT", "HIDDEN", "PH", "DL" })
+                TestEnv.Sql(dir, "ALTER TABLE [alt] DROP COLUMN " + col);
+            TestEnv.Sql(dir, "INSERT INTO [alt] (NR, NF, PARNR, TXTFLD, BEZ, ART) VALUES (1, 1, -1, 'X', 'Anrede', '1')");
+            TestEnv.Sql(dir, "INSERT INTO [alt] (NR, NF, PARNR, TXTFLD, BEZ, ART, TXT) VALUES (5, 2, -1, 'X', 'Kombi', '2', :txt)",
+                "txt", Encoding.ASCII.GetBytes("+Anrede|1"));
+            return dir;
+        }
+
+        [Fact]
+        public void OpenOldDatabase_IsMigratedToNewLayout()
+        {
+            using (Start())
+            {
+                string dir = OldDb();
+                AnswerFile(Path.Combine(dir, "alt.adt"));
+                Click("Click_PshChangeDb");
+
+                DataTable t = env.Query("select * from [alt] order by NR", dir);
+                Assert.Equal(24, t.Columns.Count);
+                Assert.Equal(new[] { "Anrede", "Kombi" }, t.Rows.Cast<DataRow>().Select(r => r["BEZ"].ToString().Trim()));
+                Assert.Equal("PK", Encoding.ASCII.GetString((byte[])t.Rows[1]["TXT"], 0, 2));
+                AssertTags(dir, "alt");
+                Assert.Equal(new[] { "Anrede", "Kombi" }, Children(f.TV.Nodes[0]));
+            }
+        }
+
         [Fact]
         public void UpdateOldDatabase_LeavesBackup_ConvertsCombinationLists()
         {
             using (Start())
             {
-                string dir = Path.Combine(env.Root, "alt");
-                Directory.CreateDirectory(dir);
-                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
-                    File.Copy(Path.Combine(TestEnv.WorkDir, "tmnew" + ext), Path.Combine(dir, "alt" + ext));
-                foreach (string col in new[] { "COMMENT", "HIDDEN", "PH", "DL" })
-                    TestEnv.Sql(dir, "ALTER TABLE [alt] DROP COLUMN " + col);
-                TestEnv.Sql(dir, "INSERT INTO [alt] (NR, NF, PARNR, TXTFLD, BEZ, ART, TXT) VALUES (5, 1, -1, 'X', 'Kombi', '2', :txt)",
-                    "txt", Encoding.ASCII.GetBytes("+Anrede|1;Gruss|2"));
+                string dir = OldDb();
                 AnswerFile(Path.Combine(dir, "alt.adt"));
                 Click("Psh_UpdateTextDb");
 

@@ -22,16 +22,23 @@ namespace texManager.Tests
             if (c is ToolStripItem item) item.PerformClick(); else ((Button)c).PerformClick();
         }
 
-        // Answers the first modal window of type T with act (which clicks its buttons); others as env.Answer did.
+        // Answers the first modal window of type T with act (which clicks its buttons, after the answering tick, so
+        // that its own message boxes get answered); others as env.Answer did.
         static void On<T>(TestEnv env, Action<T> act) where T : Form
         {
             var before = env.Answer;
             bool done = false;
             env.Answer = (f, text) =>
             {
-                if (f is T t && !done) { done = true; act(t); return DialogResult.None; }
+                if (f is T t && !done) { done = true; t.BeginInvoke((Action)(() => act(t))); return DialogResult.None; }
                 return f is T ? DialogResult.None : before(f, text);
             };
+        }
+
+        static void Tab(EditTb d, string page)
+        {
+            var tabs = Get<TabControl>(d, "tabCtrl");
+            tabs.SelectedTab = tabs.TabPages.Cast<TabPage>().First(p => p.Name == page);
         }
 
         static void Type(Form1 f, string text) => ((TextBox)f.tmEditor1.Controls[0]).Text = text;
@@ -48,6 +55,8 @@ namespace texManager.Tests
             f.TV.SelectedNode = node;
             return node;
         }
+
+        static string Text(object blob) => blob is byte[] b ? System.Text.Encoding.UTF8.GetString(b) : "";
 
         static TestEnv Library(out int kat, out int tb)
         {
@@ -72,7 +81,14 @@ namespace texManager.Tests
                     Get<TextBox>(d, "Kurzbez").Text = "AN";
                     Get<TextBox>(d, "Schlagwort").Text = "Brief";
                     Type(f, "Sehr geehrte Damen und Herren");
+                    Tab(d, "tabPage4");
+                    Click(d, "btnAnhang");
                     Click(d, "PshSave");
+                });
+                On<Attachment>(env, d =>
+                {
+                    d.lbFiles.Items.Add("/tmp/anlage.pdf");
+                    Click(d, "PshOk");
                 });
                 env.Run(() => Click(f, "NewTbMenuItem"));
 
@@ -81,7 +97,8 @@ namespace texManager.Tests
                 Assert.Equal("X", row["TXTFLD"].ToString());
                 Assert.Equal("AN", row["KUERZEL"].ToString().TrimEnd());
                 Assert.Equal("Brief", row["SW"].ToString().TrimEnd());
-                Assert.Contains("Sehr geehrte", System.Text.Encoding.UTF8.GetString((byte[])row["TXT"]));
+                Assert.Equal("/tmp/anlage.pdf|", row["COMMENT"].ToString());
+                Assert.Contains("Sehr geehrte", Text(row["TXT"]));
                 Assert.Contains(Select(f, "Briefe").Nodes.Cast<TreeNode>(), n => n.Text == "Anrede" && n.Tag.ToString() == row["NR"].ToString());
             }
         }
@@ -105,6 +122,337 @@ namespace texManager.Tests
 
                 Assert.Contains(env.Dialogs, d => d.Contains("already exists"));
                 Assert.Equal(2, env.Query("select * from [Test]").Rows.Count);
+            }
+        }
+
+        static TestEnv Versioned(out int tb)
+        {
+            var env = new TestEnv();
+            env.CreateDatabase();
+            int kat = env.AddCategory("Briefe");
+            tb = env.AddBlock(kat, "Gruss", "GR", "Alt");
+            env.Ini("OPTIONEN", "SAVEVERSION", "1");
+            env.Start();
+            return env;
+        }
+
+        static void EditAndSave(TestEnv env, string text, Action<EditTb> more = null)
+        {
+            Form1 f = env.Form;
+            Select(f, "Briefe/Gruss");
+            On<EditTb>(env, d =>
+            {
+                more?.Invoke(d);
+                Type(f, text);
+                Click(d, "PshSave");
+            });
+            env.Run(() => Click(f, "EditMenuItem"));
+        }
+
+        [Fact]
+        public void EditBlock_SaveWithVersioning_LeavesVersionRow_AndLocksWhileOpen()
+        {
+            using (var env = Versioned(out int tb))
+            {
+                string lockedBy = null;
+                EditAndSave(env, "Neu", d => lockedBy = env.Query("select BENUTZER from [Test] where NR = " + tb).Rows[0][0].ToString());
+
+                Assert.Equal(Environment.UserName, lockedBy.TrimEnd());
+                DataRow row = env.Query("select * from [Test] where NR = " + tb).Rows[0];
+                Assert.Equal("", row["BENUTZER"].ToString().Trim());
+                Assert.Contains("Neu", Text(row["TXT"]));
+                DataRow vs = env.Query("select * from [Test_VS] where TBNR = " + tb).Rows.Cast<DataRow>().Single();
+                Assert.Equal("Alt", Text(vs["TXT"]));
+            }
+        }
+
+        [Fact]
+        public void Versions_AreLimitedToTen_OldestIsReplaced()
+        {
+            using (var env = Versioned(out int tb))
+            {
+                for (int i = 1; i <= 10; i++)
+                    TestEnv.Sql(env.DbPath, "INSERT INTO [Test_VS] (TBNR, DATUM, TXT) VALUES (:tbnr, :datum, :txt)",
+                        "tbnr", tb, "datum", new DateTime(2020, 1, i), "txt", System.Text.Encoding.UTF8.GetBytes("V" + i));
+                EditAndSave(env, "Neu");
+
+                var texts = env.Query("select * from [Test_VS] where TBNR = " + tb).Rows.Cast<DataRow>().Select(r => Text(r["TXT"])).ToList();
+                Assert.Equal(10, texts.Count);
+                Assert.DoesNotContain("V1", texts);
+                Assert.Contains("Alt", texts);
+            }
+        }
+
+        [Fact]
+        public void VersionsTab_LoadsBackAndDeletes()
+        {
+            using (var env = Versioned(out int tb))
+            {
+                TestEnv.Sql(env.DbPath, "INSERT INTO [Test_VS] (TBNR, DATUM, TXT) VALUES (:tbnr, :datum, :txt)",
+                    "tbnr", tb, "datum", new DateTime(2020, 1, 1), "txt", System.Text.Encoding.UTF8.GetBytes("Damals"));
+                Form1 f = env.Form;
+                Select(f, "Briefe/Gruss");
+                string loaded = null, back = null;
+                On<EditTb>(env, d =>
+                {
+                    Tab(d, "tabPage2");
+                    var list = Get<ListView>(d, "vsLV");
+                    list.Items[0].Selected = true;
+                    Click(d, "PshImportActVersion");
+                    loaded = f.tmEditor1.Controls[0].Text;
+                    Click(d, "PshActVersion");
+                    back = f.tmEditor1.Controls[0].Text;
+                    Click(d, "pshDelete");
+                    Click(d, "PshAbort");
+                });
+                env.Run(() => Click(f, "EditMenuItem"));
+
+                Assert.Contains("Damals", loaded);
+                Assert.Contains("Alt", back);
+                Assert.Empty(env.Query("select * from [Test_VS]").Rows);
+            }
+        }
+
+        [Fact]
+        public void Dependencies_ChosenInDependenceDialog_AreSavedAsNameNumberPairs()
+        {
+            using (var env = new TestEnv())
+            {
+                env.CreateDatabase();
+                int kat = env.AddCategory("Briefe");
+                int tb = env.AddBlock(kat, "Gruss", "GR", "Alt");
+                int datum = env.AddBlock(-1, "Datum", "DA", "heute");
+                int ort = env.AddBlock(-1, "Ort", "OR", "Berlin");
+                env.Start();
+                On<Dependence>(env, d =>
+                {
+                    var tv = Get<TreeView>(d, "TV");
+                    foreach (string name in new[] { "Datum", "Ort" })
+                    {
+                        tv.SelectedNode = tv.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == name);
+                        Click(d, "InsertTbToLst");
+                    }
+                    Click(d, "pshSave");
+                });
+                EditAndSave(env, "Alt", d =>
+                {
+                    Tab(d, "tabPage3");
+                });
+
+                Assert.Equal("Datum|" + datum + "|Ort|" + ort, env.Query("select ABHAENG from [Test] where NR = " + tb).Rows[0][0].ToString().TrimEnd());
+            }
+        }
+
+        [Fact]
+        public void Combination_SavedFromKombitext_HoldsItsBlocks()
+        {
+            using (var env = Library(out int kat, out int tb))
+            {
+                Form1 f = env.Form;
+                Select(f, "Briefe");
+                On<Kombitext>(env, d =>
+                {
+                    var tv = Get<TreeView>(d, "TV");
+                    TreeNode briefe = tv.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Briefe");
+                    briefe.Expand();
+                    tv.SelectedNode = briefe.Nodes.Cast<TreeNode>().First(n => n.Text == "Gruss");
+                    Click(d, "InsertTbToLst");
+                    Get<TextBox>(d, "Bez").Text = "Schluss";
+                    Click(d, "pshSave");
+                });
+                env.Run(() => Click(f, "NewTbListMenuItem"));
+
+                DataRow row = env.Query("select * from [Test] where BEZ = 'Schluss'").Rows.Cast<DataRow>().Single();
+                Assert.Equal("2", row["ART"].ToString());
+                Assert.Equal(kat, Convert.ToInt32(row["PARNR"]));
+                string dir = Path.Combine(env.Root, "kombi");
+                using (var zip = Ionic.Zip.ZipFile.Read(new MemoryStream((byte[])row["TXT"])))
+                    zip.ExtractAll(dir);
+                Assert.Equal(new[] { tb.ToString() }, env.Query("select NR from tbListe", dir).Rows.Cast<DataRow>().Select(r => r[0].ToString()));
+            }
+        }
+
+        [Fact]
+        public void Search_FindsBlockByEachField_AndSelectingSelectsTheNode()
+        {
+            using (var env = new TestEnv())
+            {
+                env.CreateDatabase();
+                int kat = env.AddCategory("Briefe");
+                int tb = env.AddBlock(kat, "Gruss", "GR", "Mit freundlichen Gruessen");
+                env.AddBlock(kat, "Datum", "DA", "heute");
+                TestEnv.Sql(env.DbPath, "UPDATE [Test] SET SW = 'Abschluss', SEARCH = :s WHERE NR = :nr",
+                    "s", System.Text.Encoding.UTF8.GetBytes("Mit freundlichen Gruessen"), "nr", tb);
+                Form1 f = env.Start();
+                Select(f, "Briefe");
+                var hits = new System.Collections.Generic.List<string>();
+                On<Suchen>(env, d =>
+                {
+                    var list = Get<ListView>(d, "lvSuche");
+                    foreach (var search in new[] { "rdBez:GRU", "rdKurzBez:GR", "rdSchlag:ABSCH", "rdVollTxt:FREUNDLICH" })
+                    {
+                        Get<RadioButton>(d, search.Split(':')[0]).Checked = true;
+                        d.Suche.Text = search.Split(':')[1];
+                        hits.Add(string.Join(",", list.Items.Cast<ListViewItem>().Select(i => i.Text)));
+                    }
+                    list.Items[0].Selected = true;
+                    Click(d, "btnSelect");
+                });
+                env.Run(() => Click(f, "SearchMenuItem"));
+
+                Assert.Equal(new[] { "Gruss", "Gruss", "Gruss", "Gruss" }, hits);
+                Assert.Equal(tb.ToString(), f.TV.SelectedNode.Tag.ToString());
+            }
+        }
+
+        [Fact]
+        public void Settings_AfterPassword_AreStoredAndInEffectAfterRestart()
+        {
+            using (var env = new TestEnv())
+            {
+                env.CreateDatabase();
+                env.Ini("Optionen", "PASSWORT", "0" + Kodierung.Encrypt("GEHEIM"));
+                env.Ini("SEARCH", "MAXWIN", "1");
+                Form1 f = env.Start();
+                Assert.False(f.lCatSort);
+                bool winMax = false;
+                On<Passwort>(env, d =>
+                {
+                    d.Code.Text = "GEHEIM";
+                    Click(d, "PshOk");
+                });
+                On<Einstellungen>(env, d =>
+                {
+                    winMax = Get<CheckBox>(d, "chkWinMax").Checked;
+                    Get<CheckBox>(d, "chkTVSort").Checked = true;
+                    Click(d, "PshClose");
+                });
+                env.Run(() => Click(f, "SettingMenuItem"));
+                env.Run(() => f.Close());
+
+                Assert.True(winMax);
+                Assert.Equal("1", env.IniRead("OPTIONEN", "CATSORT"));
+                Assert.True(env.Start().lCatSort);
+            }
+        }
+
+        [Fact]
+        public void Settings_WithWrongPassword_AreRefused()
+        {
+            using (var env = new TestEnv())
+            {
+                env.CreateDatabase();
+                env.Ini("Optionen", "PASSWORT", "0" + Kodierung.Encrypt("GEHEIM"));
+                Form1 f = env.Start();
+                On<Passwort>(env, d =>
+                {
+                    d.Code.Text = "FALSCH";
+                    Click(d, "PshOk");
+                });
+                bool opened = false;
+                On<Einstellungen>(env, d => { opened = true; d.Close(); });
+                env.Run(() => Click(f, "SettingMenuItem"));
+
+                Assert.Contains(env.Dialogs, d => d.Contains("Wrong password"));
+                Assert.False(opened);
+            }
+        }
+
+        [Fact]
+        public void Registration_RefusesEveryKey()
+        {
+            using (var env = new TestEnv())
+            {
+                Form1 f = env.Start();
+                string status = null;
+                On<Registrierung>(env, d =>
+                {
+                    Get<TextBox>(d, "RegKey").Text = "1234-5678-9ABC";
+                    Click(d, "PshOk");
+                    status = Get<Label>(d, "lblStatus").Text;
+                    d.Close();
+                });
+                env.Run(() => Click(f, "RegisterMenuItem"));
+
+                Assert.Contains("not valid", status);
+                Assert.False(File.Exists(Path.Combine(env.UserPath, "TMRTVER12.DLL")));
+                Assert.Equal("", env.IniRead("REGDATA", "MAINTDAT"));
+            }
+        }
+
+        [Fact]
+        public void About_ShowsVersion()
+        {
+            using (var env = new TestEnv())
+            {
+                Form1 f = env.Start();
+                env.Run(() => Click(f, "infoToolStripMenuItem"));
+                Assert.Contains(env.Dialogs, d => d.StartsWith("Info: " + Globals.texVersion));
+            }
+        }
+
+        [Fact]
+        public void SavedWindowPosition_IsRestoredAtNextStart()
+        {
+            using (var env = new TestEnv())
+            {
+                Form1 f = env.Start();
+                f.WindowState = FormWindowState.Normal;
+                f.Bounds = new System.Drawing.Rectangle(40, 30, 900, 650);
+                env.Run(() => Click(f, "SaveWinMenuItem"));
+                env.Run(() => f.Close());
+
+                Assert.Equal(new System.Drawing.Rectangle(40, 30, 900, 650), env.Start().Bounds);
+            }
+        }
+
+        [Fact]
+        public void NewCategory_IsAddedUnderTheSelectedOne_AndRenamed()
+        {
+            using (var env = Library(out int kat, out int tb))
+            {
+                Form1 f = env.Form;
+                Select(f, "Briefe");
+                On<NewCat>(env, d => { d.Bez.Text = "Vertraege"; Click(d, "PshOk"); });
+                env.Run(() => Click(f, "NewCatMenuItem"));
+
+                DataRow row = env.Query("select * from [Test] where BEZ = 'Vertraege'").Rows.Cast<DataRow>().Single();
+                Assert.Equal(kat, Convert.ToInt32(row["PARNR"]));
+                Assert.Equal("", row["TXTFLD"].ToString().Trim());
+                Select(f, "Briefe/Vertraege");
+                On<NewCat>(env, d => { d.Bez.Text = "Vertraege alt"; Click(d, "PshOk"); });
+                env.Run(() => Click(f, "EditMenuItem"));
+
+                Assert.Equal("Vertraege alt", env.Query("select BEZ from [Test] where NR = " + row["NR"]).Rows[0][0].ToString().TrimEnd());
+                Assert.Equal("Vertraege alt", f.TV.SelectedNode.Text);
+            }
+        }
+
+        [Fact]
+        public void DocumentList_ShowsTheGeneratorListsUsingTheBlock()
+        {
+            using (var env = Library(out int kat, out int tb))
+            {
+                string listDir = Path.Combine(env.Root, "list"), gfil = Path.Combine(env.Root, "Listen");
+                Directory.CreateDirectory(listDir);
+                Directory.CreateDirectory(gfil);
+                foreach (string ext in new[] { ".adt", ".adm", ".adi", ".xml" })
+                    File.Copy(Path.Combine(TestEnv.WorkDir, "tmGenerator" + ext), Path.Combine(listDir, "tmGenerator" + ext));
+                TestEnv.Sql(listDir, "INSERT INTO tmGenerator (TBNR, SORT, BEZ, DBNAME, NR) VALUES (1, 1, 'Gruss', 'Test', :nr)", "nr", tb);
+                using (var zip = new Ionic.Zip.ZipFile())
+                {
+                    foreach (string file in Directory.GetFiles(listDir)) zip.AddFile(file, "");
+                    zip.Save(Path.Combine(gfil, "Angebot.gfil"));
+                }
+                env.Ini("GENERATOR", "GENLISTPATH", gfil);
+                Form1 f = env.Form;
+                Select(f, "Briefe/Gruss");
+                string shown = null;
+                On<EditTb>(env, d => { Click(d, "PshDokListe"); Click(d, "PshAbort"); });
+                On<DocListe>(env, d => { shown = string.Join(",", d.LV.Items.Cast<ListViewItem>().Select(i => i.Text)); d.Close(); });
+                env.Run(() => Click(f, "EditMenuItem"));
+
+                Assert.Equal("Angebot.gfil", shown);
             }
         }
     }

@@ -31,7 +31,8 @@ namespace texManager.Tests
             object owner = dlg.GetType().GetField("owner", All)?.GetValue(dlg);
             if (!(owner is FileDialog)) return DialogResult.Yes;
             ((ComboBox)Field(owner, "fileNameComboBox", typeof(FileDialog))).Text = path;
-            ((Button)Field(owner, "openSaveButton", typeof(FileDialog))).PerformClick();
+            // clicked from the message loop, so that a message it raises is answered as well
+            dlg.BeginInvoke((Action)((Button)Field(owner, "openSaveButton", typeof(FileDialog))).PerformClick);
             return DialogResult.None;
         };
 

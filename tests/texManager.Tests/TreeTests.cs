@@ -102,6 +102,30 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void SelectingACombination_ShowsItsListInsteadOfText()
+        {
+            // a combination text (ART 2) keeps a zipped tbListe in TXT
+            string dir = Path.Combine(env.Root, "kombi");
+            Directory.CreateDirectory(dir);
+            foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                File.Copy(Path.Combine(TestEnv.WorkDir, "tbListe" + ext), Path.Combine(dir, "tbListe" + ext));
+            TestEnv.Sql(dir, "INSERT INTO tbListe (TBNR, SORT, BEZ, NR) VALUES (1, 1, 'Anrede', :nr)", "nr", anrede);
+            string zip = Path.Combine(env.Root, "kombi.zip");
+            using (var z = new Ionic.Zip.ZipFile())
+            {
+                foreach (string file in Directory.GetFiles(dir)) z.AddFile(file, "");
+                z.Save(zip);
+            }
+            env.AddRow(briefe, "X", "Kombi", "KB", File.ReadAllBytes(zip), "2");
+
+            Expand("Briefe");
+            Select(N("Briefe", "Kombi"));
+            Assert.True(f.KbLV.Visible);
+            Assert.False(f.tmEditor1.Visible);
+            Assert.Equal(new[] { "Anrede" }, f.KbLV.Items.Cast<ListViewItem>().Select(i => i.Text.Trim()));
+        }
+
+        [Fact]
         public void ExpandAll_LoadsTheWholeBranch()
         {
             Select(f.TV.Nodes[0]);
@@ -317,8 +341,11 @@ namespace texManager.Tests
         }
 
         [Fact]
-        public void EscapeInTree_SetsTheAbortFlagGenerationPolls()
+        public void EscapeInTree_SetsTheAbortFlagOnlyWhileGenerating()
         {
+            Call("TV_KeyDown", f.TV, new KeyEventArgs(Keys.Escape));
+            Assert.False((bool)Field("lEscape"));
+            f.KeyPreview = true;   // as while generating
             Call("TV_KeyDown", f.TV, new KeyEventArgs(Keys.Escape));
             Assert.True((bool)Field("lEscape"));
         }
