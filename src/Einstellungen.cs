@@ -1333,14 +1333,13 @@ namespace tManager
 				string cFile="";
 				if (cTmp.Length >= 2 && n > 1)
 				{
-					cFile = cTmp.Substring(1).ToUpper();
-					if (cFile.Contains(Globals.cVkpPfad.ToUpper()))
+					cFile = cTmp.Substring(1);
+					if (cFile.ToUpper().Contains(Globals.cVkpPfad.ToUpper()))
 					{
 						// This cuts off the link folder and its separator, which leaves a path
 						// relative to that folder. Example: with folder "C:\VKP" (n = 6) and
 						// WORDVRL "XC:\VKP\SUB\A.RTF", cFile becomes "C:\VKP\SUB\A.RTF", and
-						// Substring(7) gives "SUB\A.RTF". The result is in upper case because
-						// cFile was uppercased for the comparison.
+						// Substring(7) gives "SUB\A.RTF"; only the comparison ignores case.
 						cFile = cFile.Substring(n + 1);
 						// The new marker is "$" when GetVkpCheck accepts the original entry and
 						// "+" otherwise. The relative path follows the marker.

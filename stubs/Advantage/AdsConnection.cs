@@ -1,6 +1,6 @@
 // Replaces AdsConnection of the Advantage .NET provider (Advantage.Data.Provider): the connection's
 // "data source" is a folder of free tables; each <table>.adt there is an SQLite file holding that table,
-// with empty .adm/.adi companions beside it. Every operation opens SQLite, attaches the table files it names,
+// with an empty .adm companion beside it and an empty .adi once an index tag is made. Every operation opens SQLite, attaches the table files it names,
 // runs and closes again, so no SQLite lock is held between calls.
 using System;
 using System.Collections.Generic;
@@ -84,11 +84,8 @@ namespace Advantage.Data.Provider
 					var old = Query("SELECT name FROM " + a + ".sqlite_master WHERE type='table' AND name NOT LIKE 'sqlite%' AND name <> '__ads_index'");
 					if (old.Count == 1 && !string.Equals((string)old[0][0], table, StringComparison.OrdinalIgnoreCase))
 						Exec("ALTER TABLE " + a + ".[" + old[0][0] + "] RENAME TO [" + table + "]");
-					foreach (string ext in new[] { ".adm", ".adi" })
-					{
-						string c = Path.ChangeExtension(file, ext);
-						if (Path.GetExtension(file).Equals(".adt", StringComparison.OrdinalIgnoreCase) && !File.Exists(c)) File.WriteAllBytes(c, new byte[0]);
-					}
+					string c = Path.ChangeExtension(file, ".adm");
+					if (Path.GetExtension(file).Equals(".adt", StringComparison.OrdinalIgnoreCase) && !File.Exists(c)) File.WriteAllBytes(c, new byte[0]);
 				}
 			}
 			catch { Db.Dispose(); throw; }

@@ -9,6 +9,7 @@ using System.Data.Common;
 using System.Globalization;
 using System.Linq;
 using System.Text;
+using System.IO;
 using System.Text.RegularExpressions;
 using System.Threading;
 using Mono.Data.Sqlite;
@@ -268,6 +269,8 @@ namespace Advantage.Data.Provider
 			Run(s =>
 			{
 				string a = s.Alias(table);
+				string adi = Path.ChangeExtension(Store.Resolve(Folder, table, out _), ".adi");
+				if (!File.Exists(adi)) File.WriteAllBytes(adi, new byte[0]);
 				s.Exec("CREATE TABLE IF NOT EXISTS " + a + ".__ads_index (tag TEXT PRIMARY KEY COLLATE NOCASE, expr TEXT)");
 				return s.Exec("INSERT OR REPLACE INTO " + a + ".__ads_index (tag, expr) VALUES (:t, :e)", ":t", tag.Trim(), ":e", expression);
 			});

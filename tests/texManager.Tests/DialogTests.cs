@@ -273,7 +273,7 @@ namespace texManager.Tests
         }
 
         [Fact]
-        public void Search_FindsBlockByEachField_AndSelectingSelectsTheNode()
+        public void Search_FindsBlockByEachField_InsertsIntoWord_AndSelectingSelectsTheNode()
         {
             using (var env = new TestEnv())
             {
@@ -283,6 +283,10 @@ namespace texManager.Tests
                 env.AddBlock(kat, "Datum", "DA", "heute");
                 TestEnv.Sql(env.DbPath, "UPDATE [Test] SET SW = 'Abschluss', SEARCH = :s WHERE NR = :nr",
                     "s", System.Text.Encoding.UTF8.GetBytes("Mit freundlichen Gruessen"), "nr", tb);
+                if (Office.RunningObjects.IsRunning("Word.Application"))
+                    ((dynamic)Office.RunningObjects.GetActiveObject("Word.Application")).Quit();
+                dynamic word = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("Word.Application"));
+                word.Documents.Add();
                 Form1 f = env.Start();
                 Select(f, "Briefe");
                 var hits = new System.Collections.Generic.List<string>();
@@ -296,12 +300,16 @@ namespace texManager.Tests
                         hits.Add(string.Join(",", list.Items.Cast<ListViewItem>().Select(i => i.Text)));
                     }
                     list.Items[0].Selected = true;
+                    Click(d, "pshInsert");
                     Click(d, "btnSelect");
                 });
                 env.Run(() => Click(f, "SearchMenuItem"));
 
                 Assert.Equal(new[] { "Gruss", "Gruss", "Gruss", "Gruss" }, hits);
+                string text = word.ActiveDocument.Content.Text;
+                word.Quit();
                 Assert.Equal(tb.ToString(), f.TV.SelectedNode.Tag.ToString());
+                Assert.Contains("Mit freundlichen Gruessen", text);
             }
         }
 
@@ -453,6 +461,154 @@ namespace texManager.Tests
                 env.Run(() => Click(f, "EditMenuItem"));
 
                 Assert.Equal("Angebot.gfil", shown);
+            }
+        }
+
+        // A library with one embedded block and one linked to <root>/vkp/alt.doc (the link folder); the
+        // settings' batch button pressed on its tab, every question answered Yes, the folder dialog with OK.
+        static TestEnv Batch(string button, out string vkp)
+        {
+            var env = new TestEnv();
+            env.CreateDatabase();
+            int kat = env.AddCategory("Briefe");
+            env.AddBlock(kat, "Gruss", "GR", "Mit freundlichen Gruessen");
+            vkp = Path.Combine(env.Root, "vkp");
+            Directory.CreateDirectory(vkp);
+            File.WriteAllText(Path.Combine(vkp, "alt.doc"), "Alter Text");
+            env.AddRow(kat, "X", "Alt", "AL", null, "1");
+            TestEnv.Sql(env.DbPath, "UPDATE [Test] SET WORDVRL = :w WHERE BEZ = 'Alt'", "w", "-" + Path.Combine(vkp, "alt.doc"));
+            env.Ini("PFADE", "VERKNUEPFUNG", vkp);
+            env.Ini("Optionen", "PASSWORT", "0" + Kodierung.Encrypt("GEHEIM"));
+            Form1 f = env.Start();
+            On<Passwort>(env, d => { d.Code.Text = "GEHEIM"; Click(d, "PshOk"); });
+            On<Einstellungen>(env, d =>
+            {
+                Get<TabControl>(d, "tabCtrlSetting").SelectedTab = Get<TabPage>(d, "tabPage3");
+                Click(d, button);
+                Click(d, "PshClose");
+            });
+            env.Run(() => Click(f, "SettingMenuItem"));
+            return env;
+        }
+
+        static string Link(TestEnv env, string bez) => env.Query("select WORDVRL from [Test] where BEZ = '" + bez + "'").Rows[0][0].ToString().TrimEnd();
+
+        [Fact]
+        public void Settings_ExportBlocks_WritesFilesAndLinksThem()
+        {
+            using (var env = Batch("PshExportTbs", out string vkp))
+            {
+                string link = Link(env, "Gruss");
+                Assert.StartsWith("-", link);
+                Assert.Contains("Mit freundlichen", File.ReadAllText(GlobalMethods.GetVkpDatei2(link)));
+                Assert.Equal(DBNull.Value, env.Query("select TXT from [Test] where BEZ = 'Gruss'").Rows[0][0]);
+            }
+        }
+
+        [Fact]
+        public void Settings_RelativeLinks_StillReachTheirFiles()
+        {
+            using (var env = Batch("PshVkpDynExport", out string vkp))
+            {
+                Assert.Equal("+alt.doc", Link(env, "Alt"));
+                Assert.Equal("1", env.IniRead("Optionen", "DYNLINK"));
+                Assert.Equal("Alter Text", File.ReadAllText(GlobalMethods.GetVkpDatei2(Link(env, "Alt"))));
+            }
+        }
+
+        [Fact]
+        public void Settings_DocToDocx_ConvertsLinkedFiles()
+        {
+            using (var env = Batch("PshDocx", out string vkp))
+            {
+                string link = Link(env, "Alt");
+                Assert.EndsWith(".DOCX", link);
+                Assert.Contains("Alter Text", File.ReadAllText(GlobalMethods.GetVkpDatei2(link)));
+            }
+        }
+
+        [Fact]
+        public void KeepInFront_TogglesTopMost()
+        {
+            using (var env = new TestEnv())
+            {
+                Form1 f = env.Start();
+                env.Run(() => Click(f, "InfrontStripButton"));
+                Assert.True(f.TopMost);
+                env.Run(() => Click(f, "InfrontStripButton"));
+                Assert.False(f.TopMost);
+            }
+        }
+
+        [Fact]
+        public void CombinationList_ReorderedWhileInserting_InsertsInTheNewOrder()
+        {
+            using (var env = new TestEnv())
+            {
+                env.CreateDatabase();
+                int eins = env.AddBlock(-1, "Eins", "E1", "Eins");
+                int zwei = env.AddBlock(-1, "Zwei", "E2", "Zwei");
+                string dir = Path.Combine(env.Root, "kombi");
+                Directory.CreateDirectory(dir);
+                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                    File.Copy(Path.Combine(TestEnv.WorkDir, "tbListe" + ext), Path.Combine(dir, "tbListe" + ext));
+                foreach (int nr in new[] { eins, zwei })
+                    TestEnv.Sql(dir, "INSERT INTO tbListe (TBNR, SORT, BEZ, NR, DBNAME, CHK) VALUES (:nr, :nr, :bez, :nr, 'Test', '1')", "nr", nr, "bez", nr == eins ? "Eins" : "Zwei");
+                string zip = Path.Combine(env.Root, "kombi.zip");
+                using (var z = new Ionic.Zip.ZipFile())
+                {
+                    foreach (string file in Directory.GetFiles(dir)) z.AddFile(file, "");
+                    z.Save(zip);
+                }
+                env.AddRow(-1, "X", "Kombi", "KO", File.ReadAllBytes(zip), "2");
+                int start = env.AddBlock(-1, "Start", "ST", "Start ||KO||");
+                TestEnv.Sql(env.DbPath, "UPDATE [Test] SET PH = '1', FORM = 0");
+                if (Office.RunningObjects.IsRunning("Word.Application"))
+                    ((dynamic)Office.RunningObjects.GetActiveObject("Word.Application")).Quit();
+                dynamic word = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("Word.Application"));
+                word.Documents.Add();
+                Form1 f = env.Start();
+                Select(f, "Start");
+                On<KombiList>(env, d =>
+                {
+                    d.LV.Items[1].Selected = true;
+                    Click(d, "Psh_SortUp");
+                    Click(d, "PshInsert");
+                });
+                env.Run(() => Click(f, "InsertTbMenuItem"));
+
+                string text = ((string)word.ActiveDocument.Content.Text).Replace("\r", " ");
+                word.Quit();
+                Assert.True(text.IndexOf("Zwei") < text.IndexOf("Eins"), text);
+            }
+        }
+
+        [Fact]
+        public void Languages_EditedInSettings_FillTheLanguageMenu()
+        {
+            using (var env = new TestEnv())
+            {
+                env.CreateDatabase();
+                env.Ini("Optionen", "PASSWORT", "0" + Kodierung.Encrypt("GEHEIM"));
+                Form1 f = env.Start();
+                On<Passwort>(env, d => { d.Code.Text = "GEHEIM"; Click(d, "PshOk"); });
+                On<Einstellungen>(env, d => { Click(d, "PshSpreechMgmt"); Click(d, "PshClose"); });
+                On<LanguageList>(env, d =>
+                {
+                    foreach (string lang in new[] { "EN", "DE", "FR" })
+                    {
+                        d.Language.Text = lang;
+                        d.Pfad.Text = Path.Combine(env.Root, lang);
+                        Click(d, "PshAdd");
+                    }
+                    d.LV.Items.Cast<ListViewItem>().First(i => i.Text == "FR").Selected = true;
+                    Click(d, "PshDelete");
+                    d.Close();
+                });
+                env.Run(() => Click(f, "SettingMenuItem"));
+
+                Assert.Equal(new[] { "DE", "EN" }, f.tSLangSel.DropDownItems.Cast<ToolStripItem>().Select(i => i.Text));
+                Assert.Equal(Path.Combine(env.Root, "EN"), env.Query("select PATH from [Test_LF.tmf] where LANGUAGE = 'EN'").Rows[0][0].ToString().TrimEnd());
             }
         }
     }

@@ -55,6 +55,8 @@ namespace texManager.Tests
         TestEnv Start(int add)
         {
             env = new TestEnv();
+            // Mono's file dialog falls back to the desktop folder when its last folder is gone: give it one
+            File.WriteAllText(Path.Combine(env.Root, "config", "user-dirs.dirs"), "XDG_DESKTOP_DIR=\"" + env.Root + "\"\n");
             env.CreateDatabase();
             env.AddBlock(-1, "Anrede", "AN", "Sehr geehrte Damen und Herren");
             env.AddBlock(-1, "Text", "TX", "Inhalt");
@@ -274,6 +276,27 @@ namespace texManager.Tests
                 item.Checked = true;
                 Click("listview_Menu_CheckedChanged");
                 Assert.Equal(new[] { "1", "1" }, Col("CHK", "tbListe"));
+            }
+        }
+
+        [Fact]
+        public void KombiListSort_ChangesTheListItInserts()
+        {
+            using (Start(0))
+            {
+                // the placeholder dialog unpacks a combination's tbListe into the temp folder and lists it
+                string temp = Path.Combine(env.UserPath, "Temp");
+                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                    File.Copy(Path.Combine(TestEnv.WorkDir, "tbListe" + ext), Path.Combine(temp, "tbListe" + ext), true);
+                TestEnv.Sql(temp, "INSERT INTO tbListe (TBNR, SORT, BEZ, CHK) VALUES (1, 0, 'Teil 1', '1'), (2, 1, 'Teil 2', '1')");
+                var kl = new KombiList(f);
+                f.FillTblVorschau(kl.LV, temp);
+                env.Run(() => kl.Show());
+                kl.LV.Items[1].Selected = true;
+                env.Run(() => typeof(KombiList).GetMethod("Psh_SortUp_Click", All).Invoke(kl, new object[] { kl, EventArgs.Empty }));
+                Assert.Equal("Teil 2", kl.LV.Items[0].Text);
+                Assert.Equal(new[] { "Teil 2", "Teil 1" }, Col("BEZ", "tbListe", temp));
+                kl.Dispose();
             }
         }
     }

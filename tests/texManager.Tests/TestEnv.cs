@@ -43,6 +43,8 @@ namespace texManager.Tests
         {
             Root = Path.Combine(Path.GetTempPath(), "tmtest-" + Guid.NewGuid().ToString("N"));
             Environment.SetEnvironmentVariable("XDG_CONFIG_HOME", Path.Combine(Root, "config"));
+            // Mono's file dialog opens on the desktop folder and stops with a message when it does not exist
+            Environment.SetEnvironmentVariable("XDG_DESKTOP_DIR", Root);
             UserPath = Path.Combine(Root, "config", "texManager");
             DbPath = Path.Combine(Root, "db");
             Directory.CreateDirectory(UserPath);
