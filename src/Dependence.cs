@@ -176,12 +176,8 @@ namespace tManager {
         {
             e.Node.SelectedImageIndex = 1;
             e.Node.ImageIndex = 1;
-            // Nodes tagged -1, the root and the empty children, keep their children. Every other
-            // node is refilled from the database on each expand.
-            if (e.Node.Tag.ToString() != "-1")
-            {
-                e.Node.Nodes.Clear();
-            }
+            // Every node, the root too, is refilled from the database on each expand.
+            e.Node.Nodes.Clear();
             // TV_BuildChild adds to TV.SelectedNode, so the expanding node must be selected first.
             TV.SelectedNode = e.Node;
             var cNrBuff = e.Node.Tag.ToString();

@@ -31,6 +31,8 @@ namespace tManager
             Environment.CurrentDirectory = Globals.WorkDir;
             Globals.cUserPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "texManager");
             Directory.CreateDirectory(Globals.cUserPath);
+            if (!File.Exists(Globals.cUserPath + "\\TMUSER.INI"))
+                File.Copy(Globals.WorkDir + "\\TMUSER.INI", Globals.cUserPath + "\\TMUSER.INI");
             if (!File.Exists(Globals.cUserPath + "\\tbListe.adt"))
                 GlobalMethods.New_TbListe();
             Globals.cTempPfad = Path.Combine(Globals.cUserPath, "Temp");

@@ -178,11 +178,9 @@ namespace tManager {
         private void TV_Expanded(object sender, TreeViewCancelEventArgs e) {
             e.Node.SelectedImageIndex = (int)(byte)1;
             e.Node.ImageIndex = (int)(byte)1;
-            // Nodes tagged "-1" keep their children. The root is tagged -1 and holds the tree
-            // cloned from the main window. Any other node loses its placeholder here before its
-            // real children are loaded.
-            if (e.Node.Tag.ToString() != "-1")
-                e.Node.Nodes.Clear();
+            // The node loses its placeholder (the root: the level cloned from the main window)
+            // here before its real children are loaded.
+            e.Node.Nodes.Clear();
             // TV_BuildChild adds its nodes to TV.SelectedNode, so the expanding node must be
             // selected first.
             this.TV.SelectedNode = e.Node;
