@@ -130,11 +130,10 @@ namespace tManager
                     tabPage2.Controls.Add(tmEditor1);
                     tmEditor1.BringToFront();
                 }
-                if (!string.IsNullOrEmpty(glcTxtNr))
-                    ShowTb(glcTxtNr, true);
+                // Shows the selected node as selecting it does (text or combination list).
+                if (TV.SelectedNode != null)
+                    TV_AfterSelect(TV, new TreeViewEventArgs(TV.SelectedNode));
             }
-            else if (e.TabPage == tabPage1 && LV.Items.Count == 0)
-                FillTab1("tmGenerator");
         }
 
         private void Tab_Sel_Change_Down(object sender, TabControlEventArgs e)
@@ -150,9 +149,11 @@ namespace tManager
         private void listview_Menu_CheckedChanged(object sender, EventArgs e)
         {
             // KbLV_ItemCheck writes CHK to tbListe only while llvCheckbox is set.
+            bool lOld = llvCheckbox;
             llvCheckbox = true;
             foreach (ListViewItem oItem in KbLV.Items)
                 oItem.Checked = MenuItem1.Checked;
+            llvCheckbox = lOld;
         }
 
         private void listview_Menu_VorschauTbl(object sender, EventArgs e)

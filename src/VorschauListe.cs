@@ -50,7 +50,8 @@ namespace tManager
             ComponentResourceManager resources = new ComponentResourceManager(typeof(VorschauListe));
             this.SuspendLayout();
             this.AutoSize = true;
-            this.ClientSize = new Size(216, 0);
+            // Mono gives WindowsDefaultBounds no size of its own, so the window starts at this size
+            this.ClientSize = new Size(800, 600);
             this.Icon = (Icon)resources.GetObject("$this.Icon");
             this.Name = "VorschauListe";
             this.StartPosition = FormStartPosition.WindowsDefaultBounds;
