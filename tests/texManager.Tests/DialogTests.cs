@@ -345,6 +345,26 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void FirstStart_DefaultSettingsPassword_OpensSettings()
+        {
+            using (var env = new TestEnv())
+            {
+                File.Delete(Path.Combine(env.UserPath, "TMUSER.INI"));
+                Form1 f = env.Start();
+                On<Passwort>(env, d =>
+                {
+                    d.Code.Text = "DEFAULT_PASSWORD_PLACEHOLDER";
+                    Click(d, "PshOk");
+                });
+                bool opened = false;
+                On<Einstellungen>(env, d => { opened = true; d.Close(); });
+                env.Run(() => Click(f, "SettingMenuItem"));
+
+                Assert.True(opened);
+            }
+        }
+
+        [Fact]
         public void Settings_WithWrongPassword_AreRefused()
         {
             using (var env = new TestEnv())
