@@ -158,8 +158,9 @@ namespace tManager
             {
                 return;
             }
+            // leere Formulardatei, die der Designer bearbeitet (Click_Edit_Edit exportiert die vorhandene)
             string cDatei = Globals.cUserPath + "\\tm_Form.wdf";
-            File.Delete(cDatei);
+            File.WriteAllText(cDatei, "");
 
             // wie Click_Edit_Edit: Formular-Designer, hier für ein neues Formular
             Type ta = Office.RunningObjects.GetTypeFromProgID("tmFormular.Server");

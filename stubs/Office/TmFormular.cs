@@ -1,5 +1,6 @@
 // Stands in for the tmFormular form server ("tmFormular.Server"), whose dialogs fill a form into
-// a document and edit a form definition: here no dialog opens and each form is accepted as it is.
+// a document and edit a form definition: here no dialog opens and each form is accepted as it is
+// (a new one unnamed).
 using System.Runtime.InteropServices;
 
 namespace tmFormular
@@ -11,7 +12,7 @@ namespace tmFormular
         public string CFORMBEZ { get; private set; } = "";
         public void InsertForm(object target) { LOK = target != null; }
         public void EditForm(string name) { CFORMBEZ = name; }
-        public void FormShow() { LOK = CFORMBEZ.Length > 0; }
+        public void FormShow() { LOK = true; }
         public void Ende() { }
     }
 }

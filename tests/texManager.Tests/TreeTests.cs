@@ -275,6 +275,19 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void NewForm_AddsFormRecordAndNodeAtTopOfCategory()
+        {
+            Expand("Briefe");
+            Select(N("Briefe"));
+            Click("Click_NewForm");
+
+            var r = Rows("ART = '3'").Single();
+            Assert.Equal(briefe, Convert.ToInt32(r["PARNR"]));
+            Assert.Equal(",Anrede,Gruss,Unterkategorie", Children(briefe));
+            Assert.Equal(5, N("Briefe").Nodes[0].ImageIndex);
+        }
+
+        [Fact]
         public void DoubleClick_EditsBlock_TitleChangesInRowAndTree()
         {
             Expand("Briefe");
