@@ -250,9 +250,11 @@ namespace texManager.Tests
             {
                 Form1 f = env.Form;
                 Select(f, "Briefe");
+                int nBriefe = 0;
                 On<Kombitext>(env, d =>
                 {
                     var tv = Get<TreeView>(d, "TV");
+                    nBriefe = tv.Nodes[0].Nodes.Cast<TreeNode>().Count(n => n.Text == "Briefe");
                     TreeNode briefe = tv.Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Briefe");
                     briefe.Expand();
                     tv.SelectedNode = briefe.Nodes.Cast<TreeNode>().First(n => n.Text == "Gruss");
@@ -262,6 +264,7 @@ namespace texManager.Tests
                 });
                 env.Run(() => Click(f, "NewTbListMenuItem"));
 
+                Assert.Equal(1, nBriefe);
                 DataRow row = env.Query("select * from [Test] where BEZ = 'Schluss'").Rows.Cast<DataRow>().Single();
                 Assert.Equal("2", row["ART"].ToString());
                 Assert.Equal(kat, Convert.ToInt32(row["PARNR"]));
