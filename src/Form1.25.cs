@@ -190,15 +190,15 @@ namespace tManager
             int nNf = TV_NfPlatz(oZiel, Convert.ToInt32(oParent.Tag), oCmd);
 
             oCmd.CommandText = "INSERT INTO [" + Globals.ctmDatabase + "] (NR,NF,PARNR,TXTFLD,BEZ,ART) VALUES (:nr, :nf, :parnr, 'X', :bez, '3')";
-            TV_Parameter(oCmd, "nr", nNr);
-            TV_Parameter(oCmd, "nf", nNf);
-            TV_Parameter(oCmd, "parnr", Convert.ToInt32(oParent.Tag));
-            TV_Parameter(oCmd, "bez", cBez);
+            oCmd.Parameters.Add(new AdsParameter("nr", nNr));
+            oCmd.Parameters.Add(new AdsParameter("nf", nNf));
+            oCmd.Parameters.Add(new AdsParameter("parnr", Convert.ToInt32(oParent.Tag)));
+            oCmd.Parameters.Add(new AdsParameter("bez", cBez));
             oCmd.ExecuteNonQuery();
             oCmd.Parameters.Clear();
 
             oCmd.CommandText = "Select NR,TXT FROM [" + Globals.ctmDatabase + "] WHERE NR = :nr";
-            TV_Parameter(oCmd, "nr", nNr);
+            oCmd.Parameters.Add(new AdsParameter("nr", nNr));
             AdsExtendedReader oReader = oCmd.ExecuteExtendedReader();
             if (oReader.Read())
             {
@@ -247,9 +247,9 @@ namespace tManager
             AdsCommand oCmd = oConn.CreateCommand();
             int nNf = TV_NfPlatz(oZiel, nParNr, oCmd);
             oCmd.CommandText = "Update [" + Globals.ctmDatabase + "] Set PARNR = :parnr, NF = :nf WHERE NR = :nr";
-            TV_Parameter(oCmd, "parnr", nParNr);
-            TV_Parameter(oCmd, "nf", nNf);
-            TV_Parameter(oCmd, "nr", Convert.ToInt32(oNode.Tag));
+            oCmd.Parameters.Add(new AdsParameter("parnr", nParNr));
+            oCmd.Parameters.Add(new AdsParameter("nf", nNf));
+            oCmd.Parameters.Add(new AdsParameter("nr", Convert.ToInt32(oNode.Tag)));
             oCmd.ExecuteNonQuery();
             GlobalMethods.CloseDataServer(oConn, null, oCmd);
 
@@ -272,8 +272,8 @@ namespace tManager
                 oDr.Close();
             }
             oCmd.CommandText = "Update [" + Globals.ctmDatabase + "] Set NF = NF+1 WHERE PARNR = :parnr AND NF >= :nf";
-            TV_Parameter(oCmd, "parnr", nParNr);
-            TV_Parameter(oCmd, "nf", nNf);
+            oCmd.Parameters.Add(new AdsParameter("parnr", nParNr));
+            oCmd.Parameters.Add(new AdsParameter("nf", nNf));
             oCmd.ExecuteNonQuery();
             oCmd.Parameters.Clear();
             return nNf;
@@ -290,14 +290,6 @@ namespace tManager
                 oParent.Nodes.Insert(oZiel.Index + 1, oNode);
             }
             TV.SelectedNode = oNode;
-        }
-
-        private static void TV_Parameter(AdsCommand oCmd, string cName, object oValue)
-        {
-            AdsParameter oPar = oCmd.CreateParameter();
-            oPar.ParameterName = cName;
-            oPar.Value = oValue;
-            oCmd.Parameters.Add(oPar);
         }
 
         // true, wenn oZiel oNode selbst ist oder in dessen Zweig liegt
@@ -400,7 +392,7 @@ namespace tManager
             {
                 aPfad.Insert(0, nNr.ToString());
                 oCmd.Parameters.Clear();
-                TV_Parameter(oCmd, "nr", nNr);
+                oCmd.Parameters.Add(new AdsParameter("nr", nNr));
                 AdsDataReader oDr = oCmd.ExecuteReader();
                 bool lFound = oDr.Read();
                 if (lFound)
