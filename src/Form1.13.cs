@@ -112,7 +112,7 @@ namespace tManager
 				ow.Quit();
 			}
 			Globals.lDelWordInstance = false;
-			System.Runtime.InteropServices.Marshal.FinalReleaseComObject(ow);
+			if (System.Runtime.InteropServices.Marshal.IsComObject(ow)) System.Runtime.InteropServices.Marshal.FinalReleaseComObject(ow);
 			ow = null;
 		}
 

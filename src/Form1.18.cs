@@ -627,16 +627,25 @@ namespace tManager
 
         private void click_HelpCenter(object sender, EventArgs e)
         {
-            Process.Start("https://help.example");
+            StartUrl("https://help.example");
         }
         private void click_tmWebsite(object sender, EventArgs e)
         {
-            Process.Start("https://www.product.example");
+            StartUrl("https://www.product.example");
         }
 
         private void click_Support(object sender, EventArgs e)
         {
-            Process.Start("https://www.product.example/support/support-anfrage");
+            StartUrl("https://www.product.example/support/support-anfrage");
+        }
+
+        // Under Mono the URL goes to xdg-open; Windows opens it through the shell as before
+        private static void StartUrl(string cUrl)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                Process.Start(new ProcessStartInfo("xdg-open", cUrl) { UseShellExecute = false });
+            else
+                Process.Start(cUrl);
         }
 
     }

@@ -96,32 +96,52 @@ namespace tManager
 
         private void Form1_Load(object sender, EventArgs e)
         {
+            // 1 normal, 2 Demo abgelaufen, 3 Wartung abgelaufen; the check comes first in every mode, and a check
+            // that fails ends the program as an ended demo does
+            byte nReg;
+            try { nReg = Check_Registration(); }
+            catch (Exception ex)
+            {
+                MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                nReg = 2;
+            }
+            if (nReg == 2 || nReg == 3)
+            {
+                EndProgram();
+                return;
+            }
+
             // install / uninstall: nur das Word-Add-In, dann Ende
             if (nStartMode == 1 || nStartMode == 2)
             {
-                if (nStartMode == 1)
+                try
                 {
-                    PrepareWord();
-                    RepairRtfBug();
-                }
-                else
-                {
-                    dynamic oWord = GlobalMethods.GetWordObjekt(true, this, this.tmEditor1);
-                    if (oWord != null)
+                    if (nStartMode == 1)
                     {
-                        string cAddIn = oWord.StartupPath + "\\tmCPWordCtrl.dotm";
-                        if (File.Exists(cAddIn)) File.Delete(cAddIn);
-                        if (Globals.lDelWordInstance) oWord.Quit();
+                        PrepareWord();
+                        RepairRtfBug();
                     }
-                    new Ini.IniFile(Globals.cUserPath + "\\TMUSER.INI").IniWriteValue("PFADE", "WORDSTARTUP", "");
+                    else
+                    {
+                        dynamic oWord = GlobalMethods.GetWordObjekt(true, this, this.tmEditor1);
+                        if (oWord != null)
+                        {
+                            string cAddIn = oWord.StartupPath + "\\tmCPWordCtrl.dotm";
+                            if (File.Exists(cAddIn)) File.Delete(cAddIn);
+                            if (Globals.lDelWordInstance) oWord.Quit();
+                        }
+                        new Ini.IniFile(Globals.cUserPath + "\\TMUSER.INI").IniWriteValue("PFADE", "WORDSTARTUP", "");
+                    }
+                }
+                catch (Exception ex)
+                {
+                    MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
                 }
                 EndProgram();
                 return;
             }
 
-            // 1 normal, 2 Demo abgelaufen, 3 Wartung abgelaufen
-            byte nReg = Check_Registration();
-            if (nReg == 2 || nReg == 3 || !FrameworkVersionsCheck())
+            if (!FrameworkVersionsCheck())
             {
                 EndProgram();
                 return;

@@ -534,6 +534,7 @@ namespace tManager
             // Only after the structure check is the grid filled and the list path stored as the
             // current one.
             FillTab1("tmGenerator");
+            Load_GenData();
             Save_GeneratorPath(cFile);
 
             Cursor.Current = Cursors.Default;

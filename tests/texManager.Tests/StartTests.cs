@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using System.Windows.Forms;
 using tManager;
 using Xunit;
@@ -58,8 +59,9 @@ namespace texManager.Tests
             {
                 string listDir = Path.Combine(env.Root, "list");
                 Directory.CreateDirectory(listDir);
-                foreach (string ext in new[] { ".adt", ".adm", ".adi", ".xml" })
+                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
                     File.Copy(Path.Combine(TestEnv.WorkDir, "tmGenerator" + ext), Path.Combine(listDir, "tmGenerator" + ext));
+                File.WriteAllText(Path.Combine(listDir, "tmGenerator.xml"), "<Data LongName=\"Offer One\" ShortName=\"O1\" Macro=\"\" Form=\"\" WordForm=\"\" />");
                 for (int i = 1; i <= 2; i++)
                     TestEnv.Sql(listDir, "INSERT INTO tmGenerator (TBNR, SORT, BEZ, DBNAME, NR, CHK) VALUES (:tbnr, :sort, :bez, 'Test', :nr, '0')",
                         "tbnr", i, "sort", i, "bez", "Eintrag " + i, "nr", 10 + i);
@@ -74,6 +76,10 @@ namespace texManager.Tests
 
                 Assert.Equal(new[] { "Eintrag 1", "Eintrag 2" }, f.LV.Items.Cast<ListViewItem>().Select(i => i.Text));
                 Assert.Equal(gfil, env.IniRead("Pfade", "TMGENERATOR"));
+                // the list's header is shown on the Template tab and kept on quitting
+                Assert.Equal("Offer One", ((TextBox)f.Controls.Find("vrlName", true).Single()).Text);
+                env.Run(() => f.Close());
+                Assert.Contains("Offer One", File.ReadAllText(Path.Combine(env.UserPath, "tmGenerator.xml")));
             }
         }
 
@@ -95,6 +101,25 @@ namespace texManager.Tests
                 env.Dialogs.Clear();
                 f = env.Start();
                 Assert.True(f.IsDisposed);
+                string demoEnd = env.Dialogs.Single();
+                // install and uninstall meet the check first
+                foreach (byte mode in new byte[] { 1, 2 })
+                {
+                    env.Dialogs.Clear();
+                    Assert.True(env.Start(mode).IsDisposed);
+                    Assert.Equal(demoEnd, env.Dialogs.Single());
+                }
+            }
+        }
+
+        [Fact]
+        public void UnreadableInstallDate_EndsProgram()
+        {
+            using (var env = new TestEnv())
+            {
+                env.Ini("REGISTRIERUNG", "INSTDAT", "31.02.20x");
+                Form1 f = env.Start();
+                Assert.True(f.IsDisposed);
                 Assert.Single(env.Dialogs);
             }
         }
@@ -112,6 +137,29 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void HelpLinks_AreHandedToXdgOpen()
+        {
+            using (var env = new TestEnv())
+            {
+                string log = Path.Combine(env.Root, "xdg.log"), bin = Path.Combine(env.Root, "bin");
+                Directory.CreateDirectory(bin);
+                File.WriteAllText(Path.Combine(bin, "xdg-open"), "#!/bin/sh\necho \"$1\" >> '" + log + "'\n");
+                System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(bin, "xdg-open")).WaitForExit();
+                string path = Environment.GetEnvironmentVariable("PATH");
+                Environment.SetEnvironmentVariable("PATH", bin + ":" + path);
+                try
+                {
+                    Form1 f = env.Start();
+                    foreach (string item in new[] { "webseiteToolStripMenuItem", "helpCenterToolStripMenuItem", "supportToolStripMenuItem" })
+                        env.Run(() => ((ToolStripMenuItem)typeof(Form1).GetField(item, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(f)).PerformClick());
+                    for (int i = 0; i < 50 && (!File.Exists(log) || File.ReadAllLines(log).Length < 3); i++) System.Threading.Thread.Sleep(100);
+                    Assert.Equal(3, File.ReadAllLines(log).Distinct().Count(l => l.StartsWith("https://")));
+                }
+                finally { Environment.SetEnvironmentVariable("PATH", path); }
+            }
+        }
+
+        [Fact]
         public void InstallAndUninstall_AddAndRemoveWordAddIn()
         {
             using (var env = new TestEnv())
@@ -119,6 +167,7 @@ namespace texManager.Tests
                 env.Ini("PFADE", "WORDSTARTUP", "");
                 Form1 f = env.Start(1);
                 Assert.True(f.IsDisposed);
+                Assert.Single(env.Dialogs); // the demo notice, no error
                 string addIn = Path.Combine((string)((dynamic)GlobalMethods.CreateWordApplication()).StartupPath, "tmCPWordCtrl.dotm");
                 Assert.True(File.Exists(addIn));
 
