@@ -11,7 +11,7 @@ namespace tManager
     public class Attachment : Form
     {
         private TextBox tbComment;
-        public ListBox lbFiles;
+        private ListBox lbFiles;
         private Button PshAdd;
         private Button PshRemove;
         private Button PshOk;

@@ -14,7 +14,7 @@ namespace tManager
     /// </summary>
     public class DocListe : Form
     {
-        public ListView LV;
+        private ListView LV;
         private Button PshClose;
 
         public DocListe(string cTxtNr, Form1 oWin)

@@ -1183,7 +1183,7 @@ namespace tManager
                         break;
                 }
             }
-            // The main view reloads TextNumber after a new block left unchanged, or after changes
+            // The main view reloads glcTxtNr after a new block left unchanged, or after changes
             // were discarded.
             if (this.lNew && !this.oMain.tmEditor1.IsDirty() || this.oMain.tmEditor1.IsDirty() && this.lAbort)
                 this.oMain.ShowTb(Form1.glcTxtNr, true);

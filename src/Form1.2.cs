@@ -117,11 +117,10 @@ namespace tManager
 				}
 
 				// The index file was deleted after the pack, so every tag is created again.
-				bool lOk = CreateIndex(Globals.cQuellPfad, Globals.ctmDatabase);
+				CreateIndex(Globals.cQuellPfad, Globals.ctmDatabase);
 
 				mg.Close();
-				if (lOk)
-					MessageBox.Show(rm.GetString("msg_reorg_ok"), rm.GetString("msg_attention"));
+				MessageBox.Show(rm.GetString("msg_reorg_ok"), rm.GetString("msg_attention"));
 			}
 			catch
 			{

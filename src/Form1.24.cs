@@ -13,8 +13,8 @@ namespace tManager
         public bool lNoDragDrop;
         private bool lChkAktiv = true;
         private bool lFirstPreView = true;
-        public int GeneratorFields = 21; // Spalten der Vorlage tmGenerator.adt / tbListe.adt
-        public int MainFields = 24;      // Spalten der Vorlage tmnew.adt
+        public int GeneratorFields = 21; // columns of the template tmGenerator.adt / tbListe.adt
+        public int MainFields = 24;      // columns of the template tmnew.adt
         private byte nStartMode;
         private string cStartFile;
 
@@ -26,7 +26,7 @@ namespace tManager
             cStartFile = file;
             this.Load += new EventHandler(Form1_Load);
 
-            // Programmordner: Vorlagen, Icons und TMMAIN.INI liegen dort und werden teils aus dem aktuellen Verzeichnis gelesen
+            // Program folder: templates, icons and TMMAIN.INI lie there and are partly read from the current directory
             Globals.WorkDir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
             Environment.CurrentDirectory = Globals.WorkDir;
             Globals.cUserPath = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData), "texManager");
@@ -38,7 +38,7 @@ namespace tManager
             Globals.cTempPfad = Path.Combine(Globals.cUserPath, "Temp");
             Directory.CreateDirectory(Globals.cTempPfad);
 
-            // Werte ohne Quelle im Code
+            // Values with no source in the code
             Globals.nVersArt = 3;
             Globals.lLawVersion = true;
             Globals.texVersion = "texManager";
@@ -96,7 +96,7 @@ namespace tManager
 
         private void Form1_Load(object sender, EventArgs e)
         {
-            // install / uninstall: nur das Word-Add-In, dann Ende
+            // install / uninstall: only the Word add-in, then end
             if (nStartMode == 1 || nStartMode == 2)
             {
                 if (nStartMode == 1)
@@ -119,7 +119,7 @@ namespace tManager
                 return;
             }
 
-            // 1 normal, 2 Demo abgelaufen, 3 Wartung abgelaufen
+            // 1 normal, 2 demo expired, 3 maintenance expired
             byte nReg = Check_Registration();
             if (nReg == 2 || nReg == 3 || !FrameworkVersionsCheck())
             {
@@ -127,7 +127,7 @@ namespace tManager
                 return;
             }
 
-            // Ohne eingestellte Datenbank bleibt der Baum leer (Datei > Datenbank öffnen)
+            // Without a set database the tree stays empty (File > Open database)
             bool lDb = !string.IsNullOrEmpty(Globals.ctmDatabase) && CheckServer() && CheckDatabase(Globals.cQuellPfad, Globals.ctmDatabase);
             if (lDb)
             {
@@ -148,7 +148,7 @@ namespace tManager
                 LoadGenListe(cStartFile);
         }
 
-        // Ende ohne Aufräumen: beim Start wurde noch nichts angelegt
+        // End without cleaning up: nothing has been created yet at the start
         private void EndProgram()
         {
             this.FormClosed -= new FormClosedEventHandler(FormClosed_Event);
@@ -173,7 +173,7 @@ namespace tManager
                 try { File.Delete(iDatei); } catch { }
             }
             tmEditor1.CloseDoc();
-            // Das vom Programm gestartete Word beenden
+            // Quit the Word that the program started
             if (Globals.lDelWordInstance && (System.Diagnostics.Process.GetProcessesByName("WINWORD").Length > 0 || Office.RunningObjects.IsRunning("Word.Application")))
                 ((dynamic)GlobalMethods.GetWordObjekt(false, this)).Quit();
             AdsConnection.FlushConnectionPool();
@@ -184,7 +184,7 @@ namespace tManager
             Close();
         }
 
-        // Baum aus der Textbaustein-Tabelle: Wurzel (Tag -1), darunter die Einträge mit PARNR -1
+        // Tree from the text block table: root (Tag -1), below it the entries with PARNR -1
         public void FillTV(TreeView tv)
         {
             tv.BeginUpdate();
@@ -225,11 +225,12 @@ namespace tManager
             conn.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
             conn.Open();
             AdsCommand cmd = conn.CreateCommand();
-            cmd.CommandText = "select * from [" + Globals.ctmDatabase + "] Where PARNR = " + nNr.ToString() + " Order by PARNR,NF";
+            cmd.CommandText = "select * from [" + Globals.ctmDatabase + "] Where PARNR = :parnr Order by PARNR,NF";
+            cmd.Parameters.Add(new AdsParameter("parnr", nNr));
             AdsDataReader reader = cmd.ExecuteReader();
             while (reader.Read())
             {
-                // Versteckte Einträge sieht nur, wer bearbeiten darf
+                // Hidden entries are seen only by users allowed to edit
                 if (reader["HIDDEN"].ToString() == "1" && Globals.nEditArt == 1)
                     continue;
                 TreeNode oNode = new TreeNode(reader["BEZ"].ToString().TrimEnd());
@@ -238,7 +239,7 @@ namespace tManager
                 SetItemIcon(reader, oNode);
                 oNode.SelectedImageIndex = oNode.ImageIndex;
                 oParent.Nodes.Add(oNode);
-                // Kategorie: Platzhalter, damit "+" erscheint und BeforeExpand die Kinder lädt
+                // Category: placeholder, so that "+" appears and BeforeExpand loads the children
                 if (reader["TXTFLD"].ToString() != "X")
                     oNode.Nodes.Add(new TreeNode("") { Tag = -1 });
             }

@@ -20,8 +20,8 @@ namespace tManager
         {
             e.Node.SelectedImageIndex = 1;
             e.Node.ImageIndex = 1;
-            // Nur ein noch nicht geladener Knoten (letztes Kind ist der Platzhalter, Tag -1) wird
-            // aus der Datenbank gefüllt; geladene Zweige behalten Auswahl und Häkchen.
+            // Only a node not yet loaded (its last child is the placeholder, Tag -1) is filled
+            // from the database; loaded branches keep their selection and check marks.
             if (e.Node.LastNode == null || e.Node.LastNode.Tag.ToString() != "-1")
             {
                 return;
@@ -29,7 +29,7 @@ namespace tManager
             e.Node.LastNode.Remove();
             TreeNode oDb = new TreeNode();
             TV_AddChilds(Convert.ToInt32(e.Node.Tag), oDb);
-            // Vor dem Laden vorn eingefügte Einträge (neu, verschoben) stehen schon im Zweig
+            // Entries inserted at the front before loading (new, moved) are already in the branch
             foreach (TreeNode oTn in oDb.Nodes.Cast<TreeNode>().ToList())
             {
                 if (!e.Node.Nodes.Cast<TreeNode>().Any(oVorh => oVorh.Tag.ToString() == oTn.Tag.ToString()))
@@ -53,7 +53,7 @@ namespace tManager
             }
             glcTxtNr = e.Node.Tag.ToString();
 
-            // SortNodes und afterChk2 schalten die Vorschau ab, solange sie Knoten bewegen
+            // SortNodes and afterChk2 switch the preview off while they move nodes
             if (!Globals.lVorschau || (tabControl1.SelectedIndex != 0 && !Globals.lExternPreview))
             {
                 return;
@@ -77,7 +77,7 @@ namespace tManager
             {
                 return;
             }
-            // Das Fenster gibt tmEditor1 und richEdit beim Schließen an tabPage2 zurück
+            // The window gives tmEditor1 and richEdit back to tabPage2 when it closes
             Globals.lExternPreview = true;
             VorschauListe oVorschau = new VorschauListe(this);
             oVorschau.Controls.Add(tmEditor1);
@@ -96,7 +96,7 @@ namespace tManager
             switch (e.KeyCode)
             {
                 case Keys.Escape:
-                    // Generierung und Vorschau (nur dann ist KeyPreview an) fragen lEscape nach DoEvents ab
+                    // Generation and preview (only then is KeyPreview on) check lEscape after DoEvents
                     lEscape = KeyPreview;
                     break;
                 case Keys.Delete:
@@ -119,7 +119,7 @@ namespace tManager
 
         private void TV_NodeMouseDoubleClick(object sender, TreeNodeMouseClickEventArgs e)
         {
-            // Kategorien klappen nur auf
+            // Categories only expand
             if (e.Node.ImageIndex < 2)
             {
                 return;
@@ -158,11 +158,11 @@ namespace tManager
             {
                 return;
             }
-            // leere Formulardatei, die der Designer bearbeitet (Click_Edit_Edit exportiert die vorhandene)
+            // empty form file that the designer edits (Click_Edit_Edit exports the existing one)
             string cDatei = Globals.cUserPath + "\\tm_Form.wdf";
             File.WriteAllText(cDatei, "");
 
-            // wie Click_Edit_Edit: Formular-Designer, hier für ein neues Formular
+            // as Click_Edit_Edit: form designer, here for a new form
             Type ta = Office.RunningObjects.GetTypeFromProgID("tmFormular.Server");
             if (ta == null)
             {
@@ -214,7 +214,7 @@ namespace tManager
 
         private void TV_CutEntry()
         {
-            // Nur ein ausgeschnittener Eintrag kann anstehen
+            // Only one cut entry can be pending
             if (TV.SelectedNode == null || TV.SelectedNode.Tag.ToString() == "-1")
             {
                 return;
@@ -229,8 +229,8 @@ namespace tManager
         }
 
         /// <summary>
-        /// Hängt oNode unter die Kategorie oZiel (als ersten Eintrag) oder hinter den Eintrag oZiel
-        /// um: PARNR und NF des Datensatzes, NF der Geschwister und der Knoten im Baum.
+        /// Moves oNode under the category oZiel (as its first entry) or behind the entry oZiel:
+        /// PARNR and NF of the row, NF of the siblings and the node in the tree.
         /// </summary>
         private void TV_MoveEntry(TreeNode oNode, TreeNode oZiel)
         {
@@ -257,8 +257,8 @@ namespace tManager
             TV_InsertNode(oZiel, oParent, oNode);
         }
 
-        // Platz in der Geschwistergruppe: unter einer Kategorie NF 0 (erster Eintrag, wie EditTb),
-        // sonst NF von oZiel + 1; die folgenden Geschwister rücken um eins auf.
+        // Place among the siblings: under a category NF 0 (first entry, as in EditTb),
+        // else NF of oZiel + 1; the following siblings move up by one.
         private int TV_NfPlatz(TreeNode oZiel, int nParNr, AdsCommand oCmd)
         {
             int nNf = 0;
@@ -292,7 +292,7 @@ namespace tManager
             TV.SelectedNode = oNode;
         }
 
-        // true, wenn oZiel oNode selbst ist oder in dessen Zweig liegt
+        // true if oZiel is oNode itself or lies in its branch
         private bool TV_InZweig(TreeNode oNode, TreeNode oZiel)
         {
             for (TreeNode oTn = oZiel; oTn != null; oTn = oTn.Parent)
@@ -366,7 +366,7 @@ namespace tManager
             }
         }
 
-        // Sucht unter den geladenen Knoten den mit Tag cTxtNr
+        // Finds among the loaded nodes the one with Tag cTxtNr
         private TreeNode TV_FindNode(TreeNodeCollection oNodes, string cTxtNr)
         {
             foreach (TreeNode oNode in oNodes)
@@ -381,8 +381,8 @@ namespace tManager
         }
 
         /// <summary>
-        /// Liest die Kette der PARNR bis zur obersten Ebene (-1) und öffnet sie von der Wurzel aus
-        /// mit SearchNodes; der Knoten cTxtNr wird ausgewählt und zurückgegeben.
+        /// Reads the chain of PARNR up to the top level (-1) and opens it from the root
+        /// with SearchNodes; the node cTxtNr is selected and returned.
         /// </summary>
         private TreeNode TV_OpenPath(string cTxtNr, AdsCommand oCmd)
         {
@@ -422,7 +422,7 @@ namespace tManager
 
         private void Psh_Print(object sender, EventArgs e)
         {
-            // Eltern-Eintrag: die Aktionen liegen im Untermenü (PrintActTb, PrintCat)
+            // Parent item: the actions are in the submenu (PrintActTb, PrintCat)
         }
 
         private void ts_Print_Click(object sender, EventArgs e)
@@ -439,7 +439,7 @@ namespace tManager
 
         private void tsSmall_Click(object sender, EventArgs e)
         {
-            // Kompaktansicht: nur der Baum; SaveLocation speichert sie als COMPACTVIEW
+            // Compact view: the tree alone; SaveLocation saves it as COMPACTVIEW
             if (splitContainer1.Panel2Collapsed)
             {
                 splitContainer1.Panel2Collapsed = false;
@@ -466,7 +466,7 @@ namespace tManager
 
         private void click_Split(object sender, EventArgs e)
         {
-            // Baum und Vorschau neben- oder untereinander
+            // Tree and preview side by side or one above the other
             splitContainer1.Orientation = splitContainer1.Orientation == Orientation.Vertical ? Orientation.Horizontal : Orientation.Vertical;
         }
     }

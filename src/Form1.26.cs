@@ -9,7 +9,7 @@ namespace tManager
 {
     public partial class Form1 : System.Windows.Forms.Form
     {
-        // Indexdatei der Textbausteindatenbank mit den sechs Tags anlegen
+        // Creates the index file of the text block database with the six tags
         private bool CreateIndex(string cPath, string cTable)
         {
             AdsConnection conn = new AdsConnection();
@@ -41,7 +41,7 @@ namespace tManager
             return true;
         }
 
-        // Neue, leere Textbausteindatenbank aus der Vorlage tmnew
+        // New, empty text block database from the template tmnew
         private void PshNewTb(object sender, EventArgs e)
         {
             SaveFileDialog FileDlg = new SaveFileDialog();
@@ -84,7 +84,7 @@ namespace tManager
             return true;
         }
 
-        // Word-Dokumente als Textbausteine importieren bzw. verknüpfen
+        // Import Word documents as text blocks or link them
         private void Psh_ImportDocs(object sender, EventArgs e)
         {
             SelectDocs(false);
@@ -106,7 +106,7 @@ namespace tManager
                 AddDocs(FileDlg.FileNames, lLink);
         }
 
-        // Ein Baustein je Datei unter der gewählten Kategorie (bei einem Baustein neben ihm)
+        // One block per file under the selected category (beside a selected block)
         private void AddDocs(string[] aFiles, bool lLink)
         {
             TreeNode oNode = TV.SelectedNode ?? TV.Nodes[0];
@@ -140,7 +140,7 @@ namespace tManager
             }
             GlobalMethods.CloseDataServer(conn, null, cmd);
 
-            // Anzeige aktualisieren
+            // Refresh the display
             TV.SelectedNode = oNode;
             if (nParNr == -1)
             {
@@ -152,7 +152,7 @@ namespace tManager
             oNode.Expand();
         }
 
-        // Alte Textbausteindatenbank aktualisieren
+        // Update an old text block database
         private void Psh_UpdateTextDb(object sender, EventArgs e)
         {
             UpdateTM8();

@@ -11,7 +11,7 @@ namespace Ini
     /// </summary>
     public class IniFile
     {
-        public string path;
+        private string path;
         private static readonly Encoding ansi = Encoding.GetEncoding(1252);
 
         public IniFile(string INIPath)

@@ -13,9 +13,9 @@ namespace tManager
     public class LanguageList : Form
     {
         private Form1 oMain;
-        public ListView LV;
-        public TextBox Language;
-        public TextBox Pfad;
+        private ListView LV;
+        private TextBox Language;
+        private TextBox Pfad;
         private Label label1;
         private Label label2;
         private Button PshAdd;

@@ -15,7 +15,7 @@ namespace tManager
         private Form1 oMain;
         private byte nMode;
         private Label label1;
-        public TextBox Bez;
+        private TextBox Bez;
         private Button PshOk;
         private Button PshAbort;
 

@@ -1,6 +1,6 @@
 // Stands in for Microsoft Excel and its interop types (Microsoft.Office.Interop.Excel) as the
 // program uses them: the workbook open in the running Excel is a CSV file whose first line is
-// row 1; cells hold its texts.
+// row 1; cells hold its texts. It has no XML maps, so the export to tmExportXmlData.xml is not reached.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,6 +1,6 @@
 // Stands in for the tmFormular form server ("tmFormular.Server"), whose dialogs fill a form into
-// a document and edit a form definition: here no dialog opens and each form is accepted as it is
-// (a new one unnamed).
+// a document and edit a form definition: here no dialog opens and every form is accepted as it is
+// (a new one unnamed), so the path for a cancelled form is not reached.
 using System.Runtime.InteropServices;
 
 namespace tmFormular

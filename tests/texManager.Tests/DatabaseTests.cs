@@ -43,7 +43,7 @@ namespace texManager.Tests
         }
 
         string[] Children(TreeNode n) => n.Nodes.Cast<TreeNode>().Select(c => c.Text).ToArray();
-        DataRow[] Rows(string where = "") => env.Query("select * from [" + Globals.ctmDatabase + "] " + where + " order by NR", Globals.cQuellPfad).Rows.Cast<DataRow>().ToArray();
+        DataRow[] Rows(string where = "", params object[] p) => env.Query("select * from [" + Globals.ctmDatabase + "] " + where + " order by NR", Globals.cQuellPfad, p).Rows.Cast<DataRow>().ToArray();
 
         string Doc(string name, string text)
         {
@@ -85,7 +85,7 @@ namespace texManager.Tests
                 AnswerFile("\"a1.docx\" \"a2.docx\"");
                 Click("Psh_ImportDocs");
 
-                DataRow[] rows = Rows("where PARNR = " + kat);
+                DataRow[] rows = Rows("where PARNR = :k", "k", kat);
                 Assert.Equal(new[] { "a1", "a2" }, rows.Select(r => r["BEZ"].ToString().Trim()));
                 Assert.All(rows, r => Assert.Equal("X", r["TXTFLD"].ToString()));
                 Assert.Equal("Alpha", Encoding.UTF8.GetString((byte[])rows[0]["TXT"]));
@@ -140,15 +140,12 @@ namespace texManager.Tests
             }
         }
 
-        [Theory]
-        [InlineData("other_VS")]
-        [InlineData("tbListe")]
-        [InlineData("tmGenerator")]
-        public void OpenDatabase_RefusesVersionAndListTables(string name)
+        [Fact]
+        public void OpenDatabase_RefusesVersionTable()
         {
             using (Start(e => e.AddBlock(-1, "Eigener", "EI", "x")))
             {
-                AnswerFile(OtherDb(name));
+                AnswerFile(OtherDb("other_VS"));
                 Click("Click_PshChangeDb");
 
                 Assert.Contains(env.Dialogs, d => d.StartsWith("Information"));

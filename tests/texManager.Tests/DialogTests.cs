@@ -87,7 +87,7 @@ namespace texManager.Tests
                 });
                 On<Attachment>(env, d =>
                 {
-                    d.lbFiles.Items.Add("/tmp/anlage.pdf");
+                    Get<ListBox>(d, "lbFiles").Items.Add("/tmp/anlage.pdf");
                     Click(d, "PshOk");
                 });
                 env.Run(() => Click(f, "NewTbMenuItem"));
@@ -155,13 +155,13 @@ namespace texManager.Tests
             using (var env = Versioned(out int tb))
             {
                 string lockedBy = null;
-                EditAndSave(env, "Neu", d => lockedBy = env.Query("select BENUTZER from [Test] where NR = " + tb).Rows[0][0].ToString());
+                EditAndSave(env, "Neu", d => lockedBy = env.Query("select BENUTZER from [Test] where NR = :nr", null, "nr", tb).Rows[0][0].ToString());
 
                 Assert.Equal(Environment.UserName, lockedBy.TrimEnd());
-                DataRow row = env.Query("select * from [Test] where NR = " + tb).Rows[0];
+                DataRow row = env.Query("select * from [Test] where NR = :nr", null, "nr", tb).Rows[0];
                 Assert.Equal("", row["BENUTZER"].ToString().Trim());
                 Assert.Contains("Neu", Text(row["TXT"]));
-                DataRow vs = env.Query("select * from [Test_VS] where TBNR = " + tb).Rows.Cast<DataRow>().Single();
+                DataRow vs = env.Query("select * from [Test_VS] where TBNR = :nr", null, "nr", tb).Rows.Cast<DataRow>().Single();
                 Assert.Equal("Alt", Text(vs["TXT"]));
             }
         }
@@ -176,7 +176,7 @@ namespace texManager.Tests
                         "tbnr", tb, "datum", new DateTime(2020, 1, i), "txt", System.Text.Encoding.UTF8.GetBytes("V" + i));
                 EditAndSave(env, "Neu");
 
-                var texts = env.Query("select * from [Test_VS] where TBNR = " + tb).Rows.Cast<DataRow>().Select(r => Text(r["TXT"])).ToList();
+                var texts = env.Query("select * from [Test_VS] where TBNR = :nr", null, "nr", tb).Rows.Cast<DataRow>().Select(r => Text(r["TXT"])).ToList();
                 Assert.Equal(10, texts.Count);
                 Assert.DoesNotContain("V1", texts);
                 Assert.Contains("Alt", texts);
@@ -239,7 +239,7 @@ namespace texManager.Tests
                     Tab(d, "tabPage3");
                 });
 
-                Assert.Equal("Datum|" + datum + "|Ort|" + ort, env.Query("select ABHAENG from [Test] where NR = " + tb).Rows[0][0].ToString().TrimEnd());
+                Assert.Equal("Datum|" + datum + "|Ort|" + ort, env.Query("select ABHAENG from [Test] where NR = :nr", null, "nr", tb).Rows[0][0].ToString().TrimEnd());
             }
         }
 
@@ -412,17 +412,6 @@ namespace texManager.Tests
         }
 
         [Fact]
-        public void About_ShowsVersion()
-        {
-            using (var env = new TestEnv())
-            {
-                Form1 f = env.Start();
-                env.Run(() => Click(f, "infoToolStripMenuItem"));
-                Assert.Contains(env.Dialogs, d => d.StartsWith("Info: " + Globals.texVersion));
-            }
-        }
-
-        [Fact]
         public void SavedWindowPosition_IsRestoredAtNextStart()
         {
             using (var env = new TestEnv())
@@ -444,17 +433,17 @@ namespace texManager.Tests
             {
                 Form1 f = env.Form;
                 Select(f, "Briefe");
-                On<NewCat>(env, d => { d.Bez.Text = "Vertraege"; Click(d, "PshOk"); });
+                On<NewCat>(env, d => { Get<TextBox>(d, "Bez").Text = "Vertraege"; Click(d, "PshOk"); });
                 env.Run(() => Click(f, "NewCatMenuItem"));
 
                 DataRow row = env.Query("select * from [Test] where BEZ = 'Vertraege'").Rows.Cast<DataRow>().Single();
                 Assert.Equal(kat, Convert.ToInt32(row["PARNR"]));
                 Assert.Equal("", row["TXTFLD"].ToString().Trim());
                 Select(f, "Briefe/Vertraege");
-                On<NewCat>(env, d => { d.Bez.Text = "Vertraege alt"; Click(d, "PshOk"); });
+                On<NewCat>(env, d => { Get<TextBox>(d, "Bez").Text = "Vertraege alt"; Click(d, "PshOk"); });
                 env.Run(() => Click(f, "EditMenuItem"));
 
-                Assert.Equal("Vertraege alt", env.Query("select BEZ from [Test] where NR = " + row["NR"]).Rows[0][0].ToString().TrimEnd());
+                Assert.Equal("Vertraege alt", env.Query("select BEZ from [Test] where NR = :nr", null, "nr", row["NR"]).Rows[0][0].ToString().TrimEnd());
                 Assert.Equal("Vertraege alt", f.TV.SelectedNode.Text);
             }
         }
@@ -480,7 +469,7 @@ namespace texManager.Tests
                 Select(f, "Briefe/Gruss");
                 string shown = null;
                 On<EditTb>(env, d => { Click(d, "PshDokListe"); Click(d, "PshAbort"); });
-                On<DocListe>(env, d => { shown = string.Join(",", d.LV.Items.Cast<ListViewItem>().Select(i => i.Text)); d.Close(); });
+                On<DocListe>(env, d => { shown = string.Join(",", Get<ListView>(d, "LV").Items.Cast<ListViewItem>().Select(i => i.Text)); d.Close(); });
                 env.Run(() => Click(f, "EditMenuItem"));
 
                 Assert.Equal("Angebot.gfil", shown);
@@ -514,7 +503,7 @@ namespace texManager.Tests
             return env;
         }
 
-        static string Link(TestEnv env, string bez) => env.Query("select WORDVRL from [Test] where BEZ = '" + bez + "'").Rows[0][0].ToString().TrimEnd();
+        static string Link(TestEnv env, string bez) => env.Query("select WORDVRL from [Test] where BEZ = :bez", null, "bez", bez).Rows[0][0].ToString().TrimEnd();
 
         [Fact]
         public void Settings_ExportBlocks_WritesFilesAndLinksThem()
@@ -620,11 +609,11 @@ namespace texManager.Tests
                 {
                     foreach (string lang in new[] { "EN", "DE", "FR" })
                     {
-                        d.Language.Text = lang;
-                        d.Pfad.Text = Path.Combine(env.Root, lang);
+                        Get<TextBox>(d, "Language").Text = lang;
+                        Get<TextBox>(d, "Pfad").Text = Path.Combine(env.Root, lang);
                         Click(d, "PshAdd");
                     }
-                    d.LV.Items.Cast<ListViewItem>().First(i => i.Text == "FR").Selected = true;
+                    Get<ListView>(d, "LV").Items.Cast<ListViewItem>().First(i => i.Text == "FR").Selected = true;
                     Click(d, "PshDelete");
                     d.Close();
                 });

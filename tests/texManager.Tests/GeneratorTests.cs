@@ -37,19 +37,9 @@ namespace texManager.Tests
         };
 
         // One column of a table in SORT order (default: tmGenerator in the user folder).
-        string[] Col(string col, string table = "tmGenerator", string folder = null)
-        {
-            var conn = new AdsConnection("data source=" + (folder ?? env.UserPath) + "; ServerType = ADS_LOCAL_SERVER; Shared=TRUE");
-            conn.Open();
-            try
-            {
-                var values = new List<string>();
-                using (IDataReader r = new AdsCommand("select " + col + " from " + table + " order by SORT", conn).ExecuteReader())
-                    while (r.Read()) values.Add(r[0] is byte[] b ? Encoding.UTF8.GetString(b) : r[0].ToString().Trim());
-                return values.ToArray();
-            }
-            finally { conn.Close(); }
-        }
+        string[] Col(string col, string table = "tmGenerator", string folder = null) =>
+            env.Query("select " + col + " from " + table + " order by SORT", folder ?? env.UserPath).Rows.Cast<DataRow>()
+                .Select(r => r[0] is byte[] b ? Encoding.UTF8.GetString(b) : r[0].ToString().Trim()).ToArray();
 
         // Database with three top-level blocks, window started, blocks A, B (and C) added as the user does.
         TestEnv Start(int add)

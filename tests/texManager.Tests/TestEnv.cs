@@ -103,8 +103,8 @@ namespace texManager.Tests
             finally { conn.Close(); }
         }
 
-        // Rows of a query on a folder (default: the database folder), as a DataTable.
-        public DataTable Query(string sql, string folder = null)
+        // Rows of a query on a folder (default: the database folder), as a DataTable; parameters as in Sql.
+        public DataTable Query(string sql, string folder = null, params object[] nameValues)
         {
             AdsConnection conn = new AdsConnection();
             conn.ConnectionString = "data source=" + (folder ?? DbPath) + "; ServerType = ADS_LOCAL_SERVER; Shared=TRUE";
@@ -112,6 +112,8 @@ namespace texManager.Tests
             try
             {
                 AdsCommand cmd = new AdsCommand(sql, conn);
+                for (int i = 0; i < nameValues.Length; i += 2)
+                    cmd.Parameters.Add(new AdsParameter((string)nameValues[i], nameValues[i + 1] ?? DBNull.Value));
                 DataTable dt = new DataTable();
                 using (IDataReader reader = cmd.ExecuteReader())
                 {

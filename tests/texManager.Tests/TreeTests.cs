@@ -52,22 +52,12 @@ namespace texManager.Tests
         }
 
         static string[] Texts(TreeNode n) => n.Nodes.Cast<TreeNode>().Select(x => x.Text).ToArray();
-        // Rows of the main table as column -> value (read with the provider, as the program does)
-        List<Dictionary<string, object>> Rows(string where)
-        {
-            var conn = new AdsConnection { ConnectionString = "data source=" + env.DbPath + "; ServerType = ADS_LOCAL_SERVER; Shared=TRUE" };
-            conn.Open();
-            var rows = new List<Dictionary<string, object>>();
-            using (IDataReader r = new AdsCommand("select * from [Test] where " + where + " order by NF", conn).ExecuteReader())
-                while (r.Read())
-                    rows.Add(Enumerable.Range(0, r.FieldCount).ToDictionary(i => r.GetName(i).ToUpper(), i => r[i]));
-            conn.Close();
-            return rows;
-        }
+        // Rows of the main table
+        DataRow[] Rows(string where, params object[] p) => env.Query("select * from [Test] where " + where + " order by NF", null, p).Rows.Cast<DataRow>().ToArray();
 
-        Dictionary<string, object> Row(int nr) => Rows("NR = " + nr).SingleOrDefault();
+        DataRow Row(int nr) => Rows("NR = :nr", "nr", nr).SingleOrDefault();
         int Int(int nr, string col) => Convert.ToInt32(Row(nr)[col]);
-        string Children(int parNr) => string.Join(",", Rows("PARNR = " + parNr).Select(r => r["BEZ"].ToString().Trim()));
+        string Children(int parNr) => string.Join(",", Rows("PARNR = :nr", "nr", parNr).Select(r => r["BEZ"].ToString().Trim()));
 
         // EditTb answered as the user does: title typed, Save pressed once.
         void EditDialog(string bez, string kurz = null) => env.Answer = (dlg, text) =>
