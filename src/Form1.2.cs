@@ -610,6 +610,7 @@ namespace tManager
 					return false;
 				}
 
+				if (!FillTbListe(TV.SelectedNode.Tag.ToString(), KbLV)) return false;
 				if (!CopyListe(2)) return false;
 
 

@@ -155,6 +155,10 @@ namespace tManager
 			string strFilename = System.IO.Path.GetFileNameWithoutExtension(cItem);
 			string strFilenameX = System.IO.Path.GetFileName(cItem);
 			NewLv.Text = strFilename;
+			// Same sub-items as a row read from tmGenerator (its NR is 0).
+			NewLv.SubItems.Add(Globals.cQuellPfad);
+			NewLv.SubItems.Add(Globals.ctmDatabase);
+			NewLv.SubItems.Add("0");
 			if (LV.Items.Count == 0 || LV.SelectedItems.Count == 0)
 			{
 				LV.Items.Add(NewLv);

@@ -787,7 +787,8 @@ namespace tManager
 				if (ExportBlob(reader, Globals.cTempPfad + @"\tm_kombi.txt", "TXT"))
 				{
 					string cInhalt = File.ReadAllText(Globals.cTempPfad + @"\tm_kombi.txt", Encoding.GetEncoding(437));
-					if (cInhalt.Length > 0)
+					// A list that is already a zip (converted by the update) is left as it is.
+					if (cInhalt.Length > 0 && !cInhalt.StartsWith("PK\u0003\u0004", StringComparison.Ordinal))
 					{
 						try
 						{

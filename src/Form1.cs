@@ -569,9 +569,6 @@ namespace tManager
             {
                 string tmFile = Path.GetDirectoryName(FileDlg.FileName);
                 Ini.IniFile INILesen = new Ini.IniFile(Globals.cUserPath + @"\TMUSER.INI");
-                // The source folder is written before the checks below, so it stays changed even
-                // when the table is then refused.
-                INILesen.IniWriteValue("DATABASE", "SOURCEPATH", tmFile);
 
                 string tmdb = Path.GetFileName(FileDlg.FileName);
                 // The last four characters (".adt") are cut off to get the table name, so
@@ -592,6 +589,7 @@ namespace tManager
                 {
                     return false;
                 }
+                INILesen.IniWriteValue("DATABASE", "SOURCEPATH", tmFile);
                 INILesen.IniWriteValue("DATABASE", "Name", tmdb_Ohne);
                 // The block language is cleared because it belongs to the previous database; the
                 // language list is then loaded again from that database's language file.

@@ -153,6 +153,7 @@ namespace texManager.Tests
 
                 Assert.Contains(env.Dialogs, d => d.StartsWith("Information"));
                 Assert.Equal("Test", env.IniRead("DATABASE", "Name"));
+                Assert.Equal(env.DbPath, env.IniRead("DATABASE", "SOURCEPATH"));
                 Assert.Equal(new[] { "Eigener" }, Children(f.TV.Nodes[0]));
             }
         }
@@ -284,6 +285,10 @@ namespace texManager.Tests
                 Assert.True(File.Exists(Path.Combine(dir, "alt-DS80.adt")));
                 byte[] txt = (byte[])env.Query("select TXT from [alt] where NR = 5", dir).Rows[0][0];
                 Assert.Equal("PK", Encoding.ASCII.GetString(txt, 0, 2));
+
+                // opened afterwards (still 20 fields, so migrated): the zipped list stays
+                Click("Click_PshChangeDb");
+                Assert.Equal(txt, (byte[])env.Query("select TXT from [alt] where NR = 5", dir).Rows[0][0]);
             }
         }
 

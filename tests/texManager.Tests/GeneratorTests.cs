@@ -90,6 +90,25 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void AddCombination_OnGeneratorTab_GivesItsParts()
+        {
+            using (Start(0))
+            {
+                string temp = Path.Combine(env.UserPath, "Temp");
+                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                    File.Copy(Path.Combine(TestEnv.WorkDir, "tbListe" + ext), Path.Combine(temp, "tbListe" + ext), true);
+                TestEnv.Sql(temp, "INSERT INTO tbListe (TBNR, SORT, BEZ, CHK) VALUES (1, 0, 'Anrede', '1'), (3, 1, 'Gruss', '1')");
+                f.zipTbListe(Path.Combine(temp, "k.zip"), 2);
+                env.AddRow(-1, "X", "Kombi", "KB", File.ReadAllBytes(Path.Combine(temp, "k.zip")), "2");
+                env.Run(() => { f.FillTV(f.TV); Ctl<TabControl>("tabControl1").SelectedIndex = 1; });
+                Globals.lCopy = false; // NOSAVELOCAL=1: lists are refused in copy mode
+                f.TV.SelectedNode = f.TV.Nodes[0].Nodes[3];
+                Click("Click_InsertTL_dG");
+                Assert.Equal(new[] { "Anrede", "Gruss" }, Col("BEZ"));
+            }
+        }
+
+        [Fact]
         public void InsertAfterSelection_RenumbersSort()
         {
             using (Start(2))
@@ -239,12 +258,15 @@ namespace texManager.Tests
             {
                 string file = Path.Combine(env.Root, "Vertrag.docx");
                 File.WriteAllText(file, "extern");
+                Assert.False(Ctl<Button>("btnOpenFile").Enabled); // no EXTERNDOC=1
                 AnswerFile(file);
                 Click("OpenFile_Click");
                 Assert.Equal(new[] { "Anrede", "Vertrag" }, Col("BEZ"));
                 Assert.Equal(new[] { "1", "7" }, Col("ART"));
                 Assert.Equal("-" + file, Col("DOKPFAD")[1]);
                 Assert.Equal(9, f.LV.Items[1].ImageIndex);
+                env.Run(() => Ctl<TabControl>("tabGenerator").SelectedTab = Ctl<TabPage>("tabPage6"));
+                Assert.Equal(file, Ctl<TextBox>("Pfad").Text);
             }
         }
 
