@@ -127,10 +127,10 @@ namespace tManager {
                 return;
             }
             // A leading "!" marks the stored list as "check all entries alike" and sets chkAll.
-            // The first two characters are cut before the pairs are parsed.
+            // It is cut before the pairs are parsed.
             if (cDepend.Substring(0, 1) == "!")
             {
-                cDepend = cDepend.Substring(2);
+                cDepend = cDepend.Substring(1);
                 chkAll.Checked = true;
             }
             else

@@ -486,34 +486,38 @@ namespace tManager
                 else
                     nParNr = nNr;
             }
-            // Duplicate names and short names are checked only for new blocks with a name.
-            // Answering No returns the reader to oBM and cancels the save.
+            // Duplicate names and short names are checked only for new blocks with a name, on a
+            // reader over the whole table. Answering No cancels the save.
             if (!string.IsNullOrEmpty(this.Bez.Text) && this.lNew)
             {
+                AdsCommand oTblCmd = new AdsCommand(Globals.ctmDatabase, this.conn);
+                oTblCmd.CommandType = CommandType.TableDirect;
+                AdsExtendedReader oTbl = oTblCmd.ExecuteExtendedReader();
                 string str = this.Bez.Text.TrimEnd(new char[0]).ToUpper();
-                this.DsReader.ActiveIndex = "BEZ";
-                if (this.DsReader.Seek(new object[1] { (object)str }, AdsExtendedReader.SeekType.HardSeek))
+                oTbl.ActiveIndex = "BEZ";
+                if (oTbl.Seek(new object[1] { (object)str }, AdsExtendedReader.SeekType.HardSeek))
                 {
                     DialogResult dialogResult = MessageBox.Show(this.rm.GetString("msg_exist_another"), this.rm.GetString("msg_save_head"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if (dialogResult != DialogResult.Yes && dialogResult == DialogResult.No)
                     {
-                        this.DsReader.GotoBookmark(this.oBM);
+                        oTbl.Close();
                         return false;
                     }
                 }
-                this.DsReader.ActiveIndex = "KURZ";
+                oTbl.ActiveIndex = "KURZ";
                 str = this.Kurzbez.Text.TrimEnd(new char[0]).ToUpper();
-                if (!string.IsNullOrEmpty(str) && this.DsReader.Seek(new object[1] { (object)str }, AdsExtendedReader.SeekType.HardSeek))
+                if (!string.IsNullOrEmpty(str) && oTbl.Seek(new object[1] { (object)str }, AdsExtendedReader.SeekType.HardSeek))
                 {
                     DialogResult dialogResult = MessageBox.Show(this.rm.GetString("msg_exist_another"), this.rm.GetString("msg_save_head"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if (dialogResult != DialogResult.Yes && dialogResult == DialogResult.No)
                     {
-                        this.DsReader.GotoBookmark(this.oBM);
+                        oTbl.Close();
                         return false;
                     }
                 }
-                // After the index seeks, the reader must be back on the opened record. A different
-                // NR aborts the form instead of writing to the wrong row.
+                oTbl.Close();
+                // The reader must still be on the opened record. A different NR aborts the form
+                // instead of writing to the wrong row.
                 this.DsReader.GotoBookmark(this.oBM);
                 if (this.DsReader["NR"].ToString().TrimEnd(new char[0]) != this.cTxtNr)
                 {

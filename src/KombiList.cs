@@ -82,6 +82,9 @@ namespace tManager
       this.LV.Items.Insert(index - 1, selectedItem);
       this.LV.Focus();
       this.LV.Items[index - 1].Selected = true;
+      // Loose lines (drop-down block) have no tbListe row: only the line moves.
+      if (this.NoTextBlocks)
+        return;
       ListViewItem listViewItem = this.LV.SelectedItems[0];
       int num = listViewItem.Index;
       string text1 = listViewItem.Tag.ToString();
@@ -110,6 +113,8 @@ namespace tManager
       this.LV.Items.Insert(index + 1, selectedItem);
       this.LV.Focus();
       this.LV.Items[index + 1].Selected = true;
+      if (this.NoTextBlocks)
+        return;
       ListViewItem listViewItem = this.LV.SelectedItems[0];
       int num = listViewItem.Index;
       string text1 = listViewItem.Tag.ToString();

@@ -333,8 +333,7 @@ namespace tManager {
             }
         }
         private bool Save(AdsExtendedReader Reader) {
-            // Seeks for duplicates move the cursor. The bookmark brings it back to the selected
-            // row.
+            // The bookmark brings the reader back to the selected row after the append.
             AdsBookmark bookmark = Reader.GetBookmark();
             int nF = 0;
             if (Reader.HasRows) {
@@ -350,32 +349,38 @@ namespace tManager {
                 int ordinal2 = Reader["TXTFLD"].ToString() == "X" || !this.oMain.IsKatEmpty(ordinal1) ? (Reader["TXTFLD"].ToString() == "X" | this.tvItem.ImageIndex != 1 ? Reader.GetInt32(Reader.GetOrdinal("PARNR")) : ordinal1) : (this.tvItem.ImageIndex != 1 ? Reader.GetInt32(Reader.GetOrdinal("PARNR")) : ordinal1);
                 if (!string.IsNullOrEmpty(this.Bez.Text) && this.lNew) {
                     // The duplicate check runs only for new records with a name, against the
-                    // uppercased BEZ and KURZ index keys. Answering No aborts the save.
+                    // uppercased BEZ and KURZ index keys of the whole table. Answering No aborts
+                    // the save.
+                    AdsConnection oConn = new AdsConnection("data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + ";Shared=True");
+                    oConn.Open();
+                    AdsCommand oCmd = new AdsCommand(Globals.ctmDatabase, oConn);
+                    oCmd.CommandType = CommandType.TableDirect;
+                    AdsExtendedReader oTbl = oCmd.ExecuteExtendedReader();
                     string str = this.Bez.Text.TrimEnd().ToUpper().TrimEnd();
-                    Reader.ActiveIndex = "BEZ";
-                    if (Reader.Seek(new object[1] { (object)str }, AdsExtendedReader.SeekType.SoftSeek)) {
+                    oTbl.ActiveIndex = "BEZ";
+                    if (oTbl.Seek(new object[1] { (object)str }, AdsExtendedReader.SeekType.SoftSeek)) {
                         switch (MessageBox.Show(this.rm.GetString("msg_exist_another"), this.rm.GetString("msg_save_head"), MessageBoxButtons.YesNo, MessageBoxIcon.Question)) {
                             case DialogResult.No:
-                                Reader.GotoBookmark(bookmark);
+                                GlobalMethods.CloseDataServer(oConn, oTbl, oCmd);
                                 return false;
                         }
                     }
-                    Reader.ActiveIndex = "KURZ";
+                    oTbl.ActiveIndex = "KURZ";
                     string s = this.Kurzbez.Text.TrimEnd().ToUpper().TrimEnd();
-                    if (!string.IsNullOrEmpty(s) && Reader.Seek(new object[1] { (object)s }, AdsExtendedReader.SeekType.SoftSeek)) {
+                    if (!string.IsNullOrEmpty(s) && oTbl.Seek(new object[1] { (object)s }, AdsExtendedReader.SeekType.SoftSeek)) {
                         int num2 = (int)MessageBox.Show(this.rm.GetString("msg_exist_another"), "Frage");
                         DialogResult dialogResult = MessageBox.Show(this.rm.GetString("msg_exist_another"), this.rm.GetString("msg_save_head"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                         switch (dialogResult) {
                             case DialogResult.Yes:
                                 break;
                             case DialogResult.No:
-                                Reader.GotoBookmark(bookmark);
+                                GlobalMethods.CloseDataServer(oConn, oTbl, oCmd);
                                 return false;
                             default:
                                 break;
                         }
                     }
-                    Reader.GotoBookmark(bookmark);
+                    GlobalMethods.CloseDataServer(oConn, oTbl, oCmd);
                 }
                 if (this.lNew) {
                     // NeueTbNr returning 0 is mapped to 1.

@@ -109,7 +109,7 @@ namespace texManager.Tests
             using (var env = Library(out int kat, out int tb))
             {
                 Form1 f = env.Form;
-                Select(f, "Briefe/Gruss");
+                Select(f, "Briefe"); // the dialog's own record is the category, "gr" is another block's
                 env.Answer = (d, text) => text.Contains("already exists") ? DialogResult.No : DialogResult.Yes;
                 On<EditTb>(env, d =>
                 {
@@ -240,6 +240,23 @@ namespace texManager.Tests
                 });
 
                 Assert.Equal("Datum|" + datum + "|Ort|" + ort, env.Query("select ABHAENG from [Test] where NR = " + tb).Rows[0][0].ToString().TrimEnd());
+            }
+        }
+
+        [Fact]
+        public void Dependencies_CheckedAlike_ReopenedAndSaved_StayUnchanged()
+        {
+            using (var env = new TestEnv())
+            {
+                env.CreateDatabase();
+                int tb = env.AddBlock(env.AddCategory("Briefe"), "Gruss", "GR", "Alt");
+                string abh = "!Datum|" + env.AddBlock(-1, "Datum", "DA", "heute") + "|Ort|" + env.AddBlock(-1, "Ort", "OR", "Berlin");
+                TestEnv.Sql(env.DbPath, "UPDATE [Test] SET ABHAENG = :a WHERE NR = :nr", "a", abh, "nr", tb);
+                env.Start();
+                On<Dependence>(env, d => Click(d, "pshSave"));
+                EditAndSave(env, "Alt", d => Tab(d, "tabPage3"));
+
+                Assert.Equal(abh, env.Query("select ABHAENG from [Test] where NR = " + tb).Rows[0][0].ToString().TrimEnd());
             }
         }
 

@@ -302,6 +302,23 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void KombiListLines_MoveUpAndDown_WithoutTableRows()
+        {
+            using (Start(0))
+            {
+                var kl = new KombiList(f);
+                kl.FillKbLwithLines("abc/>def/>xyz");
+                env.Run(() => kl.Show());
+                foreach (var m in new[] { ("Psh_SortDown_Click", "def abc xyz"), ("Psh_SortUp_Click", "abc def xyz") })
+                {
+                    env.Run(() => typeof(KombiList).GetMethod(m.Item1, All).Invoke(kl, new object[] { kl, EventArgs.Empty }));
+                    Assert.Equal(m.Item2, string.Join(" ", kl.LV.Items.Cast<ListViewItem>().Select(i => i.Text)));
+                }
+                kl.Dispose();
+            }
+        }
+
+        [Fact]
         public void KombiListSort_ChangesTheListItInserts()
         {
             using (Start(0))
