@@ -1150,7 +1150,7 @@ namespace tManager
 			dlgPath.Description = rm.GetString("cap_selVz");
 			dlgPath.SelectedPath = VkpPfad.Text.TrimEnd();
 
-			if (dlgPath.ShowDialog(this) == DialogResult.Abort)
+			if (dlgPath.ShowDialog(this) != DialogResult.OK)
 			{
 				return;
 			}
@@ -1279,7 +1279,7 @@ namespace tManager
 			dlgPath.Description = rm.GetString("cap_selVz");
 			dlgPath.SelectedPath = VkpPfad.Text.TrimEnd();
 
-			if (dlgPath.ShowDialog() == DialogResult.Abort)
+			if (dlgPath.ShowDialog() != DialogResult.OK)
 			{
 				return;
 			}
@@ -2007,6 +2007,7 @@ namespace tManager
 			resources.ApplyResources(this.chkLokal, "chkLokal");
 			this.chkLokal.Name = "chkLokal";
 			this.chkLokal.UseVisualStyleBackColor = true;
+			this.chkLokal.CheckedChanged += new System.EventHandler(this.ev_chkLokal_Changed);
 			// 
 			// chkOle
 			// 
@@ -2048,6 +2049,7 @@ namespace tManager
 			resources.ApplyResources(this.chkFastPreview, "chkFastPreview");
 			this.chkFastPreview.Name = "chkFastPreview";
 			this.chkFastPreview.UseVisualStyleBackColor = true;
+			this.chkFastPreview.Click += new System.EventHandler(this.ev_FastPreview_Click);
 			// 
 			// chkAllowEdit
 			// 
@@ -2171,6 +2173,7 @@ namespace tManager
 			resources.ApplyResources(this.rdSuchbereich, "rdSuchbereich");
 			this.rdSuchbereich.Name = "rdSuchbereich";
 			this.rdSuchbereich.UseVisualStyleBackColor = true;
+			this.rdSuchbereich.CheckedChanged += new System.EventHandler(this.evSuchBereich_ChkChanged);
 			// 
 			// rdSchlagwort
 			// 

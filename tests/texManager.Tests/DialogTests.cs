@@ -343,7 +343,7 @@ namespace texManager.Tests
                 env.Ini("SEARCH", "MAXWIN", "1");
                 Form1 f = env.Start();
                 Assert.False(f.lCatSort);
-                bool winMax = false;
+                bool winMax = false, actCat = false;
                 On<Passwort>(env, d =>
                 {
                     d.Code.Text = "GEHEIM";
@@ -352,6 +352,8 @@ namespace texManager.Tests
                 On<Einstellungen>(env, d =>
                 {
                     winMax = Get<CheckBox>(d, "chkWinMax").Checked;
+                    Get<CheckBox>(d, "rdSuchbereich").Checked = true;
+                    actCat = Get<CheckBox>(d, "chkActCat").Enabled;
                     Get<CheckBox>(d, "chkTVSort").Checked = true;
                     Click(d, "PshClose");
                 });
@@ -359,6 +361,7 @@ namespace texManager.Tests
                 env.Run(() => f.Close());
 
                 Assert.True(winMax);
+                Assert.True(actCat);
                 Assert.Equal("1", env.IniRead("OPTIONEN", "CATSORT"));
                 Assert.True(env.Start().lCatSort);
             }
