@@ -109,7 +109,7 @@ namespace texManager.Tests
             using (var env = Library(out int kat, out int tb))
             {
                 Form1 f = env.Form;
-                Select(f, "Briefe/Gruss");
+                Select(f, "Briefe"); // the dialog's own record is the category, "gr" is another block's
                 env.Answer = (d, text) => text.Contains("already exists") ? DialogResult.No : DialogResult.Yes;
                 On<EditTb>(env, d =>
                 {
@@ -244,6 +244,23 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void Dependencies_CheckedAlike_ReopenedAndSaved_StayUnchanged()
+        {
+            using (var env = new TestEnv())
+            {
+                env.CreateDatabase();
+                int tb = env.AddBlock(env.AddCategory("Briefe"), "Gruss", "GR", "Alt");
+                string abh = "!Datum|" + env.AddBlock(-1, "Datum", "DA", "heute") + "|Ort|" + env.AddBlock(-1, "Ort", "OR", "Berlin");
+                TestEnv.Sql(env.DbPath, "UPDATE [Test] SET ABHAENG = :a WHERE NR = :nr", "a", abh, "nr", tb);
+                env.Start();
+                On<Dependence>(env, d => Click(d, "pshSave"));
+                EditAndSave(env, "Alt", d => Tab(d, "tabPage3"));
+
+                Assert.Equal(abh, env.Query("select ABHAENG from [Test] where NR = " + tb).Rows[0][0].ToString().TrimEnd());
+            }
+        }
+
+        [Fact]
         public void Combination_SavedFromKombitext_HoldsItsBlocks()
         {
             using (var env = Library(out int kat, out int tb))
@@ -326,7 +343,7 @@ namespace texManager.Tests
                 env.Ini("SEARCH", "MAXWIN", "1");
                 Form1 f = env.Start();
                 Assert.False(f.lCatSort);
-                bool winMax = false;
+                bool winMax = false, actCat = false;
                 On<Passwort>(env, d =>
                 {
                     d.Code.Text = "GEHEIM";
@@ -335,6 +352,8 @@ namespace texManager.Tests
                 On<Einstellungen>(env, d =>
                 {
                     winMax = Get<CheckBox>(d, "chkWinMax").Checked;
+                    Get<CheckBox>(d, "rdSuchbereich").Checked = true;
+                    actCat = Get<CheckBox>(d, "chkActCat").Enabled;
                     Get<CheckBox>(d, "chkTVSort").Checked = true;
                     Click(d, "PshClose");
                 });
@@ -342,6 +361,7 @@ namespace texManager.Tests
                 env.Run(() => f.Close());
 
                 Assert.True(winMax);
+                Assert.True(actCat);
                 Assert.Equal("1", env.IniRead("OPTIONEN", "CATSORT"));
                 Assert.True(env.Start().lCatSort);
             }
