@@ -185,7 +185,8 @@ namespace tManager
                             // make einmalig starten
                             try
                             {
-                                StartoDocMacro(ehDwUser, "", ref oDoc);
+                                object oApp = oDoc.Application;
+                                StartoDocMacro(ehDwUser, "", ref oApp);
                             }
                             catch
                             {

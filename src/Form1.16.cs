@@ -241,11 +241,11 @@ namespace tManager
 
 
             VorschauListe fPreview = new VorschauListe(this);
-            fPreview.Controls.Add(tmEditor1);
             tmEditor1.Open(Globals.cUserPath + @"\tmp_genPreview.docx");
 
             if (!lInsert)
             {
+                fPreview.Controls.Add(tmEditor1);
                 tmEditor1.Show();
                 fPreview.ShowDialog();
                 oWord.visible = true;

@@ -1,6 +1,6 @@
 // Stands in for Microsoft Excel and its interop types (Microsoft.Office.Interop.Excel) as the
-// program uses them: the workbook open in the running Excel is a CSV file whose first line is
-// row 1; cells hold its texts.
+// program uses them: the user's Excel runs while the environment variable EXCEL_WORKBOOK names a
+// CSV file, which is its active workbook; the file's first line is row 1, cells hold its texts.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -15,7 +15,11 @@ namespace Microsoft.Office.Interop.Excel
     [ComVisible(true), ProgId("Excel.Application")]
     public class Application
     {
-        public Application() { global::Office.RunningObjects.Register("Excel.Application", this); }
+        public Application()
+        {
+            string csv = Environment.GetEnvironmentVariable("EXCEL_WORKBOOK");
+            if (!string.IsNullOrEmpty(csv) && global::Office.RunningObjects.Register("Excel.Application", this)) ActiveWorkbook = new Workbook(csv);
+        }
         public Workbook ActiveWorkbook { get; set; }
         public bool Visible { get; set; }
     }

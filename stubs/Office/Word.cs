@@ -2,8 +2,11 @@
 // document is its text ("\r" ends a paragraph); files are read as text (RTF stripped, the text
 // and content controls of .docx files taken) and written as text (RTF for .rtf targets); Find
 // works on that text, Save leaves an unchanged document's file alone, and
-// Run(macro) records the macro and its arguments in "<document>.macros.log" (an unsaved
-// document's log lies in the temp folder) instead of running VBA.
+// Run(macro) records the macro and its arguments in "<document>.macros.log" instead of running
+// VBA. Whenever a document's text or variables change, both are written to
+// "<document>.content.txt" (the text, then "[Variables]" and a "name=value" line each); an
+// unsaved document's files lie in the temp folder. The first Word made is the user's running
+// Word, open with one blank document.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -58,7 +61,10 @@ namespace Office.Word
         readonly List<Document> docs = new List<Document>();
         readonly Dictionary<string, AddIn> addIns = new Dictionary<string, AddIn>(StringComparer.OrdinalIgnoreCase);
 
-        public Application() { RunningObjects.Register("Word.Application", this); }
+        public Application()
+        {
+            if (RunningObjects.Register("Word.Application", this)) { Visible = true; Documents.Add(); }
+        }
         internal Application(bool embedded) { }
 
         public Documents Documents => new Documents(this);
@@ -139,6 +145,7 @@ namespace Office.Word
             FullName = fullName ?? "Dokument" + ++Application.nDoc;
             Selection = new Selection(this);
             Fields = new Fields(this);
+            Variables = new Variables(this);
             ContentControls = ccs ?? new List<ContentControl>();
             foreach (var cc in ContentControls) cc.Range = new Range(this, cc.start, cc.end);
             Saved = true;
@@ -154,7 +161,7 @@ namespace Office.Word
         public Range Content => new Range(this, 0, text.Length);
         public IEnumerable StoryRanges => new[] { Content };
         public Fields Fields { get; }
-        public Variables Variables { get; } = new Variables();
+        public Variables Variables { get; }
         public List<ContentControl> ContentControls { get; }
         public string AttachedTemplate { get; set; } = "Normal.dotm";
         public int ProtectionType => -1;
@@ -177,8 +184,10 @@ namespace Office.Word
 
         public void Close(object SaveChanges = null, params object[] rest) { Application.Remove(this); }
 
-        internal string LogFile => (Folder.Length > 0 ? FullName : Path.Combine(Path.GetTempPath(), Name)) + ".macros.log";
+        string Beside(string ext) => (Folder.Length > 0 ? FullName : Path.Combine(Path.GetTempPath(), Name)) + ext;
+        internal string LogFile => Beside(".macros.log");
         internal void WriteLog() { File.WriteAllLines(LogFile, Log); }
+        internal void WriteContent() { File.WriteAllText(Beside(".content.txt"), text.Replace("\r", "\r\n") + Variables.Lines); }
 
         /// <summary>Replaces text[s, e) and moves every range of the document with it.</summary>
         internal void Replace(int s, int e, string t)
@@ -191,6 +200,7 @@ namespace Office.Word
                 r.end = r.end >= e ? r.end + d : Math.Min(r.end, s);
             }
             Saved = false;
+            WriteContent();
             Changed?.Invoke(this, EventArgs.Empty);
         }
     }
@@ -368,13 +378,19 @@ namespace Office.Word
 
     public class Variables : Com
     {
+        readonly Document doc;
         readonly Dictionary<string, Variable> vars = new Dictionary<string, Variable>(StringComparer.OrdinalIgnoreCase);
-        public Variable this[object name] => vars.TryGetValue(Convert.ToString(name), out var v) ? v : vars[Convert.ToString(name)] = new Variable();
+        internal Variables(Document doc) { this.doc = doc; }
+        public Variable this[object name] => vars.TryGetValue(Convert.ToString(name), out var v) ? v : vars[Convert.ToString(name)] = new Variable(doc);
+        internal string Lines => vars.Count == 0 ? "" : "[Variables]\r\n" + string.Concat(vars.Select(v => v.Key + "=" + v.Value.Value + "\r\n"));
     }
 
     public class Variable : Com
     {
-        public string Value { get; set; }
+        readonly Document doc;
+        string value;
+        internal Variable(Document doc) { this.doc = doc; }
+        public string Value { get => value; set { this.value = value; doc.WriteContent(); } }
     }
 
     public class Window : Com

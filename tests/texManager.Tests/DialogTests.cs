@@ -14,9 +14,9 @@ namespace texManager.Tests
     {
         const BindingFlags BF = BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance;
 
-        static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, BF).GetValue(o);
+        internal static T Get<T>(object o, string name) => (T)o.GetType().GetField(name, BF).GetValue(o);
 
-        static void Click(object o, string name)
+        internal static void Click(object o, string name)
         {
             object c = Get<object>(o, name);
             if (c is ToolStripItem item) item.PerformClick(); else ((Button)c).PerformClick();
@@ -24,7 +24,7 @@ namespace texManager.Tests
 
         // Answers the first modal window of type T with act (which clicks its buttons, after the answering tick, so
         // that its own message boxes get answered); others as env.Answer did.
-        static void On<T>(TestEnv env, Action<T> act) where T : Form
+        internal static void On<T>(TestEnv env, Action<T> act) where T : Form
         {
             var before = env.Answer;
             bool done = false;
@@ -276,7 +276,7 @@ namespace texManager.Tests
         }
 
         [Fact]
-        public void Search_FindsBlockByEachField_InsertsIntoWord_AndSelectingSelectsTheNode()
+        public void Search_FindsBlockByEachField_AndSelectingSelectsTheNode()
         {
             using (var env = new TestEnv())
             {
@@ -286,10 +286,6 @@ namespace texManager.Tests
                 env.AddBlock(kat, "Datum", "DA", "heute");
                 TestEnv.Sql(env.DbPath, "UPDATE [Test] SET SW = 'Abschluss', SEARCH = :s WHERE NR = :nr",
                     "s", System.Text.Encoding.UTF8.GetBytes("Mit freundlichen Gruessen"), "nr", tb);
-                if (Office.RunningObjects.IsRunning("Word.Application"))
-                    ((dynamic)Office.RunningObjects.GetActiveObject("Word.Application")).Quit();
-                dynamic word = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("Word.Application"));
-                word.Documents.Add();
                 Form1 f = env.Start();
                 Select(f, "Briefe");
                 var hits = new System.Collections.Generic.List<string>();
@@ -303,16 +299,12 @@ namespace texManager.Tests
                         hits.Add(string.Join(",", list.Items.Cast<ListViewItem>().Select(i => i.Text)));
                     }
                     list.Items[0].Selected = true;
-                    Click(d, "pshInsert");
                     Click(d, "btnSelect");
                 });
                 env.Run(() => Click(f, "SearchMenuItem"));
 
                 Assert.Equal(new[] { "Gruss", "Gruss", "Gruss", "Gruss" }, hits);
-                string text = word.ActiveDocument.Content.Text;
-                word.Quit();
                 Assert.Equal(tb.ToString(), f.TV.SelectedNode.Tag.ToString());
-                Assert.Contains("Mit freundlichen Gruessen", text);
             }
         }
 
@@ -586,10 +578,8 @@ namespace texManager.Tests
                 env.AddRow(-1, "X", "Kombi", "KO", File.ReadAllBytes(zip), "2");
                 int start = env.AddBlock(-1, "Start", "ST", "Start ||KO||");
                 TestEnv.Sql(env.DbPath, "UPDATE [Test] SET PH = '1', FORM = 0");
-                if (Office.RunningObjects.IsRunning("Word.Application"))
-                    ((dynamic)Office.RunningObjects.GetActiveObject("Word.Application")).Quit();
-                dynamic word = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("Word.Application"));
-                word.Documents.Add();
+                ((dynamic)Office.RunningObjects.GetActiveObject("Word.Application")).Quit();
+                dynamic word = Office.RunningObjects.GetActiveObject("Word.Application");
                 Form1 f = env.Start();
                 Select(f, "Start");
                 On<KombiList>(env, d =>

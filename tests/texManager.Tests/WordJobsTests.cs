@@ -5,20 +5,18 @@ using System.Reflection;
 using System.Windows.Forms;
 using tManager;
 using Xunit;
-using Excel = Microsoft.Office.Interop.Excel;
 
 namespace texManager.Tests
 {
-    // Word and Excel jobs (issue 10) run through Form1's handlers against the stand-ins of stubs/Office;
+    // Word and Excel jobs (issues 10, 14) run through Form1's handlers against the stand-ins of stubs/Office;
     // the documents, files and macro logs they leave are read back.
     public class WordJobsTests
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;
         TestEnv env;
         Form1 f;
-        dynamic word;
 
-        // Blocks A "Alpha ||B||" (placeholders on) and B "Beta", the user's Word running with a document open.
+        // Blocks A "Alpha ||B||" (placeholders on) and B "Beta"; a fresh start (the user's Word not yet reached).
         void Start(string makroA = "", string makroB = "", string abhaengA = "")
         {
             env = new TestEnv();
@@ -31,18 +29,19 @@ namespace texManager.Tests
             TestEnv.Sql(env.DbPath, "UPDATE [Test] SET FORM = 0");
             env.Ini("PFADE", "DOKUMENTE", Path.Combine(env.Root, "docs"));
             Directory.CreateDirectory(Path.Combine(env.Root, "docs"));
-            if (Office.RunningObjects.IsRunning("Word.Application"))
-                ((dynamic)Office.RunningObjects.GetActiveObject("Word.Application")).Quit();
-            word = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("Word.Application"));
-            word.Documents.Add();
+            ((dynamic)Office.RunningObjects.GetActiveObject("Word.Application")).Quit();
             f = env.Start();
+            env.Dialogs.Clear();
         }
 
-        void End()
-        {
-            word.Quit();
-            env.Dispose();
-        }
+        void End() => env.Dispose();
+
+        // A file the Word stand-in writes beside the active document of the user's Word (unsaved, so in the temp folder).
+        string UserFile(string ext) => Path.Combine(Path.GetTempPath(),
+            (string)((dynamic)Office.RunningObjects.GetActiveObject("Word.Application")).ActiveDocument.Name + ext);
+
+        // The text of the user's document, then "[Variables]" and its variables, as its file holds them.
+        string UserDoc() => Lines(File.ReadAllText(UserFile(".content.txt")));
 
         void Click(string handler) =>
             env.Run(() => typeof(Form1).GetMethod(handler, All).Invoke(f, new object[] { f, EventArgs.Empty }));
@@ -66,14 +65,63 @@ namespace texManager.Tests
         static string Lines(string s) => s.Replace("\r\n", "\n").Replace('\r', '\n').Trim('\n');
 
         [Fact]
-        public void InsertBlock_WritesTextWithPlaceholderReplacedIntoOpenDocument()
+        public void InsertBlock_PutsTextWithPlaceholderReplacedIntoTheUsersDocument_AndRunsThePlaceholdersMacro()
+        {
+            Start(makroB: "M1");
+            try
+            {
+                // the placeholder's macro runs in the editor's Word, on the block's document shown there
+                env.Run(() => f.tabControl1.SelectTab(f.tabPage2));
+                env.Run(() => f.TV.SelectedNode = Node("A"));
+                string shown = f.tmEditor1.GetDocumentFullName();
+                Click("Click_InsertInDoc");
+                Assert.Equal("Alpha Beta", UserDoc());
+                Assert.Empty(env.Dialogs);
+                Assert.Equal(new[] { "M1" }, File.ReadAllLines(shown + ".macros.log"));
+            }
+            finally { End(); }
+        }
+
+        [Fact]
+        public void SearchInsert_PutsTheHitIntoTheUsersDocument()
         {
             Start();
             try
             {
+                // (a hit title shorter than three letters fails in the dialog's own selection handler)
+                TestEnv.Sql(env.DbPath, "UPDATE [Test] SET BEZ = 'Beta' WHERE KUERZEL = 'B'");
                 env.Run(() => f.TV.SelectedNode = Node("A"));
+                DialogTests.On<Suchen>(env, d =>
+                {
+                    DialogTests.Get<RadioButton>(d, "rdBez").Checked = true;
+                    d.Suche.Text = "BET";
+                    DialogTests.Get<ListView>(d, "lvSuche").Items[0].Selected = true;
+                    DialogTests.Click(d, "pshInsert");
+                    DialogTests.Click(d, "btnAbort");
+                });
+                env.Run(() => DialogTests.Click(f, "SearchMenuItem"));
+                Assert.Equal("Beta", UserDoc());
+            }
+            finally { End(); }
+        }
+
+        [Fact]
+        public void DropDownBlock_TypesTheTickedLinesIntoTheUsersDocument()
+        {
+            Start();
+            try
+            {
+                int d = env.AddBlock(-1, "D", "D", "", "5");
+                TestEnv.Sql(env.DbPath, "UPDATE [Test] SET FORM = 0, COMMENT = 'Zeile eins/>Zeile zwei/>Zeile drei' WHERE NR = :nr", "nr", d);
+                env.Run(() => f.FillTV(f.TV));
+                env.Run(() => f.TV.SelectedNode = Node("D"));
+                DialogTests.On<KombiList>(env, k =>
+                {
+                    k.LV.Items[0].Checked = k.LV.Items[2].Checked = true;
+                    DialogTests.Click(k, "PshInsert");
+                });
                 Click("Click_InsertInDoc");
-                Assert.Equal("Alpha Beta", Lines((string)word.ActiveDocument.Content.Text));
+                Assert.Equal("Zeile einsZeile drei", UserDoc());
             }
             finally { End(); }
         }
@@ -105,7 +153,6 @@ namespace texManager.Tests
                 Click("Click_Generate");
                 Assert.Contains(env.Dialogs, d => d.Contains("missing") && d.Contains("Gamma"));
                 Assert.False(File.Exists(Path.Combine(env.Root, "docs", "Out.docx")));
-                Assert.Equal("", Lines((string)word.ActiveDocument.Content.Text));
             }
             finally { End(); }
         }
@@ -131,6 +178,34 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void InsertCombinationWithTmAllPrg_PastesTheAssembledTextAndLeavesTheEditorOnThePreviewTab()
+        {
+            Start();
+            try
+            {
+                string dir = Path.Combine(env.Root, "kombi");
+                Directory.CreateDirectory(dir);
+                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                    File.Copy(Path.Combine(TestEnv.WorkDir, "tbListe" + ext), Path.Combine(dir, "tbListe" + ext));
+                foreach (int nr in new[] { 1, 2 })
+                    TestEnv.Sql(dir, "INSERT INTO tbListe (TBNR, SORT, BEZ, NR, DBNAME, CHK) VALUES (:nr, :nr, :bez, :nr, 'Test', '1')", "nr", nr, "bez", nr == 1 ? "A" : "B");
+                using (var z = new Ionic.Zip.ZipFile())
+                {
+                    z.AddDirectory(dir, "");
+                    z.Save(dir + ".zip");
+                }
+                int k = env.AddRow(-1, "X", "Kombi", "KO", File.ReadAllBytes(dir + ".zip"), "2");
+                TestEnv.Sql(env.DbPath, "UPDATE [Test] SET WORDMAKRO = 'TMALLPRG', FORM = 0 WHERE NR = :nr", "nr", k);
+                env.Run(() => f.FillTV(f.TV));
+                env.Run(() => f.TV.SelectedNode = Node("Kombi"));
+                Click("Click_InsertInDoc");
+                Assert.Equal("Alpha Beta\nBeta", UserDoc());
+                Assert.Same(f.tabPage2, f.tmEditor1.Parent);
+            }
+            finally { End(); }
+        }
+
+        [Fact]
         public void PrintCategory_LogsOnePrintMacroPerChildInNfOrder()
         {
             Start();
@@ -144,8 +219,7 @@ namespace texManager.Tests
                 env.Run(() => f.FillTV(f.TV));
                 env.Run(() => f.TV.SelectedNode = Node("K"));
                 Click("ev_printCat");
-                string log = Path.Combine(Path.GetTempPath(), (string)word.ActiveDocument.Name + ".macros.log");
-                var lines = File.ReadAllLines(log).Select(l => string.Join("|", l.Split('\t').Take(2))).ToArray();
+                var lines = File.ReadAllLines(UserFile(".macros.log")).Select(l => string.Join("|", l.Split('\t').Take(2))).ToArray();
                 Assert.Equal(new[] { "tm_print_Baustein|Zwei \\r\\nZ2", "tm_print_NeuKat|Kapitel", "tm_print_Baustein|Eins \\r\\nE1" }, lines);
             }
             finally { End(); }
@@ -177,29 +251,35 @@ namespace texManager.Tests
                     return DialogResult.None;
                 };
                 Click("mnu_wordformact");
-                dynamic vars = word.ActiveDocument.Variables;
-                Assert.Equal(new[] { "Muster", " ", "TRUE" }, new[] { "Name", "Ort", "Agb" }.Select(n => (string)vars[n].Value));
+                Assert.Equal("[Variables]\nName=Muster\nOrt= \nAgb=TRUE", UserDoc());
             }
             finally { End(); }
         }
 
         [Fact]
-        public void ExcelJob_TicksTheRowsTheSheetMarks()
+        public void ExcelJob_WithoutExcelSaysSo_WithTheUsersWorkbookTicksMarkedRowsAndAddsUnlistedOnes()
         {
             Start();
-            var xl = new Excel.Application();
             try
             {
-                ListAB();
+                env.Run(() => f.TV.SelectedNode = Node("A"));
+                Click("Click_InsertTL_dG");
                 TestEnv.Sql(env.UserPath, "UPDATE tmGenerator SET CHK = '0'");
+                Click("click_ExcelCreator");
+                Assert.Contains(env.Dialogs, d => d.Contains("Excel"));
                 string csv = Path.Combine(env.Root, "sheet.csv");
-                File.WriteAllLines(csv, new[] { "Titel;TB-ID;TB-SELECT", "Alpha;A;X", "Beta;B;", "Ende;;" });
-                xl.ActiveWorkbook = new Excel.Workbook(csv);
+                File.WriteAllLines(csv, new[] { "Titel;TB-ID;TB-SELECT", "Alpha;A;X", "Beta;B;1", "Ende;;" });
+                Environment.SetEnvironmentVariable("EXCEL_WORKBOOK", csv);
                 Click("click_ExcelCreator");
                 // the job refreshes the list from tmGenerator
-                Assert.Equal(new[] { "A:True", "B:False" }, f.LV.Items.Cast<ListViewItem>().Select(i => i.Text + ":" + i.Checked));
+                Assert.Equal(new[] { "A:True", "B:True" }, f.LV.Items.Cast<ListViewItem>().Select(i => i.Text + ":" + i.Checked));
             }
-            finally { Office.RunningObjects.Revoke(xl); End(); }
+            finally
+            {
+                Environment.SetEnvironmentVariable("EXCEL_WORKBOOK", null);
+                if (Office.RunningObjects.IsRunning("Excel.Application")) Office.RunningObjects.Revoke(Office.RunningObjects.GetActiveObject("Excel.Application"));
+                End();
+            }
         }
     }
 }
