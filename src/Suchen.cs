@@ -607,7 +607,7 @@ public class Suchen : Form
             {
                 // A colon at index 2 marks a prefixed, non-plain entry. Insert is only re-enabled
                 // for plain entries, and only when nVersArt is above 0.
-                if (text.Substring(2, 1) == ":")
+                if (text.Length > 2 && text.Substring(2, 1) == ":")
                 {
                     pshInsert.Enabled = false;
                 }

@@ -299,7 +299,7 @@ namespace texManager.Tests
             {
                 env.CreateDatabase();
                 int kat = env.AddCategory("Briefe");
-                int tb = env.AddBlock(kat, "Gruss", "GR", "Mit freundlichen Gruessen");
+                int tb = env.AddBlock(kat, "Gr", "GR", "Mit freundlichen Gruessen");
                 env.AddBlock(kat, "Datum", "DA", "heute");
                 TestEnv.Sql(env.DbPath, "UPDATE [Test] SET SW = 'Abschluss', SEARCH = :s WHERE NR = :nr",
                     "s", System.Text.Encoding.UTF8.GetBytes("Mit freundlichen Gruessen"), "nr", tb);
@@ -309,7 +309,7 @@ namespace texManager.Tests
                 On<Suchen>(env, d =>
                 {
                     var list = Get<ListView>(d, "lvSuche");
-                    foreach (var search in new[] { "rdBez:GRU", "rdKurzBez:GR", "rdSchlag:ABSCH", "rdVollTxt:FREUNDLICH" })
+                    foreach (var search in new[] { "rdBez:GR", "rdKurzBez:GR", "rdSchlag:ABSCH", "rdVollTxt:FREUNDLICH" })
                     {
                         Get<RadioButton>(d, search.Split(':')[0]).Checked = true;
                         d.Suche.Text = search.Split(':')[1];
@@ -320,7 +320,7 @@ namespace texManager.Tests
                 });
                 env.Run(() => Click(f, "SearchMenuItem"));
 
-                Assert.Equal(new[] { "Gruss", "Gruss", "Gruss", "Gruss" }, hits);
+                Assert.Equal(new[] { "Gr", "Gr", "Gr", "Gr" }, hits);
                 Assert.Equal(tb.ToString(), f.TV.SelectedNode.Tag.ToString());
             }
         }
