@@ -102,7 +102,7 @@ namespace tManager
             try { nReg = Check_Registration(); }
             catch (Exception ex)
             {
-                MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                UnhandledThreadExceptionHandler(this, new ThreadExceptionEventArgs(ex));
                 nReg = 2;
             }
             if (nReg == 2 || nReg == 3)
@@ -135,7 +135,7 @@ namespace tManager
                 }
                 catch (Exception ex)
                 {
-                    MessageBox.Show(ex.Message, "Error", MessageBoxButtons.OK, MessageBoxIcon.Error);
+                    UnhandledThreadExceptionHandler(this, new ThreadExceptionEventArgs(ex));
                 }
                 EndProgram();
                 return;
