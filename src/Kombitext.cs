@@ -351,9 +351,7 @@ namespace tManager {
                     // The duplicate check runs only for new records with a name, against the
                     // uppercased BEZ and KURZ index keys of the whole table. Answering No aborts
                     // the save.
-                    AdsConnection oConn = new AdsConnection("data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + ";Shared=True");
-                    oConn.Open();
-                    AdsCommand oCmd = new AdsCommand(Globals.ctmDatabase, oConn);
+                    AdsCommand oCmd = new AdsCommand(Globals.ctmDatabase, this.conn);
                     oCmd.CommandType = CommandType.TableDirect;
                     AdsExtendedReader oTbl = oCmd.ExecuteExtendedReader();
                     string str = this.Bez.Text.TrimEnd().ToUpper().TrimEnd();
@@ -361,7 +359,7 @@ namespace tManager {
                     if (oTbl.Seek(new object[1] { (object)str }, AdsExtendedReader.SeekType.SoftSeek)) {
                         switch (MessageBox.Show(this.rm.GetString("msg_exist_another"), this.rm.GetString("msg_save_head"), MessageBoxButtons.YesNo, MessageBoxIcon.Question)) {
                             case DialogResult.No:
-                                GlobalMethods.CloseDataServer(oConn, oTbl, oCmd);
+                                oTbl.Close();
                                 return false;
                         }
                     }
@@ -374,13 +372,13 @@ namespace tManager {
                             case DialogResult.Yes:
                                 break;
                             case DialogResult.No:
-                                GlobalMethods.CloseDataServer(oConn, oTbl, oCmd);
+                                oTbl.Close();
                                 return false;
                             default:
                                 break;
                         }
                     }
-                    GlobalMethods.CloseDataServer(oConn, oTbl, oCmd);
+                    oTbl.Close();
                 }
                 if (this.lNew) {
                     // NeueTbNr returning 0 is mapped to 1.
