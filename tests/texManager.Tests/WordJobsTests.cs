@@ -88,13 +88,11 @@ namespace texManager.Tests
             Start();
             try
             {
-                // (a hit title shorter than three letters fails in the dialog's own selection handler)
-                TestEnv.Sql(env.DbPath, "UPDATE [Test] SET BEZ = 'Beta' WHERE KUERZEL = 'B'");
                 env.Run(() => f.TV.SelectedNode = Node("A"));
                 DialogTests.On<Suchen>(env, d =>
                 {
                     DialogTests.Get<RadioButton>(d, "rdBez").Checked = true;
-                    d.Suche.Text = "BET";
+                    d.Suche.Text = "B";
                     DialogTests.Get<ListView>(d, "lvSuche").Items[0].Selected = true;
                     DialogTests.Click(d, "pshInsert");
                     DialogTests.Click(d, "btnAbort");
