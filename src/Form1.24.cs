@@ -46,6 +46,8 @@ namespace tManager
 
             Globals.cTblName = "tmGenerator";
             Globals.lVorschau = true;
+            // the root is selected until a block is, and ShowTb finds no row for its -1
+            glcTxtNr = "-1";
             Ini.IniFile oMainIni = new Ini.IniFile(Globals.WorkDir + "\\TMMAIN.INI");
             Globals.AdsServerType = oMainIni.IniReadValue("DATABASESERVER", "MODE") == "REMOTE" ? "ADS_REMOTE_SERVER" : "ADS_LOCAL_SERVER";
 

@@ -1,6 +1,6 @@
 // Stands in for the embedded Word viewer ActiveX control (AxEDWordLib.AxEDWord): an ordinary
 // control holding one document of its own Word (Office.Word), shown and edited as text in a
-// text box; documents are opened and saved as text under the file name given.
+// text box; documents are opened and saved as its Word reads and writes them (Office.Word.Text).
 using System;
 using System.ComponentModel;
 using System.Windows.Forms;
@@ -25,7 +25,12 @@ namespace AxEDWordLib
             {
                 if (showing || doc == null) return;
                 showing = true;
-                doc.Replace(0, doc.text.Length, box.Text.Replace("\r\n", "\r") + (box.Text.EndsWith("\r\n") ? "" : "\r"));
+                // only the span that changed is replaced, so text typed into a content control stays in it
+                string t = box.Text.Replace("\r\n", "\r") + (box.Text.EndsWith("\r\n") ? "" : "\r"), old = doc.text;
+                int a = 0, z = 0, n = Math.Min(t.Length, old.Length);
+                while (a < n && t[a] == old[a]) a++;
+                while (z < n - a && t[t.Length - 1 - z] == old[old.Length - 1 - z]) z++;
+                doc.Replace(a, old.Length - z, t.Substring(a, t.Length - a - z));
                 showing = false;
             };
         }

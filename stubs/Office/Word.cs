@@ -1,6 +1,7 @@
 // Stands in for Microsoft Word ("Word.Application") as the program drives it late-bound: a
 // document is its text ("\r" ends a paragraph); files are read as text (RTF stripped, the text
-// and content controls of .docx files taken) and written as text (RTF for .rtf targets); Find
+// and content controls of .docx files taken) and written as text (RTF for .rtf targets, and a
+// .docx of the text and content controls for a document read from a .docx); Find
 // works on that text, Save leaves an unchanged document's file alone, and
 // Run(macro) records the macro and its arguments in "<document>.macros.log" instead of running
 // VBA. Whenever a document's text or variables change, both are written to
@@ -120,14 +121,14 @@ namespace Office.Word
         {
             string t = Template as string;
             var ccs = new List<ContentControl>();
-            return app.Add(new Document(app, string.IsNullOrEmpty(t) ? "\r" : Text.Read(t, ccs), null, ccs));
+            return app.Add(new Document(app, string.IsNullOrEmpty(t) ? "\r" : Text.Read(t, ccs), null, ccs) { docx = !string.IsNullOrEmpty(t) && Text.IsDocx(t) });
         }
 
         public Document Open(object FileName, params object[] rest)
         {
             string f = (string)FileName;
             var ccs = new List<ContentControl>();
-            return app.Add(new Document(app, Text.Read(f, ccs), f, ccs));
+            return app.Add(new Document(app, Text.Read(f, ccs), f, ccs) { docx = Text.IsDocx(f) });
         }
     }
 
@@ -136,6 +137,7 @@ namespace Office.Word
         internal string text;
         internal readonly List<Range> ranges = new List<Range>();
         internal readonly List<string> Log = new List<string>();
+        internal bool docx;
         internal event EventHandler Changed;
 
         internal Document(Application app, string content, string fullName, List<ContentControl> ccs = null)
@@ -176,7 +178,9 @@ namespace Office.Word
         public void SaveAs(object FileName, object FileFormat = null, params object[] rest)
         {
             string f = (string)FileName;
-            Text.Write(f, text, FileFormat is int n ? n == 6 : f.EndsWith(".rtf", StringComparison.OrdinalIgnoreCase));
+            bool rtf = FileFormat is int n ? n == 6 : f.EndsWith(".rtf", StringComparison.OrdinalIgnoreCase);
+            if (docx && !rtf) Text.WriteDocx(f, text, ContentControls);
+            else Text.Write(f, text, rtf);
             FullName = f;
             Saved = true;
             if (Log.Count > 0) WriteLog();
@@ -469,6 +473,66 @@ namespace Office.Word
             File.WriteAllText(file, rtf ? ToRtf(text) : text.Replace("\r", "\r\n"), rtf ? Encoding.ASCII : Encoding.UTF8);
         }
 
+        internal static bool IsDocx(string file)
+        {
+            using (var s = File.OpenRead(file)) return s.ReadByte() == 'P' && s.ReadByte() == 'K';
+        }
+
+        static readonly XNamespace W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main", W14 = "http://schemas.microsoft.com/office/word/2010/wordml";
+
+        /// <summary>Writes the text and its content controls as a Word 2007 document that FromDocx reads back the
+        /// same: a "\r" outside the controls ends a paragraph, one inside is a line break; a control keeps its tag,
+        /// kind, list entries and placeholder (a glossary part, shown while the control's text is that placeholder).</summary>
+        internal static void WriteDocx(string file, string text, List<ContentControl> ccs)
+        {
+            var left = ccs.OrderBy(c => c.Range.start).ThenByDescending(c => c.Range.end).ToList();
+            var body = new XElement(W + "body");
+            var parts = new XElement(W + "docParts");
+            for (int a = 0, b; a < text.Length; a = b + 1)
+            {
+                for (b = a; b < text.Length - 1 && (text[b] != '\r' || ccs.Any(c => c.Range.start <= b && b < c.Range.end)); b++) ;
+                var p = new XElement(W + "p");
+                Runs(p, text, a, b, left, parts);
+                body.Add(p);
+            }
+            var ns = new[] { new XAttribute(XNamespace.Xmlns + "w", W), new XAttribute(XNamespace.Xmlns + "w14", W14) };
+            using (var zip = new ZipArchive(File.Create(file), ZipArchiveMode.Create))
+            {
+                foreach (var part in new[] { new XElement(W + "document", ns, body), new XElement(W + "glossaryDocument", ns, parts) })
+                    using (var s = zip.CreateEntry(part.Name == W + "document" ? "word/document.xml" : "word/glossary/document.xml").Open())
+                        new XDocument(part).Save(s);
+            }
+        }
+
+        /// <summary>Adds text[s, e) as runs, and each control that starts there as a w:sdt holding its own text.</summary>
+        static void Runs(XElement into, string text, int s, int e, List<ContentControl> left, XElement parts)
+        {
+            while (true)
+            {
+                var cc = left.FirstOrDefault(c => c.Range.start >= s && (c.Range.start < e || c.Range.end == e));
+                int stop = cc?.Range.start ?? e;
+                foreach (string piece in Regex.Split(text.Substring(s, stop - s), "([\r\t])").Where(x => x.Length > 0))
+                    into.Add(new XElement(W + "r", piece == "\r" ? new XElement(W + "br") : piece == "\t" ? new XElement(W + "tab") : new XElement(W + "t", new XAttribute(XNamespace.Xml + "space", "preserve"), piece)));
+                if (cc == null) return;
+                left.Remove(cc);
+                s = Math.Min(cc.Range.end, e);
+                var content = new XElement(W + "sdtContent");
+                Runs(content, text, stop, s, left, parts);
+                var list = cc.Type == 3 || cc.Type == 4 ? new XElement(W + (cc.Type == 3 ? "comboBox" : "dropDownList"), cc.DropdownListEntries.Select(i => new XElement(W + "listItem", new XAttribute(W + "displayText", i.Text ?? ""), new XAttribute(W + "value", i.Value ?? "")))) : null;
+                var pr = new XElement(W + "sdtPr", cc.Tag == null ? null : new XElement(W + "tag", new XAttribute(W + "val", cc.Tag)), list,
+                    cc.Type == 8 ? new XElement(W14 + "checkbox") : cc.Type == 1 ? new XElement(W + "text") : null);
+                if (cc.PlaceholderText != null)
+                {
+                    string name = "Placeholder" + parts.Elements().Count();
+                    parts.Add(new XElement(W + "docPart", new XElement(W + "docPartPr", new XElement(W + "name", new XAttribute(W + "val", name))),
+                        new XElement(W + "docPartBody", new XElement(W + "p", new XElement(W + "r", new XElement(W + "t", cc.PlaceholderText.Value))))));
+                    pr.Add(new XElement(W + "placeholder", new XElement(W + "docPart", new XAttribute(W + "val", name))));
+                    if (cc.Range.Text == cc.PlaceholderText.Value) pr.Add(new XElement(W + "showingPlcHdr"));
+                }
+                into.Add(new XElement(W + "sdt", pr, content));
+            }
+        }
+
         static string ToRtf(string s)
         {
             var sb = new StringBuilder(@"{\rtf1\ansi\deff0{\fonttbl{\f0 Arial;}}\f0\fs20 ");
@@ -476,8 +540,6 @@ namespace Office.Word
                 sb.Append(c == '\\' || c == '{' || c == '}' ? "\\" + c : c == '\r' ? "\\par\r\n" : c == '\t' ? "\\tab " : c > 127 ? "\\u" + (short)c + "?" : c.ToString());
             return sb.Append("\\par\r\n}").ToString();
         }
-
-        static readonly XNamespace W = "http://schemas.openxmlformats.org/wordprocessingml/2006/main", W14 = "http://schemas.microsoft.com/office/word/2010/wordml";
 
         /// <summary>The paragraphs of a Word 2007 document (word/document.xml) and its content controls; field codes left out.</summary>
         static string FromDocx(string file, List<ContentControl> ccs)

@@ -326,6 +326,20 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void Search_ClosedWithoutHitOnFreshStart_ShowsNoMessage()
+        {
+            Form1.glcTxtNr = null; // as in a new process
+            using (var env = Library(out _, out _))
+            {
+                env.Form.TV.SelectedNode = env.Form.TV.Nodes[0]; // the root, as the focused tree shows it after the start
+                env.Dialogs.Clear();
+                On<Suchen>(env, d => Click(d, "btnAbort"));
+                env.Run(() => Click(env.Form, "SearchMenuItem"));
+                Assert.Empty(env.Dialogs);
+            }
+        }
+
+        [Fact]
         public void Settings_AfterPassword_AreStoredAndInEffectAfterRestart()
         {
             using (var env = new TestEnv())

@@ -30,6 +30,8 @@ namespace texManager.Tests
             env.Ini("PFADE", "DOKUMENTE", Path.Combine(env.Root, "docs"));
             Directory.CreateDirectory(Path.Combine(env.Root, "docs"));
             ((dynamic)Office.RunningObjects.GetActiveObject("Word.Application")).Quit();
+            // the files of an earlier run's documents, whose names a new run gives again
+            foreach (string old in Directory.GetFiles(Path.GetTempPath(), "Dokument*.*")) File.Delete(old);
             f = env.Start();
             env.Dialogs.Clear();
         }
@@ -242,6 +244,12 @@ namespace texManager.Tests
                 }
                 env.Answer = (dlg, text) =>
                 {
+                    if (dlg is DocEditor)
+                    {
+                        var box = (TextBox)f.tmEditor1.Controls[0];
+                        box.Select(box.Text.IndexOf("Ort eingeben"), "Ort eingeben".Length);
+                        box.SelectedText = "Bonn";
+                    }
                     object owner = dlg.GetType().GetField("owner", All)?.GetValue(dlg);
                     if (!(owner is FileDialog)) return DialogResult.Yes;
                     ((ComboBox)typeof(FileDialog).GetField("fileNameComboBox", All).GetValue(owner)).Text = docx;
@@ -249,7 +257,7 @@ namespace texManager.Tests
                     return DialogResult.None;
                 };
                 Click("mnu_wordformact");
-                Assert.Equal("[Variables]\nName=Muster\nOrt= \nAgb=TRUE", UserDoc());
+                Assert.Equal("[Variables]\nName=Muster\nOrt=Bonn\nAgb=TRUE", UserDoc());
             }
             finally { End(); }
         }
