@@ -498,9 +498,9 @@ namespace Office.Word
             var ns = new[] { new XAttribute(XNamespace.Xmlns + "w", W), new XAttribute(XNamespace.Xmlns + "w14", W14) };
             using (var zip = new ZipArchive(File.Create(file), ZipArchiveMode.Create))
             {
-                foreach (var part in new[] { new XElement(W + "document", ns, body), new XElement(W + "glossaryDocument", ns, parts) })
-                    using (var s = zip.CreateEntry(part.Name == W + "document" ? "word/document.xml" : "word/glossary/document.xml").Open())
-                        new XDocument(part).Save(s);
+                Action<string, XElement> add = (name, root) => { using (var s = zip.CreateEntry(name).Open()) new XDocument(root).Save(s); };
+                add("word/document.xml", new XElement(W + "document", ns, body));
+                add("word/glossary/document.xml", new XElement(W + "glossaryDocument", ns, parts));
             }
         }
 
