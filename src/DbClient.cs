@@ -56,6 +56,8 @@ namespace tManager
                 adsConn = new AdsConnection();
                 adsConn.ConnectionString = connectionString;
                 Provider = providerName;
+                _connection = adsConn;
+                _factory = AdsFactory.Instance;
             }
             else
             {
@@ -75,7 +77,9 @@ namespace tManager
         private void OpenConnection()
         { 
             if (Provider == "Advantage.Data.Provider")
-                adsConn.Open();
+            {
+                if (adsConn.State != ConnectionState.Open) adsConn.Open();
+            }
             else 
                 if (_connection != null && _connection.State != ConnectionState.Open) _connection.Open();
         }
@@ -96,11 +100,11 @@ namespace tManager
         {
             if (Provider == "Advantage.Data.Provider")
             {
-                if (!adsExtReader.IsClosed)
+                if (adsExtReader != null && !adsExtReader.IsClosed)
                     adsExtReader.Close();
                 if (adsConn.State != ConnectionState.Closed) adsConn.Close();
                 AdsConnection.FlushConnectionPool();
-                adsCmd.Unprepare();
+                adsCmd?.Unprepare();
             }
             else
                 if (_connection != null)
@@ -193,8 +197,7 @@ namespace tManager
             OpenConnection();
             if (Provider == "Advantage.Data.Provider")
             {
-                adsCmd = adsConn.CreateCommand();
-                adsCmd.CommandText = commandText;
+                adsCmd = (AdsCommand)CreateCommand(commandType, commandText, parameters, commandTimeout);
 
                 adsExtReader = adsCmd.ExecuteExtendedReader();
                 return adsExtReader;

@@ -1,5 +1,5 @@
-// Replaces AdsCommand, AdsParameter and the parameter collection of the Advantage .NET provider
-// (Advantage.Data.Provider). The Advantage SQL the program writes is translated where SQLite lacks it
+// Replaces AdsCommand, AdsParameter, the parameter collection, AdsFactory and AdsDataAdapter of the Advantage .NET
+// provider (Advantage.Data.Provider). The Advantage SQL the program writes is translated where SQLite lacks it
 // (SqlText below) and run against the attached table files; results are read in full into the reader.
 using System;
 using System.Collections;
@@ -98,6 +98,17 @@ namespace Advantage.Data.Provider
 		protected override void SetParameter(int index, DbParameter value) => list[index] = value;
 		protected override void SetParameter(string name, DbParameter value) => list[IndexOf(name)] = value;
 	}
+
+	public sealed class AdsFactory : DbProviderFactory
+	{
+		public static readonly AdsFactory Instance = new AdsFactory();
+		public override DbCommand CreateCommand() => new AdsCommand(null, null);
+		public override DbConnection CreateConnection() => new AdsConnection();
+		public override DbParameter CreateParameter() => new AdsParameter();
+		public override DbDataAdapter CreateDataAdapter() => new AdsDataAdapter();
+	}
+
+	public class AdsDataAdapter : DbDataAdapter { }
 
 	// One statement of the program in the form SQLite runs it.
 	internal sealed class SqlText

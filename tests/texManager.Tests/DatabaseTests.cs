@@ -192,6 +192,36 @@ namespace texManager.Tests
             }
         }
 
+        // The database client of the "DB test" button on the Advantage provider.
+        DbClient AdsClient() => new DbClient("Advantage.Data.Provider", "data source=" + env.DbPath + "; ServerType = ADS_LOCAL_SERVER; Shared=TRUE");
+
+        [Fact]
+        public void DbClient_DataReader_TakesItsParameters()
+        {
+            using (Start(e => { e.AddBlock(-1, "A", "AA", "a"); e.AddBlock(-1, "B", "BB", "b"); }))
+            {
+                DbClient db = AdsClient();
+                IDataReader r = db.ExecuteDataReader(CommandType.Text, "select BEZ from [Test] where NR = :nr", new IDataParameter[] { new AdsParameter("nr", 2) });
+                Assert.True(r.Read());
+                Assert.Equal("B", r["BEZ"].ToString().Trim());
+                db.Dispose();
+            }
+        }
+
+        [Fact]
+        public void DbClient_NonQueryScalarDataSet_WithItsParameters_ThenDisposedWithoutReader()
+        {
+            using (Start(e => { e.AddBlock(-1, "A", "AA", "a"); e.AddBlock(-1, "B", "BB", "b"); }))
+            {
+                DbClient db = AdsClient();
+                Assert.Equal(1, db.ExecuteNonQuery(CommandType.Text, "update [Test] set BEZ = 'Neu' where NR = :nr", new[] { db.CreateParameter("nr", DbType.Int32, 0, 2) }));
+                Assert.Equal("Neu", db.ExecuteScalar(CommandType.Text, "select BEZ from [Test] where NR = :nr", new[] { db.CreateParameter("nr", DbType.Int32, 0, 2) }).ToString().Trim());
+                Assert.Equal(2, db.ExecuteDataSet(CommandType.Text, "select * from [Test]", null).Tables[0].Rows.Count);
+                db.Dispose();
+                Assert.Equal(ConnectionState.Closed, db.adsConn.State);
+            }
+        }
+
         [Fact]
         public void Reorganise_KeepsRows_RebuildsIndex_ReloadsTree()
         {
