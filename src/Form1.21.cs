@@ -62,8 +62,10 @@ namespace tManager
 			{
 				byte[] blob;
 				AdsParameter adsParameter = adsCommand.CreateParameter();
-				adsCommand.CommandText = "select TXT from tbListe";
+				adsCommand.CommandText = "select NR, BEZ, TXT from tbListe";
 				adsDataReader = adsCommand.ExecuteReader();
+				adsParameter.ParameterName = "Blob";
+				adsCommand.Parameters.Add(adsParameter);
 				while (adsDataReader.Read())
 				{
 					string value = adsDataReader["NR"].ToString();
@@ -73,9 +75,10 @@ namespace tManager
 					{
 						continue;
 					}
-					string text = adsDataReader2["WODVRL"].ToString().TrimEnd();
+					adsDataReader2.Read();
+					string text = adsDataReader2["WORDVRL"].ToString().TrimEnd();
 					bool flag2;
-					// An empty WODVRL means the text is exported from the TXT blob. Otherwise the
+					// An empty WORDVRL means the text is exported from the TXT blob. Otherwise the
 					// value is resolved to an existing file through GetVkpDatei.
 					if (string.IsNullOrEmpty(text))
 					{
@@ -109,7 +112,7 @@ namespace tManager
 					adsParameter.Value = blob;
 					try
 					{
-						adsDataReader = adsCommand.ExecuteReader();
+						adsCommand.ExecuteNonQuery();
 					}
 					catch
 					{

@@ -99,6 +99,19 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void CombinationAfterSelection_InCopyMode_TakesTheTextOfEachPart()
+        {
+            using (Start(1))
+            {
+                TestEnv.Sql(env.UserPath, "INSERT INTO tbListe (TBNR, SORT, BEZ, NR, CHK) VALUES (1, 0, 'Text', 2, '1'), (2, 1, 'Gruss', 3, '1')");
+                Select(0);
+                Click("xtoolStripButton1_Click");
+                Assert.Contains("Inhalt", Col("TXT"));
+                Assert.Contains("Mit freundlichen Gruessen", Col("TXT"));
+            }
+        }
+
+        [Fact]
         public void InsertAfterSelection_RenumbersSort()
         {
             using (Start(2))
