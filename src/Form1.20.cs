@@ -72,15 +72,15 @@ namespace tManager
 			int i = tNode.Index;
 
 			// A selected leaf whose parent is not the root is refreshed by rebuilding the parent
-			// and reselecting the child at its old index; this assumes the rebuilt list still has
-			// an entry at that index.
+			// and reselecting the child at its old index; if the rebuilt list is shorter, the
+			// parent stays selected.
 			if (tNode.Nodes.Count == 0 && tNode.Parent.Tag.ToString() != "-1")
 			{
 				TV.SelectedNode = tNode.Parent;
 				tNode.Parent.Nodes.Clear();
 				string cTmp = TV.SelectedNode.Tag.ToString();
 				TV_BuildChild(Convert.ToInt32(cTmp));
-				TV.SelectedNode = TV.SelectedNode.Nodes[i];
+				if (i < TV.SelectedNode.Nodes.Count) TV.SelectedNode = TV.SelectedNode.Nodes[i];
                 return;
 			} 
 				TV.SelectedNode = tNode;

@@ -126,6 +126,18 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void Refresh_OnALeafWhoseEntryIsGone_SelectsItsCategory()
+        {
+            Expand("Briefe");
+            Expand("Briefe", "Unterkategorie");
+            Select(N("Briefe", "Unterkategorie", "Klausel"));
+            TestEnv.Sql(env.DbPath, "DELETE FROM [Test] WHERE NR = :nr", "nr", klausel);
+            Click("tsRefresh_Click");
+            Assert.Same(N("Briefe", "Unterkategorie"), f.TV.SelectedNode);
+            Assert.Empty(N("Briefe", "Unterkategorie").Nodes);
+        }
+
+        [Fact]
         public void PreviewWindow_ShowsBlock_AndGivesEditorBackOnClose()
         {
             Expand("Briefe");
