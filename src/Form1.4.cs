@@ -337,7 +337,7 @@ namespace tManager
             string cTarget = FileName;
             try
             {
-                BinaryWriter bw = new BinaryWriter(File.OpenWrite(cTarget));
+                BinaryWriter bw = new BinaryWriter(File.Create(cTarget));
                 bw.Write(Data);
                 bw.Flush();
                 bw.Close();

@@ -99,6 +99,17 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void SaveData_OverALongerFile_LeavesOnlyTheNewData()
+        {
+            using (Start())
+            {
+                string file = Doc("alt.rtf", "alter, laengerer Inhalt");
+                Assert.True((bool)Call("SaveData", file, Encoding.ASCII.GetBytes("neu")));
+                Assert.Equal("neu", File.ReadAllText(file));
+            }
+        }
+
+        [Fact]
         public void LinkDocs_AddsBlocksPointingAtTheFiles()
         {
             using (Start(e => e.AddBlock(-1, "Da", "DA", "da")))
