@@ -210,6 +210,7 @@ namespace tManager
 				return;
 			}
 
+			sqlReader.Close();
 			//****Datenbank löschen
 			AdsConnection sqlConnection = new AdsConnection();
 			sqlConnection.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";

@@ -321,6 +321,7 @@ namespace tManager
             {
                 System.Windows.Forms.MessageBox.Show("This no actual texManager database!");
                 GlobalMethods.CloseDataServer(cn, DataReader, cmd);
+                GlobalMethods.CloseDataServer(cnU, wrUpd, cmdU);
                 return;
             }
             while (DataReader.Read())

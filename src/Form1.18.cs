@@ -263,6 +263,7 @@ namespace tManager
             }
             catch
             {
+                oConnection.Close();
                 MessageBox.Show(rm.GetString("msg_no_check"), rm.GetString("msg_information"));
             }
 
@@ -441,6 +442,7 @@ namespace tManager
             }
             catch
             {
+                oConnection.Close();
                 MessageBox.Show("Can't delete database");
                 // If the table cannot be emptied, nothing is imported and the tree is left
                 // unchanged.

@@ -124,6 +124,7 @@ namespace tManager
 			}
 			catch
 			{
+				conn.Close();
 				mg.Close();
 				MessageBox.Show("The index could not be created!", rm.GetString("msg_attention"));
 			}
@@ -438,9 +439,18 @@ namespace tManager
 					return;
 				}
 
-				reader.LockRecord(); // Lock record 
-				reader.DeleteRecord(); // deletes the record on the server 
-				reader.UnlockRecord();
+				try
+				{
+					reader.LockRecord(); // Lock record 
+					reader.DeleteRecord(); // deletes the record on the server 
+					reader.UnlockRecord();
+				}
+				catch
+				{
+					GlobalMethods.CloseDataServer(conn, reader, cmd);
+					MessageBox.Show(rm.GetString("msg_no_lock"), rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Error);
+					return;
+				}
 
 				// The item index is read before the item is removed. Afterwards the previous item,
 				// or the first one, becomes the start of the renumbering.

@@ -723,6 +723,7 @@ namespace tManager
 			AdsDataReader dreader = SearchTxtNr(cTxtNr, Globals.cQuellPfad, Globals.ctmDatabase);
 			if (!dreader.HasRows)
 			{
+				dreader.Close();
 				MessageBox.Show(rm.GetString("msg_no_ds_found"), rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
 				return false;
 			}
@@ -731,6 +732,7 @@ namespace tManager
 			string cWordVorlage = dreader["WORDVRL"].ToString();
 			string cFilestring = Globals.cTempPfad + @"\tm_Text.txt";
 			ExportBlob(dreader, cFilestring, "TXT");
+			dreader.Close();
 
 			string[] lines = File.ReadAllText(cFilestring, Encoding.Default).Split(";".ToCharArray());
 			Array anArray;

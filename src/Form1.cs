@@ -347,6 +347,7 @@ namespace tManager
                 string cConnection = "Connection-String: \n\r" + conn.ConnectionString + "\r\n";
                 cConnection = cConnection + "Command-String: \n\r" + cmd.CommandText;
                 System.Windows.Forms.MessageBox.Show("Search Error \r\n" + cConnection, "Attention");
+                GlobalMethods.CloseDataServer(conn, null, cmd);
                 return null;
             }
         }
