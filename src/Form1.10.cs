@@ -454,13 +454,17 @@ namespace tManager
             {
                 // The TXT field of a combo block holds a zip archive; it is unpacked into the user
                 // folder, where TbListe.adt is then expected.
-                ExportBlob(oReadQuelle, cZipDatei, "TXT");
-                unzipTbListe(2, Globals.cUserPath);
+                if (!ExportBlob(oReadQuelle, cZipDatei, "TXT") || !unzipTbListe(2, Globals.cUserPath))
+                {
+                    oReadQuelle.Close();
+                    return false;
+                }
             }
             catch
             {
                 MessageBox.Show("Error exporting tbliste.zip");
                 oReadQuelle.Close();
+                return false;
             }
 
             // A missing TbListe.adt means the archive held no block list, so nothing is merged.

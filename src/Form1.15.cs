@@ -260,6 +260,7 @@ namespace tManager
 				
 				TV.SelectedNode = objNewNode;
 			} catch {
+				MessageBox.Show(rm.GetString("msg_kopie_error"), rm.GetString("msg_error"));
 			}
 			
 			GlobalMethods.CloseDataServer(aConn,Reader,aCmd);

@@ -481,7 +481,7 @@ namespace tManager
                 {
                     // AddRecord leaves the new record's number in nAktTbNr; that number becomes
                     // the parent for everything added below this subdirectory.
-                    aNode.Tag = nParNr = nAktTbNr;
+                    nParNr = nAktTbNr;
                     createFileSystem(subDir, aNode, nParNr);
                 }
                 // nChdNr counts every subdirectory, including those whose record failed, so the
@@ -543,11 +543,13 @@ namespace tManager
                 {
                     createFileSystem(subDir, childNode, nParNr);
                 }
+                nChdNr += 1;
             }
 
             FileInfo[] files = dir.GetFiles("*.doc*");
-            // File child numbers at this level start at 1.
-            nChdNr = 1;
+            // File child numbers at this level follow those of the subdirectories, from 1 when
+            // there are none.
+            nChdNr += 1;
             // Once subdirectories have been added, nAktTbNr points to the last descendant record,
             // so the saved nParNr is used again; without subdirectories nAktTbNr still holds this
             // directory's record.
