@@ -108,6 +108,7 @@ namespace tManager {
                 if (!subMyReader.HasRows)
                 {
                     MessageBox.Show("No Record was found!");
+                    subMyReader.Close();
                     return;
                 }
                 subMyReader.Read();
@@ -205,9 +206,8 @@ namespace tManager {
                 var cBuff = myReader["WORDMAKRO"].ToString().TrimEnd();
                 if ((myReader["HIDDEN"].ToString() == "1") && (Globals.nEditArt == 1))
                 {
-                    // Break ends the whole read, so in edit mode 1 every row after the first
-                    // hidden one is left out as well.
-                    break;
+                    // In edit mode 1 hidden rows are left out.
+                    continue;
                 }
                 var node = new TreeNode();
                 node.Text = cName;

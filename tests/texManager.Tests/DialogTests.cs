@@ -261,6 +261,35 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void Dependencies_InEditMode1_ListTheBlocksAfterAHiddenOne()
+        {
+            using (var env = new TestEnv())
+            {
+                env.CreateDatabase();
+                int kat = env.AddCategory("Briefe");
+                env.AddBlock(kat, "Gruss", "GR", "Alt");
+                TestEnv.Sql(env.DbPath, "UPDATE [Test] SET HIDDEN = '1' WHERE NR = :nr", "nr", env.AddBlock(kat, "Geheim", "GH", "x"));
+                env.AddBlock(kat, "Ort", "OR", "Berlin");
+                env.Ini("Optionen", "PASSWORT", "1" + Kodierung.Encrypt("GEHEIM"));
+                env.Start();
+                string[] shown = null;
+                On<Dependence>(env, d =>
+                {
+                    try
+                    {
+                        TreeNode briefe = Get<TreeView>(d, "TV").Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Briefe");
+                        briefe.Expand();
+                        shown = briefe.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray();
+                    }
+                    finally { Click(d, "Psh_Abort"); }
+                });
+                EditAndSave(env, "Alt", d => Tab(d, "tabPage3"));
+
+                Assert.Equal(new[] { "Gruss", "Ort" }, shown);
+            }
+        }
+
+        [Fact]
         public void Combination_SavedFromKombitext_HoldsItsBlocks()
         {
             using (var env = Library(out int kat, out int tb))
