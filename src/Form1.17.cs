@@ -144,7 +144,7 @@ namespace tManager
 				// External files (ART 7) have no source record; the pass below reloads them.
 				if (oReader["ART"].ToString() == "7") continue;
 				string txtNr = oReader["NR"].ToString().TrimEnd();
-				txtpfad = Globals.cQuellPfad;
+				txtpfad = oReader["DBPFAD"].ToString().TrimEnd();
 				dbName = oReader["DBNAME"].ToString().TrimEnd();
 				var dbFile = txtpfad + "\\" + dbName + ".adt";
 				// When the source table file is missing, the user may switch this row to the main

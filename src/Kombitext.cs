@@ -322,8 +322,11 @@ namespace tManager {
                 adsConnection.CloseCachedTables();
                 adsConnection.Close();
             } else {
-                if (adsExtendedReader.Read())
-                    this.Save(adsExtendedReader);
+                // A refused or failed save keeps the dialog open with its entries.
+                if (adsExtendedReader.Read() && !this.Save(adsExtendedReader)) {
+                    GlobalMethods.CloseDataServer(adsConnection, (AdsDataReader)adsExtendedReader, adsCommand);
+                    return;
+                }
                 // The main window's keyboard list is replaced by clones of this list. A
                 // ListViewItem can belong to only one ListView.
                 this.oMain.KbLV.Items.Clear();
@@ -541,10 +544,9 @@ namespace tManager {
         private void ev_load(object sender, EventArgs e) {
             this.lCheckbox = true;
         }
-        /// <summary>
-        /// Needs a selected item; SelectedItems[0] is read without a check.
-        /// </summary>
         private void Psh_SortUp_Click(object sender, EventArgs e) {
+            if (this.LV.SelectedItems.Count == 0)
+                return;
             ListViewItem selectedItem = this.LV.SelectedItems[0];
             int index = selectedItem.Index;
             if (index <= 0)
@@ -577,6 +579,8 @@ namespace tManager {
             }
         }
         private void Psh_SortDown_Click(object sender, EventArgs e) {
+            if (this.LV.SelectedItems.Count == 0)
+                return;
             ListViewItem selectedItem = this.LV.SelectedItems[0];
             int index = selectedItem.Index;
             if (index >= this.LV.Items.Count - 1)
@@ -762,7 +766,7 @@ namespace tManager {
                 bool flag = false;
                 while (adsExtendedReader.Read()) {
                     flag = false;
-                    string directoryName = Globals.cQuellPfad;
+                    string directoryName = adsExtendedReader["DBPFAD"].ToString().TrimEnd();
                     string str1 = adsExtendedReader["DBNAME"].ToString().TrimEnd();
                     string path = directoryName + "\\" + str1 + ".adt";
                     // When a row's source table is missing, the user may remap it to the current
@@ -774,7 +778,7 @@ namespace tManager {
                     }
                     string str2 = adsExtendedReader["NR"].ToString().TrimEnd();
                     AdsDataReader reader = Form1.SearchTxtNr(str2, directoryName, str1);
-                    if (reader.HasRows) {
+                    if (reader != null && reader.HasRows) {
                         reader.Read();
                         try {
                             adsExtendedReader.LockRecord();
@@ -803,7 +807,7 @@ namespace tManager {
                     } else {
                         int num = (int)MessageBox.Show("Not Found: " + adsExtendedReader["BEZ"].ToString().TrimEnd(), "Attention");
                     }
-                    reader.Close();
+                    reader?.Close();
                 }
                 adsExtendedReader.Close();
                 // Rebuilds the view with subitems path, DBNAME and NR. UpdateAutoText reads NR

@@ -322,6 +322,91 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void Combination_WithNameInUse_StaysOpenWithItsBlocksWhenUserSaysNo()
+        {
+            using (var env = Library(out int kat, out int tb))
+            {
+                Form1 f = env.Form;
+                Select(f, "Briefe");
+                env.Answer = (d, text) => text.Contains("already exists") ? DialogResult.No : DialogResult.Yes;
+                bool closed = false;
+                int parts = 0;
+                On<Kombitext>(env, d =>
+                {
+                    TreeNode briefe = Get<TreeView>(d, "TV").Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Briefe");
+                    briefe.Expand();
+                    Get<TreeView>(d, "TV").SelectedNode = briefe.Nodes.Cast<TreeNode>().First(n => n.Text == "Gruss");
+                    Click(d, "InsertTbToLst");
+                    Get<TextBox>(d, "Bez").Text = "Gruss";
+                    d.FormClosing += (o, e) => closed = true;
+                    Click(d, "pshSave");
+                    parts = Get<ListView>(d, "LV").Items.Count;
+                    if (!closed) Click(d, "button1");
+                });
+                env.Run(() => Click(f, "NewTbListMenuItem"));
+
+                Assert.Contains(env.Dialogs, d => d.Contains("already exists"));
+                Assert.Equal(1, parts);
+                Assert.Empty(f.KbLV.Items);
+                Assert.Equal(0, env.Query("select * from [Test] where ART = '2'").Rows.Count);
+            }
+        }
+
+        [Fact]
+        public void Combination_UpDownWithoutSelection_LeaveTheListAlone()
+        {
+            using (var env = Library(out int kat, out int tb))
+            {
+                Form1 f = env.Form;
+                Select(f, "Briefe");
+                int parts = -1;
+                On<Kombitext>(env, d =>
+                {
+                    try
+                    {
+                        Click(d, "Psh_SortUp");
+                        Click(d, "Psh_SortDown");
+                        parts = Get<ListView>(d, "LV").Items.Count;
+                    }
+                    finally { Click(d, "button1"); }
+                });
+                env.Run(() => Click(f, "NewTbListMenuItem"));
+
+                Assert.Equal(0, parts);
+            }
+        }
+
+        [Fact]
+        public void CombinationRefresh_ReadsEachPartFromItsOwnTable()
+        {
+            using (var env = Library(out int kat, out int tb))
+            {
+                Form1 f = env.Form;
+                string other = Path.Combine(env.Root, "andere");
+                Directory.CreateDirectory(other);
+                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                    File.Copy(Path.Combine(TestEnv.WorkDir, "tmnew" + ext), Path.Combine(other, "Andere" + ext));
+                TestEnv.Sql(other, "INSERT INTO [Andere] (NR, PARNR, TXTFLD, BEZ) VALUES (1, -1, 'X', 'Fremd')");
+                Select(f, "Briefe");
+                // the second part's table is gone and the user keeps it as it is
+                env.Answer = (d, text) => text.Contains("Use the current database") ? DialogResult.No : DialogResult.Yes;
+                On<Kombitext>(env, d =>
+                {
+                    try
+                    {
+                        TestEnv.Sql(env.UserPath, "INSERT INTO tbListe (TBNR, SORT, BEZ, DBPFAD, DBNAME, NR) VALUES (1, 0, 'Alt', :p, 'Andere', 1), (2, 1, 'Weg', :p, 'Weg', 1)", "p", other);
+                        Click(d, "KbUpdate");
+                    }
+                    finally { Click(d, "button1"); }
+                });
+                env.Run(() => Click(f, "NewTbListMenuItem"));
+
+                Assert.Equal(new[] { "Fremd", "Weg" }, env.Query("select BEZ from tbListe order by SORT", env.UserPath).Rows.Cast<DataRow>().Select(r => r[0].ToString().Trim()));
+                Assert.Contains(env.Dialogs, d => d.Contains("has been updated"));
+            }
+        }
+
+        [Fact]
         public void Search_FindsBlockByEachField_AndSelectingSelectsTheNode()
         {
             using (var env = new TestEnv())

@@ -242,6 +242,23 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void Refresh_ReadsEachRowFromItsOwnTable()
+        {
+            using (Start(1))
+            {
+                string other = Path.Combine(env.Root, "andere");
+                Directory.CreateDirectory(other);
+                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                    File.Copy(Path.Combine(TestEnv.WorkDir, "tmnew" + ext), Path.Combine(other, "Andere" + ext));
+                TestEnv.Sql(other, "INSERT INTO [Andere] (NR, PARNR, TXTFLD, BEZ) VALUES (1, -1, 'X', 'Fremd')");
+                TestEnv.Sql(env.UserPath, "UPDATE tmGenerator SET DBPFAD = :p, DBNAME = 'Andere'", "p", other);
+                env.Answer = (dlg, text) => DialogResult.Yes;
+                Click("PshUpdate_click");
+                Assert.Equal(new[] { "Fremd" }, Col("BEZ"));
+            }
+        }
+
+        [Fact]
         public void ExternalFile_AddsArt7Row()
         {
             using (Start(1))
