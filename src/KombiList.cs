@@ -95,6 +95,7 @@ namespace tManager
       AdsCommand adsCommand = adsConnection.CreateCommand();
       adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT-1 Where TBNR = " + Convert.ToInt32(text1).ToString();
       AdsDataReader adsDataReader1 = adsCommand.ExecuteReader();
+      adsDataReader1.Close();
       adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT+1 Where TBNR = " + Convert.ToInt32(text2).ToString();
       AdsDataReader adsDataReader2 = adsCommand.ExecuteReader();
       GlobalMethods.CloseDataServer(adsConnection, adsDataReader2, adsCommand);
@@ -125,6 +126,7 @@ namespace tManager
       AdsCommand adsCommand = adsConnection.CreateCommand();
       adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT+1 Where TBNR = " + Convert.ToInt32(text1).ToString();
       AdsDataReader adsDataReader1 = adsCommand.ExecuteReader();
+      adsDataReader1.Close();
       adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT-1 Where TBNR = " + Convert.ToInt32(text2).ToString();
       AdsDataReader adsDataReader2 = adsCommand.ExecuteReader();
       GlobalMethods.CloseDataServer(adsConnection, adsDataReader2, adsCommand);
@@ -216,6 +218,12 @@ namespace tManager
         // query below still inserts it.
         if (this.LV.CheckedItems.Count == 0)
         {
+          if (this.LV.SelectedItems.Count == 0)
+          {
+            MessageBox.Show(this.Resources.GetString("msg_no_selection"), "Information");
+            GlobalMethods.CloseDataServer(adsConnection, null, adsCommand);
+            return;
+          }
           this.LV.SelectedItems[0].Checked = true;
           int int32 = Convert.ToInt32(this.LV.SelectedItems[0].Tag);
           adsCommand.CommandText = "UPDATE tbListe SET CHK = '1' Where TBNR = " + int32.ToString();
@@ -277,7 +285,14 @@ namespace tManager
     private void InsertLines()
     {
       if (this.LV.CheckedItems.Count == 0)
+      {
+        if (this.LV.SelectedItems.Count == 0)
+        {
+          MessageBox.Show(this.Resources.GetString("msg_no_selection"), "Information");
+          return;
+        }
         this.LV.SelectedItems[0].Checked = true;
+      }
       dynamic wordObjekt = GlobalMethods.GetWordObjekt(true, this, this.owForm1.tmEditor1);
       try
       {

@@ -326,6 +326,31 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void KombiListInsert_WithNothingTickedOrSelected_AsksForOne()
+        {
+            using (Start(0))
+            {
+                string temp = Path.Combine(env.UserPath, "Temp");
+                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                    File.Copy(Path.Combine(TestEnv.WorkDir, "tbListe" + ext), Path.Combine(temp, "tbListe" + ext), true);
+                TestEnv.Sql(temp, "INSERT INTO tbListe (TBNR, SORT, BEZ, CHK) VALUES (1, 0, 'Teil 1', '')");
+                var blocks = new KombiList(f);
+                f.FillTblVorschau(blocks.LV, temp);
+                var lines = new KombiList(f);
+                lines.FillKbLwithLines("abc/>def");
+                foreach (KombiList kl in new[] { blocks, lines })
+                {
+                    env.Run(() => kl.Show());
+                    kl.LV.Items[0].Selected = false;
+                    env.Run(() => typeof(KombiList).GetMethod("PshInsert_Click", All).Invoke(kl, new object[] { kl, EventArgs.Empty }));
+                    Assert.True(kl.Visible);
+                    kl.Dispose();
+                }
+                Assert.Equal(2, env.Dialogs.Count(d => d.Contains("Please select")));
+            }
+        }
+
+        [Fact]
         public void KombiListSort_ChangesTheListItInserts()
         {
             using (Start(0))
