@@ -197,6 +197,7 @@ namespace tManager
                 catch (Exception ex)
                 {
                     MessageBox.Show(this.rm.GetString("msg_no_lock"), this.rm.GetString("msg_attention"));
+                    GlobalMethods.CloseDataServer(this.conn, this.DsReader, this.cmd);
                     this.DialogResult = DialogResult.Cancel;
                     this.lAbort = true;
                     this.Close();
@@ -768,8 +769,7 @@ namespace tManager
             }
             else
                 this.DsReader["WORDVRL"] = (object)"";
-            // A failed write only shows a message. The tree is still updated, and the method
-            // returns true.
+            // A failed write shows a message and cancels the save; the tree stays as it was.
             try
             {
                 this.DsReader.WriteRecord();
@@ -777,6 +777,7 @@ namespace tManager
             catch
             {
                 MessageBox.Show(this.rm.GetString("msg_no_save"), this.rm.GetString("msg_attention"));
+                return false;
             }
             // Tree icons: 6 for a template, 3 for a block with a macro, 2 otherwise. SetItemIcon
             // can still change it.
@@ -1394,13 +1395,14 @@ namespace tManager
             AddNrParameter(adsCommand, cNr);
             try
             {
-                adsCommand.ExecuteReader();
+                adsCommand.ExecuteReader().Close();
                 listViewItem.Remove();
             }
             catch
             {
                 MessageBox.Show(this.rm.GetString("msg_no_del_Tb"), this.rm.GetString("msg_attention"));
             }
+            GlobalMethods.CloseDataServer(conn, null, adsCommand);
         }
 
         /// <summary>
