@@ -98,12 +98,17 @@ namespace tManager
         tmpDialogDoc.Filter = rm.GetString("cap_worddocs");
         tmpDialogDoc.RestoreDirectory = true;
         if (tmpDialogDoc.ShowDialog(this) == DialogResult.Cancel)
+        {
+          tmpDialogDoc.Dispose();
           return;
+        }
 
         string cStr = tmpDialogDoc.FileName;
+        tmpDialogDoc.Dispose();
         if (!oMain.tmEditor1.SaveAs(cStr))
         {
           MessageBox.Show("Save Error!", rm.GetString("msg_attention"), MessageBoxButtons.OK, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
+          return;
         }
 
         // Anhang-Datei anpassen:
