@@ -255,6 +255,23 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void Refresh_ReadsEachRowFromItsOwnTable()
+        {
+            using (Start(1))
+            {
+                string other = Path.Combine(env.Root, "andere");
+                Directory.CreateDirectory(other);
+                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                    File.Copy(Path.Combine(TestEnv.WorkDir, "tmnew" + ext), Path.Combine(other, "Andere" + ext));
+                TestEnv.Sql(other, "INSERT INTO [Andere] (NR, PARNR, TXTFLD, BEZ) VALUES (1, -1, 'X', 'Fremd')");
+                TestEnv.Sql(env.UserPath, "UPDATE tmGenerator SET DBPFAD = :p, DBNAME = 'Andere'", "p", other);
+                env.Answer = (dlg, text) => DialogResult.Yes;
+                Click("PshUpdate_click");
+                Assert.Equal(new[] { "Fremd" }, Col("BEZ"));
+            }
+        }
+
+        [Fact]
         public void ExternalFile_AddsArt7Row()
         {
             using (Start(1))
@@ -318,6 +335,31 @@ namespace texManager.Tests
                     Assert.Equal(m.Item2, string.Join(" ", kl.LV.Items.Cast<ListViewItem>().Select(i => i.Text)));
                 }
                 kl.Dispose();
+            }
+        }
+
+        [Fact]
+        public void KombiListInsert_WithNothingTickedOrSelected_AsksForOne()
+        {
+            using (Start(0))
+            {
+                string temp = Path.Combine(env.UserPath, "Temp");
+                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                    File.Copy(Path.Combine(TestEnv.WorkDir, "tbListe" + ext), Path.Combine(temp, "tbListe" + ext), true);
+                TestEnv.Sql(temp, "INSERT INTO tbListe (TBNR, SORT, BEZ, CHK) VALUES (1, 0, 'Teil 1', '')");
+                var blocks = new KombiList(f);
+                f.FillTblVorschau(blocks.LV, temp);
+                var lines = new KombiList(f);
+                lines.FillKbLwithLines("abc/>def");
+                foreach (KombiList kl in new[] { blocks, lines })
+                {
+                    env.Run(() => kl.Show());
+                    kl.LV.Items[0].Selected = false;
+                    env.Run(() => typeof(KombiList).GetMethod("PshInsert_Click", All).Invoke(kl, new object[] { kl, EventArgs.Empty }));
+                    Assert.True(kl.Visible);
+                    kl.Dispose();
+                }
+                Assert.Equal(2, env.Dialogs.Count(d => d.Contains("Please select")));
             }
         }
 
