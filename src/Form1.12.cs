@@ -63,12 +63,13 @@ namespace tManager
                         e = r.Length - 4;
                         m = r.ToUpper().Substring(2, e);
                     }
-                    // "||+" placeholders are not looked up; r keeps only the inner text, e.g.
-                    // "||+XY||" (7 chars) gives e = 2 and "XY".
+                    // "||+" placeholders are not looked up; only the inner text is written back in
+                    // place, e.g. "||+XY||" (7 chars) gives e = 2 and "XY".
                     if (r.Left(3) == "||+")
                     {
                         e = r.Length - 5;
                         r = r.Substring(3, e);
+                        oDoc.Text = r;
                     }
                     else
                     {
@@ -97,6 +98,7 @@ namespace tManager
                                 // Only the local reference is cleared; the caller's document
                                 // object is not affected.
                                 oDoc = null;
+                                s.Close();
                                 return false;
                             }
                             // Archiv aus Datenbank extrahieren und entpacken
@@ -119,8 +121,9 @@ namespace tManager
                             kl.ShowDialog();
                             if ((kl.lAbort))
                             {
-                                // Aborting the list leaves the whole loop, and nPhInstanz is not
-                                // decremented on this path.
+                                // Aborting the list leaves the whole loop.
+                                s.Close();
+                                nPhInstanz -= 1;
                                 break;
                             }
                             nPhInstanz -= 1;

@@ -85,6 +85,20 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void InsertBlock_WritesThePlusPlaceholdersInnerTextInItsPlace()
+        {
+            Start();
+            try
+            {
+                TestEnv.Sql(env.DbPath, "UPDATE [Test] SET TXT = :t WHERE KUERZEL = 'A'", "t", System.Text.Encoding.UTF8.GetBytes("Alpha ||+XY||"));
+                env.Run(() => f.TV.SelectedNode = Node("A"));
+                Click("Click_InsertInDoc");
+                Assert.Equal("Alpha XY", UserDoc());
+            }
+            finally { End(); }
+        }
+
+        [Fact]
         public void SearchInsert_PutsTheHitIntoTheUsersDocument()
         {
             Start();
