@@ -38,6 +38,7 @@ namespace tManager
 			AdsDataReader reader = SearchTxtNr(cTxtNr, Globals.cQuellPfad, cDatabase);
 			if (!reader.HasRows)
 			{
+				reader.Close();
 				return 0;
 			}
 			try
@@ -67,11 +68,13 @@ namespace tManager
 						catch 
 						{
 							MessageBox.Show(rm.GetString("msg_nocopy_forms"), rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
+							reader.Close();
 							return 0;
 						}
 					}
-					// The ART 6 branch returns before the final reader.Close; this return and the
-					// copy-failure return above leave the reader open.
+					// The ART 6 branch returns before the final reader.Close, so it closes the
+					// reader itself.
+					reader.Close();
 					return 6;
 				}
 				if (reader["ART"].ToString() == "4")
@@ -90,6 +93,7 @@ namespace tManager
                         catch
                         {
                             MessageBox.Show(rm.GetString("msg_no_kopie"), "Error 120012");
+                            reader.Close();
                             return 0;
                         }
                     }
