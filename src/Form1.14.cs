@@ -29,6 +29,7 @@ namespace tManager
             AdsDataReader DataReader = SearchTxtNr(TV.SelectedNode.Tag.ToString(), Globals.cQuellPfad, Globals.ctmDatabase);
             if (DataReader.HasRows == false)
             {
+                DataReader.Close();
                 return;
             }
             DataReader.Read();
@@ -44,6 +45,7 @@ namespace tManager
             DataReader = cmd.ExecuteReader();
             if (DataReader.HasRows == false)
             {
+                GlobalMethods.CloseDataServer(cn, DataReader, cmd);
                 return;
             }
             // This is late-bound through dynamic, so the macro calls below are only resolved at
@@ -72,47 +74,53 @@ namespace tManager
             string cBname;
             tmEditor1.NewDoc();
             MsgInfo wmsg = ShowMessage(rm.GetString("msg_tb_transfer"));
-            while (DataReader.Read())
+            try
             {
-                string cWordvorl = DataReader["WORDVRL"].ToString().TrimEnd();
-                // Rows flagged TXTFLD "X" are text blocks. ART "2" rows hold combination lists and
-                // are never printed as blocks.
-                if (DataReader["TXTFLD"].ToString() == "X" && DataReader["ART"].ToString() != "2")
+                while (DataReader.Read())
                 {
-                    // A block without its own WORDVRL template has its stored TXT blob written to
-                    // one fixed temp RTF file, and that file is passed to the macro. Every such
-                    // block reuses the same file, so the macro must be done with it before the
-                    // next row overwrites it.
-                    if (cWordvorl.Length == 0)
+                    string cWordvorl = DataReader["WORDVRL"].ToString().TrimEnd();
+                    // Rows flagged TXTFLD "X" are text blocks. ART "2" rows hold combination lists and
+                    // are never printed as blocks.
+                    if (DataReader["TXTFLD"].ToString() == "X" && DataReader["ART"].ToString() != "2")
                     {
-                        cTmplFullName = Globals.cTempPfad + "\\TVWTMP.RTF";
-                        if (ExportBlob(DataReader, cTmplFullName, "TXT") == false)
+                        // A block without its own WORDVRL template has its stored TXT blob written to
+                        // one fixed temp RTF file, and that file is passed to the macro. Every such
+                        // block reuses the same file, so the macro must be done with it before the
+                        // next row overwrites it.
+                        if (cWordvorl.Length == 0)
                         {
-                            System.Windows.Forms.MessageBox.Show("Textblock Export Error!", "Attention");
-                            DataReader.Close();
-                            wmsg.Close();
-                            return;
+                            cTmplFullName = Globals.cTempPfad + "\\TVWTMP.RTF";
+                            if (ExportBlob(DataReader, cTmplFullName, "TXT") == false)
+                            {
+                                System.Windows.Forms.MessageBox.Show("Textblock Export Error!", "Attention");
+                                DataReader.Close();
+                                wmsg.Close();
+                                return;
+                            }
                         }
-                    }
-                    else
-                    {
-                        cTmplFullName = GlobalMethods.GetVkpDatei2(cWordvorl);
-                    }
+                        else
+                        {
+                            cTmplFullName = GlobalMethods.GetVkpDatei2(cWordvorl);
+                        }
                     
-                    // The macro receives the name and the abbreviation on separate lines, e.g.
-                    // "Greeting \r\nGR".
-                    cBname = DataReader["BEZ"].ToString().TrimEnd() + " \r\n" + DataReader["KUERZEL"].ToString().TrimEnd();
-                    wordobjekt.Run("tm_print_Baustein", cBname, cTmplFullName);
-                }
-                else if (DataReader["ART"].ToString().Trim().Length == 0 && DataReader["TXTFLD"].ToString().Trim().Length == 0)
-                {
-                    cBname = DataReader["BEZ"].ToString().TrimEnd();
-                    wordobjekt.Run("tm_print_NeuKat", cBname);
+                        // The macro receives the name and the abbreviation on separate lines, e.g.
+                        // "Greeting \r\nGR".
+                        cBname = DataReader["BEZ"].ToString().TrimEnd() + " \r\n" + DataReader["KUERZEL"].ToString().TrimEnd();
+                        wordobjekt.Run("tm_print_Baustein", cBname, cTmplFullName);
+                    }
+                    else if (DataReader["ART"].ToString().Trim().Length == 0 && DataReader["TXTFLD"].ToString().Trim().Length == 0)
+                    {
+                        cBname = DataReader["BEZ"].ToString().TrimEnd();
+                        wordobjekt.Run("tm_print_NeuKat", cBname);
+                    }
                 }
             }
-            wmsg.Close();
+            finally
+            {
+                wmsg.Close();
 
-            GlobalMethods.CloseDataServer(cn, DataReader, cmd);
+                GlobalMethods.CloseDataServer(cn, DataReader, cmd);
+            }
             wordobjekt = null;
             GlobalMethods.ShowWord();
         }

@@ -75,27 +75,33 @@ namespace tManager
 			tmEditor1.NewDoc();
 			string cName, pfad;
 			MsgInfo msg = ShowMessage(rm.GetString("msg_tb_transfer"));
-			while (oReader.Read())
+			try
 			{
-				// cVrl is read for every row but nothing below uses it; only BEZ, KURZBEZ and
-				// DATUM reach the macro.
-				string cVrl = oReader["WORDVRL"].ToString().TrimEnd();
-				// Only rows whose ART is "1" or empty are printed; any other ART value is skipped
-				// without notice.
-				if (oReader["ART"].ToString() == "1" || oReader["ART"].ToString() == "")
+				while (oReader.Read())
 				{
-					cName = oReader["BEZ"].ToString().TrimEnd();
-					cLength = oReader["KURZBEZ"].ToString().TrimEnd();
-					pfad = oReader["DATUM"].ToString().TrimEnd();
-					// The macro tm_print_Baustein2 must exist in the Word template and take three
-					// string arguments in this order: name, short name, path.
-					oWord.Run("tm_print_Baustein2", cName, cLength, pfad);
+					// cVrl is read for every row but nothing below uses it; only BEZ, KURZBEZ and
+					// DATUM reach the macro.
+					string cVrl = oReader["WORDVRL"].ToString().TrimEnd();
+					// Only rows whose ART is "1" or empty are printed; any other ART value is skipped
+					// without notice.
+					if (oReader["ART"].ToString() == "1" || oReader["ART"].ToString() == "")
+					{
+						cName = oReader["BEZ"].ToString().TrimEnd();
+						cLength = oReader["KURZBEZ"].ToString().TrimEnd();
+						pfad = oReader["DATUM"].ToString().TrimEnd();
+						// The macro tm_print_Baustein2 must exist in the Word template and take three
+						// string arguments in this order: name, short name, path.
+						oWord.Run("tm_print_Baustein2", cName, cLength, pfad);
+					}
 				}
 			}
-			msg.Close();
+			finally
+			{
+				msg.Close();
 
-			oConnection.Close();
-			GlobalMethods.CloseDataServer(oConnection1, oReader, oCommand);
+				oConnection.Close();
+				GlobalMethods.CloseDataServer(oConnection1, oReader, oCommand);
+			}
 
 			//-- Word freisetzen
 			oWord = null;
