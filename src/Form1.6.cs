@@ -123,6 +123,7 @@ namespace tManager {
             } catch {
                oInfo.Close();
                _ = MessageBox.Show(rm.GetString("msg_no_kopie"), "Error E 4056");    //Could not copy the template. Do you hav space on the hard drive?
+               GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
                return;
             } 
             Boolean lSync = false;
@@ -248,6 +249,9 @@ namespace tManager {
                lEscape = false;
                oApp.ScreenUpdating = true;
                oApp = null;
+               if (lCloseDot) {
+                  oWord.Quit();
+               }
                return;
             }
             if (oReader["CHK"].ToString() != "1") {
@@ -297,6 +301,9 @@ namespace tManager {
                      GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
                      oApp.ScreenUpdating = true;
                      oApp = null;
+                     if (lCloseDot) {
+                        oWord.Quit();
+                     }
                      return;
                   }
                   oDataR.Close();
@@ -310,6 +317,9 @@ namespace tManager {
                      GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
                      oApp.ScreenUpdating = true;
                      oApp = null;
+                     if (lCloseDot) {
+                        oWord.Quit();
+                     }
                      return;
                   }
                }
