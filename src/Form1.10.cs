@@ -296,10 +296,10 @@ namespace tManager
             string cDatei;
             string cVorschauFile = "";
 
-            // Without a matching record the reader is left unclosed on return.
             if (oReadQuelle.HasRows != true)
             {
                 MessageBox.Show(rm.GetString("msg_no_record"), "Information");
+                oReadQuelle.Close();
                 return;
             }
 

@@ -50,6 +50,7 @@ namespace tManager
 				// ExportBlob must succeed before the designer starts, because the designer opens
 				// the file written here.
 				if (! ExportBlob(aReader, Globals.cUserPath + "\\tm_Form.wdf", "TXT")) {
+					GlobalMethods.CloseDataServer(aConn,aReader,aCmd);
 					CheckForIllegalCrossThreadCalls = true;
 					return;
 				}

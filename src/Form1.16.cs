@@ -89,6 +89,10 @@ namespace tManager
                 {
                     GlobalMethods.CloseDataServer(oCon, oQ, myCmd);
                     oQ.Close();
+                    if (oQuery != null)
+                    {
+                        oQuery.Close();
+                    }
                     lEscape = false;
                     Application.UseWaitCursor = false;
                     return;

@@ -114,6 +114,7 @@ namespace tManager {
                 return "";
             }
             if (!reader.HasRows) {
+                reader.Close();
                 return "";
             }
             reader.Read();
@@ -129,7 +130,10 @@ namespace tManager {
                 cWordVrl = GlobalMethods.GetVkpDatei(cWordVrl);
                 // The linked file is returned directly only outside preview; a preview always
                 // works on a copy so the original is not touched.
-                if (reader["DL"].ToString() == "1" && lPreview == false) return cWordVrl;
+                if (reader["DL"].ToString() == "1" && lPreview == false) {
+                    reader.Close();
+                    return cWordVrl;
+                }
                 string _cKurz = reader["KUERZEL"].ToString().TrimEnd();
                 string cExs = string.IsNullOrEmpty(_cKurz) ? "" : "Kurzbez: " + _cKurz + " / ";
                 string cExt = Path.GetExtension(cWordVrl);
