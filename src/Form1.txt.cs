@@ -13,7 +13,7 @@ namespace tManager
 		/// </summary>
 		public bool LookContentControls(object oTbDoc, object oDoc, AdsConnection conGen, AdsCommand cmdGen)
 		{
-			AdsDataReader reader;
+			AdsDataReader reader = null;
 			int pipeIndex = -1;
 			MsgInfo msgInfo = new MsgInfo("Updating...");
 			msgInfo.Show();
@@ -88,6 +88,7 @@ namespace tManager
 										}
 										catch
 										{
+											if (reader != null) reader.Close();
 											continue;
 										}
 										finally
@@ -143,6 +144,7 @@ namespace tManager
 							// The connection is closed before the message box, since the method
 							// returns without touching it again.
 							GlobalMethods.CloseDataServer(conGen, null, cmdGen);
+							msgInfo.Close();
 							MessageBox.Show("DocVariable Replace Error");
 							try
 							{
