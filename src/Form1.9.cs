@@ -270,42 +270,49 @@ namespace tManager
 					// the original file, then quits.
 					dynamic oWord2 = GlobalMethods.CreateWordApplication();
 					
-					bool oWordScreenUpd = oWord2.ScreenUpdating;
+					try{
+						bool oWordScreenUpd = oWord2.ScreenUpdating;
 					
-					oWord2.ScreenUpdating = false;
+						oWord2.ScreenUpdating = false;
 					
-					dynamic oFormDoc = oWord2.Documents.Open(cWebForm);
+						dynamic oFormDoc = oWord2.Documents.Open(cWebForm);
 					
-					dynamic oOrgFormDoc = oWord2.Documents.Open(cOrgFormFile);
+						dynamic oOrgFormDoc = oWord2.Documents.Open(cOrgFormFile);
 					
-					oMain.InsertDocVars(oOrgFormDoc, oFormDoc);
+						oMain.InsertDocVars(oOrgFormDoc, oFormDoc);
 					
-					// Hier wieder zurück in Original Formulardokument
-					// Zweites Word schliessen
+						// Hier wieder zurück in Original Formulardokument
+						// Zweites Word schliessen
 					
-					oFormDoc.Close();
+						oFormDoc.Close();
 					
-					// Neue Daten in Formular speichern.
+						// Neue Daten in Formular speichern.
 					
-					oOrgFormDoc.Save();
+						oOrgFormDoc.Save();
 					
-					// Argument 0 closes without saving again; the changes were just saved.
-					oOrgFormDoc.Close(0);
+						// Argument 0 closes without saving again; the changes were just saved.
+						oOrgFormDoc.Close(0);
 					
-					// Orginalformular öffnen
+						// Orginalformular öffnen
 					
-					oMain.tmEditor1.Open(cOrgFormFile);
+						oMain.tmEditor1.Open(cOrgFormFile);
 					
-					oFormDoc = null;
-					oOrgFormDoc = null;
+						oFormDoc = null;
+						oOrgFormDoc = null;
 					
-					oMSG.Close();
+						oMSG.Close();
 					
-					// Word nach durchgeführter Formularausfüllung wieder sichtbar machen.
+						// Word nach durchgeführter Formularausfüllung wieder sichtbar machen.
 					
-					oWord2.ScreenUpdating = oWordScreenUpd;
-					oWord2.Quit();
-					oWord2 = null;
+						oWord2.ScreenUpdating = oWordScreenUpd;
+						oWord2.Quit();
+						oWord2 = null;
+					} catch {
+						oMSG.Close();
+						oWord2.Quit();
+						System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = true;
+						throw;
+					}
 					
 					System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = true;
 				}
@@ -396,6 +403,8 @@ namespace tManager
 							oMain.tmEditor1.CopyToClipboard();
 							
 						} catch {
+							MessageBox.Show(rm.GetString("msg_no_word"), rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
+							return;
 						}
 						
 						if(lBaustein){
