@@ -235,7 +235,7 @@ namespace tManager
                 foreach (dynamic story in oActiveObject.ActiveDocument.StoryRanges)
                 {  // MWord10B15 nur z.B in Fußzeile-> Fußzeile absuchen
                     story.Fields.Update();
-                    var story2 = story.NextStoryRange;
+                    var story2 = story;
                     while (story2 != null)
                     {
                         story2 = story2.NextStoryRange;
