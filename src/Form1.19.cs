@@ -228,9 +228,11 @@ namespace tManager
 					if (Marshal.IsComObject(range)) Marshal.ReleaseComObject((object)range);
 					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject((object)osh);
 				}
-
-				if (Marshal.IsComObject(range)) Marshal.ReleaseComObject((object)range);
-				if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject((object)osh);
+				else
+				{
+					if (Marshal.IsComObject(range)) Marshal.ReleaseComObject((object)range);
+					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject((object)osh);
+				}
 				if (Marshal.IsComObject(owb)) Marshal.ReleaseComObject((object)owb);
 				GlobalMethods.CloseDataServer(conn, null, aCmd);
 			}
