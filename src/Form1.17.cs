@@ -168,7 +168,7 @@ namespace tManager
 				}
 
 				serchReader = SearchTxtNr(txtNr, txtpfad, dbName);
-				if (serchReader.HasRows)
+				if (serchReader != null && serchReader.HasRows)
 				{
 					serchReader.Read();
 
@@ -209,7 +209,7 @@ namespace tManager
 				{
 					MessageBox.Show("Not Found: " + oReader["BEZ"].ToString().TrimEnd(), "Attention");
 				}
-				serchReader.Close();
+				serchReader?.Close();
 			}
 
 			// The linked documents are re-imported only when Globals.lCopy is set; otherwise the

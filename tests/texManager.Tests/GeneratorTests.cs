@@ -268,6 +268,11 @@ namespace texManager.Tests
                 env.Answer = (dlg, text) => DialogResult.Yes;
                 Click("PshUpdate_click");
                 Assert.Equal(new[] { "Fremd" }, Col("BEZ"));
+                // the row's table is gone and the user keeps it as it is
+                TestEnv.Sql(env.UserPath, "UPDATE tmGenerator SET DBNAME = 'Weg'");
+                env.Answer = (dlg, text) => text.Contains("Use the current database") ? DialogResult.No : DialogResult.Yes;
+                Click("PshUpdate_click");
+                Assert.Contains(env.Dialogs, d => d.Contains("Not Found: Fremd"));
             }
         }
 
