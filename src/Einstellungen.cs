@@ -1334,7 +1334,8 @@ namespace tManager
 				if (cTmp.Length >= 2 && n > 1)
 				{
 					cFile = cTmp.Substring(1);
-					if (cFile.ToUpper().Contains(Globals.cVkpPfad.ToUpper()))
+					// Only paths inside the folder itself match, not a sibling folder such as "C:\VKP2".
+					if (cFile.ToUpper().StartsWith(Globals.cVkpPfad.ToUpper()) && cFile.Length > n && (cFile[n] == '\\' || cFile[n] == '/'))
 					{
 						// This cuts off the link folder and its separator, which leaves a path
 						// relative to that folder. Example: with folder "C:\VKP" (n = 6) and
@@ -1444,8 +1445,9 @@ namespace tManager
                         string cTst = cTmp.Left(1);
                         string cOld = GlobalMethods.GetVkpDatei2(cTmp);
                         // Only the extension changes, and the marker character stays in front.
-                        // Example: "-C:\DOCS\BRIEF.DOC" becomes "-C:\DOCS\BRIEF.DOCX".
-                        cTmp = cTmp.Replace(cExt, ".DOCX");
+                        // Example: "-C:\DOCS\BRIEF.DOC" becomes "-C:\DOCS\BRIEF.DOCX"; a name
+                        // without extension gets ".DOCX" appended.
+                        cTmp = cTmp.Substring(0, cTmp.Length - cExt.Length) + ".DOCX";
                         cNewName = GlobalMethods.GetVkpDatei2(cTmp);
                         try
                         {

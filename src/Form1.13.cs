@@ -119,12 +119,12 @@ namespace tManager
 		/// <summary>
 		/// Returns the part of cDatei after cVkpPfad plus one separator character. Example:
 		/// cVkpPfad "C:\V" and cDatei "C:\V\a.doc" give "a.doc". The Substring assumes cDatei
-		/// starts with cVkpPfad. The check only tests that the path occurs somewhere in it,
-		/// ignoring case.
+		/// starts with cVkpPfad. The check tests, ignoring case, that it starts with cVkpPfad and a
+		/// separator, so a sibling folder such as "C:\V2" does not match.
 		/// </summary>
 		public string ExtractSubDateiName(string cDatei)
 		{
-			if (cDatei.ToUpper().IndexOf(Globals.cVkpPfad.ToUpper()) == -1)
+			if (!cDatei.ToUpper().StartsWith(Globals.cVkpPfad.ToUpper()) || cDatei.Length <= Globals.cVkpPfad.Length || "\\/".IndexOf(cDatei[Globals.cVkpPfad.Length]) == -1)
 			{
 				MessageBox.Show(rm.GetString("msg_no_dynpath"), rm.GetString("msg_attention"));
 				return "";

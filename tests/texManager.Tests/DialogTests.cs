@@ -167,6 +167,29 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void EditBlock_DynamicLinkIntoSiblingOfLinkFolder_IsRefused()
+        {
+            using (var env = new TestEnv())
+            {
+                env.CreateDatabase();
+                env.Ini("PFADE", "VERKNUEPFUNG", Path.Combine(env.Root, "vkp"));
+                string file = AddLinked(env, "Nachbar", Path.Combine(env.Root, "vkp2", "neu.doc"));
+                Form1 f = env.Start();
+                Select(f, "Nachbar");
+                On<EditTb>(env, d =>
+                {
+                    Get<CheckBox>(d, "chkDyn").Checked = true;
+                    Click(d, "PshSave");
+                    Click(d, "PshAbort");
+                });
+                env.Run(() => Click(f, "EditMenuItem"));
+
+                Assert.Contains(env.Dialogs, t => t.Contains("not inside the link folder"));
+                Assert.Equal("-" + file, Link(env, "Nachbar"));
+            }
+        }
+
+        [Fact]
         public void Versions_AreLimitedToTen_OldestIsReplaced()
         {
             using (var env = Versioned(out int tb))
@@ -502,9 +525,10 @@ namespace texManager.Tests
             }
         }
 
-        // A library with one embedded block and one linked to <root>/vkp/alt.doc (the link folder); the
-        // settings' batch button pressed on its tab, every question answered Yes, the folder dialog with OK.
-        static TestEnv Batch(string button, out string vkp)
+        // A library with one embedded block and one linked to <root>/vkp/alt.doc (the link folder), and what
+        // more adds; a settings button pressed (batch buttons on their tab), every question answered Yes, the
+        // folder dialog with OK.
+        static TestEnv Batch(string button, out string vkp, Action<TestEnv> more = null)
         {
             var env = new TestEnv();
             env.CreateDatabase();
@@ -517,19 +541,30 @@ namespace texManager.Tests
             TestEnv.Sql(env.DbPath, "UPDATE [Test] SET WORDVRL = :w WHERE BEZ = 'Alt'", "w", "-" + Path.Combine(vkp, "alt.doc"));
             env.Ini("PFADE", "VERKNUEPFUNG", vkp);
             env.Ini("Optionen", "PASSWORT", "0" + Kodierung.Encrypt("GEHEIM"));
+            more?.Invoke(env);
             Form1 f = env.Start();
             On<Passwort>(env, d => { d.Code.Text = "GEHEIM"; Click(d, "PshOk"); });
             On<Einstellungen>(env, d =>
             {
                 Get<TabControl>(d, "tabCtrlSetting").SelectedTab = Get<TabPage>(d, "tabPage3");
-                Click(d, button);
-                Click(d, "PshClose");
+                try { Click(d, button); }
+                finally { Click(d, "PshClose"); } // a throwing button fails the test instead of leaving the dialog open
             });
             env.Run(() => Click(f, "SettingMenuItem"));
             return env;
         }
 
         static string Link(TestEnv env, string bez) => env.Query("select WORDVRL from [Test] where BEZ = :bez", null, "bez", bez).Rows[0][0].ToString().TrimEnd();
+
+        // A top-level block linked ("-") to file, which is written with bez as its text; returns file.
+        static string AddLinked(TestEnv env, string bez, string file)
+        {
+            Directory.CreateDirectory(Path.GetDirectoryName(file));
+            File.WriteAllText(file, bez);
+            env.AddRow(-1, "X", bez, bez.Substring(0, 2).ToUpper(), null, "1");
+            TestEnv.Sql(env.DbPath, "UPDATE [Test] SET WORDVRL = :w WHERE BEZ = :bez", "w", "-" + file, "bez", bez);
+            return file;
+        }
 
         [Fact]
         public void Settings_ExportBlocks_WritesFilesAndLinksThem()
@@ -555,6 +590,27 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void Settings_RelativeLinks_LeaveSiblingFolderAlone()
+        {
+            string file = null;
+            using (var env = Batch("PshVkpDynExport", out string vkp, e => file = AddLinked(e, "Nachbar", Path.Combine(e.Root, "vkp2", "neu.doc"))))
+                Assert.Equal("-" + file, Link(env, "Nachbar"));
+        }
+
+        [Theory]
+        [InlineData("PshExportTbs")]
+        [InlineData("PshVkpDynExport")]
+        public void Settings_ExportCancelledInFolderDialog_ChangesNoBlock(string button)
+        {
+            using (var env = Batch(button, out string vkp, e => e.Answer = (f, text) => f.GetType().Name == "MessageBoxForm" ? DialogResult.Yes : DialogResult.Cancel))
+            {
+                Assert.Equal("", Link(env, "Gruss"));
+                Assert.Equal("-" + Path.Combine(vkp, "alt.doc"), Link(env, "Alt"));
+                Assert.NotEqual("1", env.IniRead("Optionen", "DYNLINK"));
+            }
+        }
+
+        [Fact]
         public void Settings_DocToDocx_ConvertsLinkedFiles()
         {
             using (var env = Batch("PshDocx", out string vkp))
@@ -562,6 +618,27 @@ namespace texManager.Tests
                 string link = Link(env, "Alt");
                 Assert.EndsWith(".DOCX", link);
                 Assert.Contains("Alter Text", File.ReadAllText(GlobalMethods.GetVkpDatei2(link)));
+            }
+        }
+
+        [Fact]
+        public void Settings_DocToDocx_ConvertsLinkedFileWithoutExtension()
+        {
+            using (var env = Batch("PshDocx", out string vkp, e => AddLinked(e, "Ohne", Path.Combine(e.Root, "vkp", "brief"))))
+            {
+                string link = Link(env, "Ohne");
+                Assert.EndsWith("brief.DOCX", link);
+                Assert.Contains("Ohne", File.ReadAllText(GlobalMethods.GetVkpDatei2(link)));
+            }
+        }
+
+        [Fact]
+        public void Settings_DeleteBesideCommentTemplate_ClearsOnlyTheCommentTemplate()
+        {
+            using (var env = Batch("button1", out _, e => { e.Ini("PFADE", "TBTEMPLATE", "a.dotx"); e.Ini("PFADE", "COMTEMPLATE", "b.docx"); }))
+            {
+                Assert.Equal("a.dotx", env.IniRead("PFADE", "TBTEMPLATE"));
+                Assert.Equal("", env.IniRead("PFADE", "COMTEMPLATE"));
             }
         }
 
