@@ -138,7 +138,7 @@ public class Suchen : Form
         }
         lSearchKat = false;
         // Searching within the category needs RANGE=1 and a selected node whose Tag is not "-1".
-        if (iniFile.IniReadValue("SEARCH", "RANGE", "0") == "1" && oTV.SelectedNode.Tag.ToString() != "-1")
+        if (iniFile.IniReadValue("SEARCH", "RANGE", "0") == "1" && oTV.SelectedNode != null && oTV.SelectedNode.Tag.ToString() != "-1")
         {
             cbArt.Enabled = true;
         }
@@ -168,7 +168,8 @@ public class Suchen : Form
         conn = new AdsConnection();
         oMain.ActivateInfront(false);
         // If the connection fails, the constructor returns before the editors are moved into the
-        // dialog and before the edition limits below are applied.
+        // dialog and before the edition limits below are applied; EditSize keeps their size for
+        // FormClosing.
         try
         {
             conn.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + ";Shared=True";
@@ -176,6 +177,7 @@ public class Suchen : Form
         }
         catch
         {
+            EditSize = oMain.tmEditor1.Size;
             return;
         }
         // lFastPreview is cleared while the editors are set up and restored at the end of the
