@@ -48,11 +48,17 @@ namespace tManager
                         {
                             MsgInfo oInfo;
                             oInfo = new MsgInfo(Form1.rm.GetString("msg_start_word")); oInfo.Show();
-                            oWord = CreateWordApplication();
-                            oWord.Visible = true;
-                            // Set only here, where this method itself started Word.
-                            Globals.lDelWordInstance = true;
-                            oInfo.Close();
+                            try
+                            {
+                                oWord = CreateWordApplication();
+                                oWord.Visible = true;
+                                // Set only here, where this method itself started Word.
+                                Globals.lDelWordInstance = true;
+                            }
+                            finally
+                            {
+                                oInfo.Close();
+                            }
                         }
                         else
                         {
@@ -76,8 +82,14 @@ namespace tManager
                             // Word is not running
                             MsgInfo oInfo;
                             oInfo = new MsgInfo(Form1.rm.GetString("msg_no_word3")); oInfo.Show();
-                            oWord = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("Word.Application"));
-                            oInfo.Close();
+                            try
+                            {
+                                oWord = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("Word.Application"));
+                            }
+                            finally
+                            {
+                                oInfo.Close();
+                            }
                         }
 
                         int nCount = (int)oWord.Documents.Count;
@@ -326,7 +338,7 @@ namespace tManager
             }
 
             // Relativer Pfad
-            if (cRet.Length > 0 && cRet.Substring(0, 1) == "\\" & cRet.Substring(0, 2) != "\\\\")
+            if (cRet.Length > 0 && cRet.Substring(0, 1) == "\\" && !cRet.StartsWith("\\\\"))
                 cRet = Directory.GetCurrentDirectory() + cVkpDatei.Substring(1);
 
             // A result starting with one backslash (not a "\\\\" UNC prefix) has been prefixed
@@ -349,7 +361,7 @@ namespace tManager
             }
 
             // Relativer Pfad
-            if (cRet.Length > 0 && cRet.Substring(0, 1) == "\\" & cRet.Substring(0, 2) != "\\\\")
+            if (cRet.Length > 0 && cRet.Substring(0, 1) == "\\" && !cRet.StartsWith("\\\\"))
                 cRet = Directory.GetCurrentDirectory() + cVkpDatei.Substring(1);
 
             if (!File.Exists(cRet))
