@@ -139,11 +139,10 @@ namespace tManager
                             vrlName.Text = reader.GetAttribute("LongName");
                             vrlShortName.Text = reader.GetAttribute("ShortName");
                             vrlMacro.Text = reader.GetAttribute("Macro");
-                            // GetAttribute returns null when an attribute is missing, so a file
-                            // without Form or WordForm throws here. The catch then leaves the
-                            // later fields empty and skips setting chkPrintComment.
-                            cbForm.SelectedValue = reader.GetAttribute("Form").ToString().TrimEnd();
-                            WordForm.Text = reader.GetAttribute("WordForm").ToString().TrimEnd();
+                            // GetAttribute returns null when an attribute is missing; a missing
+                            // Form or WordForm reads as empty.
+                            cbForm.SelectedValue = (reader.GetAttribute("Form") ?? "").TrimEnd();
+                            WordForm.Text = (reader.GetAttribute("WordForm") ?? "").TrimEnd();
                         }
                     }
                 }
@@ -174,9 +173,9 @@ namespace tManager
             {
                 foreach (String s in cSearchArray)
                 {
-                    cische = s.ToString();
-                    // Empty items from doubled or trailing commas are skipped, so "A,,B," checks
-                    // only A and B.
+                    cische = s.ToString().Trim();
+                    // Blanks around a name are dropped, and empty items from doubled or trailing
+                    // commas are skipped, so "A, ,B ," checks only A and B.
                     if (cische == "")
                         continue;
 
@@ -371,6 +370,7 @@ namespace tManager
                     instance.Ende();
                     CheckForIllegalCrossThreadCalls = true;
                     objWordApp = null;
+                    oDr.Close();
                     return;
                 }
 
