@@ -681,7 +681,7 @@ public class Suchen : Form
             oMain.tabPage2.Controls.Add(oMain.richEdit);
             oMain.richEdit.Size = EditSize;
             oMain.richEdit.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right | AnchorStyles.Bottom;
-            oMain.tmEditor1.Dock = DockStyle.None;
+            oMain.richEdit.Dock = DockStyle.None;
         }
         catch
         {
