@@ -41,6 +41,15 @@ namespace texManager.Tests
             env.Query("select " + col + " from " + table + " order by SORT", folder ?? env.UserPath).Rows.Cast<DataRow>()
                 .Select(r => r[0] is byte[] b ? Encoding.UTF8.GetString(b) : r[0].ToString().Trim()).ToArray();
 
+        // The user's temp folder with an empty tbListe, where a combination's list is unpacked; returns the folder.
+        string TempTbListe()
+        {
+            string temp = Path.Combine(env.UserPath, "Temp");
+            foreach (string ext in new[] { ".adt", ".adm", ".adi" })
+                File.Copy(Path.Combine(TestEnv.WorkDir, "tbListe" + ext), Path.Combine(temp, "tbListe" + ext), true);
+            return temp;
+        }
+
         // Database with three top-level blocks, window started, blocks A, B (and C) added as the user does.
         TestEnv Start(int add)
         {
@@ -84,9 +93,7 @@ namespace texManager.Tests
         {
             using (Start(0))
             {
-                string temp = Path.Combine(env.UserPath, "Temp");
-                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
-                    File.Copy(Path.Combine(TestEnv.WorkDir, "tbListe" + ext), Path.Combine(temp, "tbListe" + ext), true);
+                string temp = TempTbListe();
                 TestEnv.Sql(temp, "INSERT INTO tbListe (TBNR, SORT, BEZ, CHK) VALUES (1, 0, 'Anrede', '1'), (3, 1, 'Gruss', '1')");
                 f.zipTbListe(Path.Combine(temp, "k.zip"), 2);
                 env.AddRow(-1, "X", "Kombi", "KB", File.ReadAllBytes(Path.Combine(temp, "k.zip")), "2");
@@ -348,9 +355,7 @@ namespace texManager.Tests
         {
             using (Start(0))
             {
-                string temp = Path.Combine(env.UserPath, "Temp");
-                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
-                    File.Copy(Path.Combine(TestEnv.WorkDir, "tbListe" + ext), Path.Combine(temp, "tbListe" + ext), true);
+                string temp = TempTbListe();
                 TestEnv.Sql(temp, "INSERT INTO tbListe (TBNR, SORT, BEZ, CHK) VALUES (1, 0, 'Teil 1', '')");
                 var blocks = new KombiList(f);
                 f.FillTblVorschau(blocks.LV, temp);
@@ -374,9 +379,7 @@ namespace texManager.Tests
             using (Start(0))
             {
                 // the placeholder dialog unpacks a combination's tbListe into the temp folder and lists it
-                string temp = Path.Combine(env.UserPath, "Temp");
-                foreach (string ext in new[] { ".adt", ".adm", ".adi" })
-                    File.Copy(Path.Combine(TestEnv.WorkDir, "tbListe" + ext), Path.Combine(temp, "tbListe" + ext), true);
+                string temp = TempTbListe();
                 TestEnv.Sql(temp, "INSERT INTO tbListe (TBNR, SORT, BEZ, CHK) VALUES (1, 0, 'Teil 1', '1'), (2, 1, 'Teil 2', '1')");
                 var kl = new KombiList(f);
                 f.FillTblVorschau(kl.LV, temp);
