@@ -438,7 +438,7 @@ namespace tManager
         /// <summary>
         /// Writes the controls and editor content to the record. For a new block it appends the
         /// record, inserts its tree node and renumbers NF for the following siblings. Returns false
-        /// when the save is refused or fails before the record is written.
+        /// when the save is refused or fails.
         /// </summary>
         private bool Save()
         {
@@ -769,7 +769,8 @@ namespace tManager
             }
             else
                 this.DsReader["WORDVRL"] = (object)"";
-            // A failed write shows a message and cancels the save; the tree stays as it was.
+            // A failed write shows a message and cancels the save; the tree stays as it was, and
+            // a block kept in the database gets its saved document back in the emptied editor.
             try
             {
                 this.DsReader.WriteRecord();
@@ -777,6 +778,8 @@ namespace tManager
             catch
             {
                 MessageBox.Show(this.rm.GetString("msg_no_save"), this.rm.GetString("msg_attention"));
+                if (string.IsNullOrEmpty(this.VkpDatei.Text) && !this.chkOnlyVkp.Checked)
+                    this.oMain.tmEditor1.Open(cFile);
                 return false;
             }
             // Tree icons: 6 for a template, 3 for a block with a macro, 2 otherwise. SetItemIcon

@@ -434,6 +434,7 @@ namespace tManager {
                 }
                 catch {
                     int num = (int)MessageBox.Show(this.rm.GetString("msg_no_save"), this.rm.GetString("msg_attention"));
+                    return false;
                 }
             }
             // Icon 4 without a macro, 7 with one, matching the image list order.

@@ -376,6 +376,37 @@ namespace texManager.Tests
         }
 
         [Fact]
+        public void Combination_WhoseListCannotBeStored_StaysOpenWithItsBlocks()
+        {
+            using (var env = Library(out int kat, out int tb))
+            {
+                Form1 f = env.Form;
+                Select(f, "Briefe");
+                // A folder in the place of the list's zip makes storing the list fail.
+                Directory.CreateDirectory(Path.Combine(env.UserPath, "tmEditTbl.zip"));
+                bool closed = false;
+                int parts = 0;
+                On<Kombitext>(env, d =>
+                {
+                    TreeNode briefe = Get<TreeView>(d, "TV").Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Briefe");
+                    briefe.Expand();
+                    Get<TreeView>(d, "TV").SelectedNode = briefe.Nodes.Cast<TreeNode>().First(n => n.Text == "Gruss");
+                    Click(d, "InsertTbToLst");
+                    Get<TextBox>(d, "Bez").Text = "Kombi";
+                    d.FormClosing += (o, e) => closed = true;
+                    Click(d, "pshSave");
+                    parts = Get<ListView>(d, "LV").Items.Count;
+                    if (!closed) Click(d, "button1");
+                });
+                env.Run(() => Click(f, "NewTbListMenuItem"));
+
+                Assert.Contains(env.Dialogs, d => d.Contains("Could not save"));
+                Assert.Equal(1, parts);
+                Assert.Empty(f.KbLV.Items);
+            }
+        }
+
+        [Fact]
         public void Combination_UpDownWithoutSelection_LeaveTheListAlone()
         {
             using (var env = Library(out int kat, out int tb))
