@@ -344,6 +344,28 @@ namespace texManager.Tests
             }
         }
 
+        // Edit > New combination text with Gruss as its one block, saved under the title; returns the blocks the
+        // dialog still lists after Save (then it is cancelled if Save left it open).
+        static int SaveNewCombination(TestEnv env, string title)
+        {
+            bool closed = false;
+            int parts = 0;
+            On<Kombitext>(env, d =>
+            {
+                TreeNode briefe = Get<TreeView>(d, "TV").Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Briefe");
+                briefe.Expand();
+                Get<TreeView>(d, "TV").SelectedNode = briefe.Nodes.Cast<TreeNode>().First(n => n.Text == "Gruss");
+                Click(d, "InsertTbToLst");
+                Get<TextBox>(d, "Bez").Text = title;
+                d.FormClosing += (o, e) => closed = true;
+                Click(d, "pshSave");
+                parts = Get<ListView>(d, "LV").Items.Count;
+                if (!closed) Click(d, "button1");
+            });
+            env.Run(() => Click(env.Form, "NewTbListMenuItem"));
+            return parts;
+        }
+
         [Fact]
         public void Combination_WithNameInUse_StaysOpenWithItsBlocksWhenUserSaysNo()
         {
@@ -352,21 +374,7 @@ namespace texManager.Tests
                 Form1 f = env.Form;
                 Select(f, "Briefe");
                 env.Answer = (d, text) => text.Contains("already exists") ? DialogResult.No : DialogResult.Yes;
-                bool closed = false;
-                int parts = 0;
-                On<Kombitext>(env, d =>
-                {
-                    TreeNode briefe = Get<TreeView>(d, "TV").Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Briefe");
-                    briefe.Expand();
-                    Get<TreeView>(d, "TV").SelectedNode = briefe.Nodes.Cast<TreeNode>().First(n => n.Text == "Gruss");
-                    Click(d, "InsertTbToLst");
-                    Get<TextBox>(d, "Bez").Text = "Gruss";
-                    d.FormClosing += (o, e) => closed = true;
-                    Click(d, "pshSave");
-                    parts = Get<ListView>(d, "LV").Items.Count;
-                    if (!closed) Click(d, "button1");
-                });
-                env.Run(() => Click(f, "NewTbListMenuItem"));
+                int parts = SaveNewCombination(env, "Gruss");
 
                 Assert.Contains(env.Dialogs, d => d.Contains("already exists"));
                 Assert.Equal(1, parts);
@@ -384,21 +392,7 @@ namespace texManager.Tests
                 Select(f, "Briefe");
                 // A folder in the place of the list's zip makes storing the list fail.
                 Directory.CreateDirectory(Path.Combine(env.UserPath, "tmEditTbl.zip"));
-                bool closed = false;
-                int parts = 0;
-                On<Kombitext>(env, d =>
-                {
-                    TreeNode briefe = Get<TreeView>(d, "TV").Nodes[0].Nodes.Cast<TreeNode>().First(n => n.Text == "Briefe");
-                    briefe.Expand();
-                    Get<TreeView>(d, "TV").SelectedNode = briefe.Nodes.Cast<TreeNode>().First(n => n.Text == "Gruss");
-                    Click(d, "InsertTbToLst");
-                    Get<TextBox>(d, "Bez").Text = "Kombi";
-                    d.FormClosing += (o, e) => closed = true;
-                    Click(d, "pshSave");
-                    parts = Get<ListView>(d, "LV").Items.Count;
-                    if (!closed) Click(d, "button1");
-                });
-                env.Run(() => Click(f, "NewTbListMenuItem"));
+                int parts = SaveNewCombination(env, "Kombi");
 
                 Assert.Contains(env.Dialogs, d => d.Contains("Could not save"));
                 Assert.Equal(1, parts);
