@@ -11,7 +11,7 @@ using Xunit;
 
 namespace texManager.Tests
 {
-    // Database jobs (J07, J08, J12-J15, J38, J67) run through Form1's menu handlers; tables, files, tree and TMUSER.INI read back.
+    // Database jobs run through Form1's menu handlers; tables, files, tree and TMUSER.INI read back.
     public class DatabaseTests
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;

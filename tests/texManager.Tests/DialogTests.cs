@@ -1,4 +1,4 @@
-// Dialog jobs (issue 11): each dialog opened from the main window as a user opens it, its job read back.
+// Dialog jobs: each dialog opened from the main window as a user opens it, its job read back.
 using System;
 using System.Data;
 using System.IO;

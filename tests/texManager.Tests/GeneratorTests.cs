@@ -12,7 +12,7 @@ using Xunit;
 
 namespace texManager.Tests
 {
-    // Generator list jobs (J41-J61) run through Form1's handlers; tmGenerator and tmGenerator.xml read back.
+    // Generator list jobs run through Form1's handlers; tmGenerator and tmGenerator.xml read back.
     public class GeneratorTests
     {
         const BindingFlags All = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public;

@@ -12,7 +12,7 @@ using Xunit;
 
 namespace texManager.Tests
 {
-    // Tree jobs (J09-J37) through Form1's handlers on a database Briefe{Anrede, Gruss, Unterkategorie{Klausel}},
+    // Tree jobs through Form1's handlers on a database Briefe{Anrede, Gruss, Unterkategorie{Klausel}},
     // Vertraege{Haftung}; rows and nodes read back.
     public class TreeTests : IDisposable
     {

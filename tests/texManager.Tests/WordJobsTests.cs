@@ -8,7 +8,7 @@ using Xunit;
 
 namespace texManager.Tests
 {
-    // Word and Excel jobs (issues 10, 14) run through Form1's handlers against the stand-ins of stubs/Office;
+    // Word and Excel jobs run through Form1's handlers against the stand-ins of stubs/Office;
     // the documents, files and macro logs they leave are read back.
     public class WordJobsTests
     {
