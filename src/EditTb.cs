@@ -135,13 +135,13 @@ namespace tManager
                     return;
             }
             string userName = Environment.UserName;
-            ((DbConnection)this.conn).ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType;
-            ((DbConnection)this.conn).Open();
+            this.conn.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType;
+            this.conn.Open();
             this.cmd = this.conn.CreateCommand();
             // TrimEnd with an empty array trims trailing white space. Every TrimEnd(new char[0])
             // in this class works the same way.
             this.cTxtNr = oTvi2.Tag.ToString().TrimEnd(new char[0]);
-            ((DbCommand)this.cmd).CommandText = "select *  from [" + Globals.ctmDatabase + "] Where NR = ?";
+            this.cmd.CommandText = "select *  from [" + Globals.ctmDatabase + "] Where NR = ?";
             AddNrParameter(this.cmd, this.cTxtNr);
             try
             {
@@ -150,33 +150,33 @@ namespace tManager
             catch (Exception ex)
             {
                 MessageBox.Show("Error 3018: No record found!", "Fatal Error");
-                ((DbConnection)this.conn).Close();
+                this.conn.Close();
                 this.cmd.Unprepare();
                 this.DialogResult = DialogResult.Cancel;
                 this.lAbort = true;
                 this.Close();
                 return;
             }
-            if (!((DbDataReader)this.DsReader).HasRows)
+            if (!this.DsReader.HasRows)
             {
-                ((DbConnection)this.conn).Close();
+                this.conn.Close();
                 this.cmd.Unprepare();
                 this.DialogResult = DialogResult.Cancel;
                 this.lAbort = true;
                 this.Close();
                 return;
             }
-            ((DbDataReader)this.DsReader).Read();
+            this.DsReader.Read();
             string str = this.DsReader["FORM"].ToString().TrimEnd(new char[0]);
             // Later seeks on the BEZ and KURZ indexes move the reader. This bookmark is how Save
             // and FormClosing_Event return to the opened record.
             this.oBM = this.DsReader.GetBookmark();
-            string strA = this.DsReader["BENUTZER"].ToString().TrimEnd(new char[0]);
+            string cBenutzer = this.DsReader["BENUTZER"].ToString().TrimEnd(new char[0]);
             // BENUTZER works as a soft edit lock. Another user's name refuses editing, while the
             // current user's own name does not block.
-            if (!string.IsNullOrEmpty(strA) && userName != strA)
+            if (!string.IsNullOrEmpty(cBenutzer) && userName != cBenutzer)
             {
-                MessageBox.Show(this.rm.GetString("msg_record_locked") + "\r\n" + strA, this.rm.GetString("msg_information"));
+                MessageBox.Show(this.rm.GetString("msg_record_locked") + "\r\n" + cBenutzer, this.rm.GetString("msg_information"));
                 GlobalMethods.CloseDataServer(this.conn, this.DsReader, this.cmd);
                 this.DialogResult = DialogResult.Cancel;
                 this.lAbort = true;
@@ -190,7 +190,7 @@ namespace tManager
                 try
                 {
                     this.DsReader.LockRecord();
-                    this.DsReader["BENUTZER"] = (object)userName;
+                    this.DsReader["BENUTZER"] = userName;
                     this.DsReader.UnlockRecord();
                     this.DsReader.WriteRecord();
                 }
@@ -217,11 +217,11 @@ namespace tManager
             this.FillForm();
             if (!this.lNew)
             {
-                if (((DbDataReader)this.DsReader).HasRows)
+                if (this.DsReader.HasRows)
                 {
                     // The shared editor is moved into this form. FormClosing_Event adds it back to
                     // oMain.tabPage2.
-                    this.editPanel1.Controls.Add((Control)this.oMain.tmEditor1);
+                    this.editPanel1.Controls.Add(this.oMain.tmEditor1);
                     this.oMain.tmEditor1.Dock = DockStyle.Fill;
                     this.oMain.tmEditor1.Toolbars = true;
                     this.FillData(this.DsReader);
@@ -232,9 +232,9 @@ namespace tManager
                 try
                 {
                     // "" selects the blank first row that FillForm adds, meaning no form.
-                    this.Formular.SelectedValue = (object)"";
+                    this.Formular.SelectedValue = "";
                     this.oMain.tmEditor1.Show();
-                    this.editPanel1.Controls.Add((Control)this.oMain.tmEditor1);
+                    this.editPanel1.Controls.Add(this.oMain.tmEditor1);
                     Ini.IniFile iniFile = new Ini.IniFile(Globals.cUserPath + "\\TMUSER.INI");
                     string FileName = iniFile.IniReadValue("PFADE", "TBTEMPLATE", "");
                     this.oMain.tmEditor1.Dock = DockStyle.Fill;
@@ -276,26 +276,26 @@ namespace tManager
         /// </summary>
         private void FillData(AdsDataReader reader)
         {
-            this.Bez.Text = ((DbDataReader)reader)["BEZ"].ToString().TrimEnd(new char[0]);
-            this.Kurzbez.Text = ((DbDataReader)reader)["KUERZEL"].ToString().TrimEnd(new char[0]);
-            this.Schlagwort.Text = ((DbDataReader)reader)["SW"].ToString().TrimEnd(new char[0]);
-            this.Makro.Text = ((DbDataReader)reader)["WORDMAKRO"].ToString().TrimEnd(new char[0]);
-            this.Txtnr.Text = ((DbDataReader)reader)["NR"].ToString().TrimEnd(new char[0]);
+            this.Bez.Text = reader["BEZ"].ToString().TrimEnd(new char[0]);
+            this.Kurzbez.Text = reader["KUERZEL"].ToString().TrimEnd(new char[0]);
+            this.Schlagwort.Text = reader["SW"].ToString().TrimEnd(new char[0]);
+            this.Makro.Text = reader["WORDMAKRO"].ToString().TrimEnd(new char[0]);
+            this.Txtnr.Text = reader["NR"].ToString().TrimEnd(new char[0]);
             // ART "4" sets lDotm and ART "5" checks the drop-down box. Save writes these codes
             // back by the same rule.
-            this.lDotm = ((DbDataReader)reader)["ART"].ToString() == "4";
-            this.chkDropDown.Checked = ((DbDataReader)reader)["ART"].ToString() == "5";
+            this.lDotm = reader["ART"].ToString() == "4";
+            this.chkDropDown.Checked = reader["ART"].ToString() == "5";
             string TemplDat;
-            string str = ((DbDataReader)reader)["PH"].ToString().TrimEnd(new char[0]);
+            string cPH = reader["PH"].ToString().TrimEnd(new char[0]);
             // PH codes: "1" is checked, "2" is indeterminate, anything else is unchecked. Save
             // writes "1", "2" or "".
-            if (str == "1")
+            if (cPH == "1")
                 this.chkPH.CheckState = CheckState.Checked;
-            else if (str == "2")
+            else if (cPH == "2")
                 this.chkPH.CheckState = CheckState.Indeterminate;
             else
                 this.chkPH.CheckState = CheckState.Unchecked;
-            this.chkdocLink.Checked = ((DbDataReader)reader)["DL"].ToString().TrimEnd(new char[0]) == "1";
+            this.chkdocLink.Checked = reader["DL"].ToString().TrimEnd(new char[0]) == "1";
             this.tbComment.Text = this.DsReader["COMMENT"].ToString().TrimEnd(new char[0]);
             // When Right(1) of the comment is "|", the comment holds an attachment. It becomes
             // read-only, and Save will not replace it with search text.
@@ -306,7 +306,7 @@ namespace tManager
             }
             // A non-empty WORDVRL means a linked file. Save stores it with a one-character prefix:
             // "$", "X", "+" or "-".
-            string cPfad = ((DbDataReader)reader)["WORDVRL"].ToString().TrimEnd(new char[0]);
+            string cPfad = reader["WORDVRL"].ToString().TrimEnd(new char[0]);
             if (cPfad.Length > 0)
             {
                 this.VkpDatei.Text = GlobalMethods.GetVkpDatei(cPfad);
@@ -319,14 +319,14 @@ namespace tManager
                 this.chkWForm.Checked = false;
             }
             // ART "6" alone decides this box, whatever the branch above set.
-            this.chkWForm.Checked = ((DbDataReader)reader)["ART"].ToString().TrimEnd(new char[0]) == "6";
+            this.chkWForm.Checked = reader["ART"].ToString().TrimEnd(new char[0]) == "6";
             // In language mode with a linked file: a selector text containing "->" shows the
             // stored date. Otherwise the file's last-write time is shown in red. A VkpDatei text
             // starting with "ERROR" disables saving.
             if (Globals.lLanguage && this.VkpDatei.TextLength > 0)
             {
                 if (this.oMain.tSLangSel.Text.Contains("->"))
-                    this.EditDate.Text = ((DbDataReader)reader)["DATUM"].ToString().TrimEnd(new char[0]);
+                    this.EditDate.Text = reader["DATUM"].ToString().TrimEnd(new char[0]);
                 else if (this.VkpDatei.Text.Left(5) != "ERROR")
                 {
                     this.EditDate.Text = File.GetLastWriteTime(this.VkpDatei.Text).ToString();
@@ -339,22 +339,20 @@ namespace tManager
                     this.PshSave.Enabled = false;
             }
             else
-                this.EditDate.Text = ((DbDataReader)reader)["DATUM"].ToString().TrimEnd(new char[0]);
-            if (((DbDataReader)reader)["ART"].ToString() == "4")
+                this.EditDate.Text = reader["DATUM"].ToString().TrimEnd(new char[0]);
+            if (reader["ART"].ToString() == "4")
                 this.Formular.Enabled = false;
-            this.chkVorlage.Checked = this.oMain.GetVkpCheck(cPfad, ((DbDataReader)reader)["VRL"].ToString());
+            this.chkVorlage.Checked = this.oMain.GetVkpCheck(cPfad, reader["VRL"].ToString());
             this.chkDyn.Checked = this.oMain.GetVkpPfadCheck(cPfad);
             this.chkOnlyVkp.Checked = this.VkpDatei.Text.Length > 0;
-            string str2 = ((DbDataReader)reader)["FORM"].ToString().TrimEnd(new char[0]);
-            this.Formular.SelectedValue = (object)str2;
+            this.Formular.SelectedValue = reader["FORM"].ToString().TrimEnd(new char[0]);
             // Database content is exported to a random temp file and opened. For example,
             // "abcdefgh.xyz" from GetRandomFileName loses its last 4 characters and gives
             // "tm_abcdefgh.rtf". All tm_* files are deleted on close.
             if (this.oMain.tmEditor1.IsDirty() || !Form1.lTvAktiv || this.chkPH.Checked || this.Formular.SelectedIndex > -1)
             {
                 string path = Path.GetRandomFileName();
-                string removeText = path.Remove(path.Length - 4, 4);
-                TemplDat = Globals.cTempPfad + "\\tm_" + removeText + ".rtf";
+                TemplDat = Globals.cTempPfad + "\\tm_" + path.Remove(path.Length - 4, 4) + ".rtf";
                 if (this.VkpDatei.Text.Length > 0)
                     TemplDat = this.oMain.tmEditor1.GetDocumentFullName();
                 else
@@ -368,11 +366,10 @@ namespace tManager
                 this.GArtikel.Text = this.DsReader["GARTIKEL"].ToString().TrimEnd(new char[0]);
                 // MOJAHR is stored without the dot and shown with one after two characters, e.g.
                 // "0321" shows as "03.21". Values must have at least two characters.
-                string str3 = ((DbDataReader)reader)["MOJAHR"].ToString().TrimEnd(new char[0]);
-                if (str3.Length > 0)
+                string cMoJahr = reader["MOJAHR"].ToString().TrimEnd(new char[0]);
+                if (cMoJahr.Length > 0)
                 {
-                    string str4 = str3.Substring(0, 2) + "." + str3.Substring(2);
-                    this.Revision.Text = str4;
+                    this.Revision.Text = cMoJahr.Substring(0, 2) + "." + cMoJahr.Substring(2);
                 }
             }
             else
@@ -402,28 +399,28 @@ namespace tManager
         private void FillForm()
         {
             AdsCommand adsCommand = this.conn.CreateCommand();
-            ((DbCommand)adsCommand).CommandText = Globals.nVersArt >= 3 ? "select * from [" + Globals.ctmDatabase + "] Where ART = '3' or ART = '4' or ART = '6' order by bez" : "select * from [" + Globals.ctmDatabase + "] Where ART = '3' order by bez";
+            adsCommand.CommandText = Globals.nVersArt >= 3 ? "select * from [" + Globals.ctmDatabase + "] Where ART = '3' or ART = '4' or ART = '6' order by bez" : "select * from [" + Globals.ctmDatabase + "] Where ART = '3' order by bez";
             AdsDataReader adsDataReader = adsCommand.ExecuteReader();
             DataTable dataTable = new DataTable();
             dataTable.Columns.Add(new DataColumn("BEZ"));
             dataTable.Columns.Add(new DataColumn("NR"));
-            dataTable.Rows.Add((object)"", (object)"");
-            if (((DbDataReader)adsDataReader).HasRows)
+            dataTable.Rows.Add("", "");
+            if (adsDataReader.HasRows)
             {
-                while (((DbDataReader)adsDataReader).Read())
+                while (adsDataReader.Read())
                 {
-                    if (((DbDataReader)adsDataReader)["ART"].ToString() == "4")
-                        dataTable.Rows.Add((object)(((DbDataReader)adsDataReader)["BEZ"].ToString().TrimEnd(new char[0]) + " VB"), (object)((DbDataReader)adsDataReader)["NR"].ToString().TrimEnd(new char[0]));
-                    else if (((DbDataReader)adsDataReader)["ART"].ToString() == "6")
-                        dataTable.Rows.Add((object)(((DbDataReader)adsDataReader)["BEZ"].ToString().TrimEnd(new char[0]) + " WF"), (object)((DbDataReader)adsDataReader)["NR"].ToString().TrimEnd(new char[0]));
+                    if (adsDataReader["ART"].ToString() == "4")
+                        dataTable.Rows.Add(adsDataReader["BEZ"].ToString().TrimEnd(new char[0]) + " VB", adsDataReader["NR"].ToString().TrimEnd(new char[0]));
+                    else if (adsDataReader["ART"].ToString() == "6")
+                        dataTable.Rows.Add(adsDataReader["BEZ"].ToString().TrimEnd(new char[0]) + " WF", adsDataReader["NR"].ToString().TrimEnd(new char[0]));
                     else
-                        dataTable.Rows.Add((object)((DbDataReader)adsDataReader)["BEZ"].ToString().TrimEnd(new char[0]), (object)((DbDataReader)adsDataReader)["NR"].ToString().TrimEnd(new char[0]));
+                        dataTable.Rows.Add(adsDataReader["BEZ"].ToString().TrimEnd(new char[0]), adsDataReader["NR"].ToString().TrimEnd(new char[0]));
                 }
             }
-            this.Formular.DataSource = (object)dataTable;
+            this.Formular.DataSource = dataTable;
             this.Formular.DisplayMember = "BEZ";
             this.Formular.ValueMember = "NR";
-            ((DbDataReader)adsDataReader).Close();
+            adsDataReader.Close();
             adsCommand.Unprepare();
         }
 
@@ -458,7 +455,7 @@ namespace tManager
             }
             // Detached so the main form's handler does not run for the SaveAs calls below.
             this.oMain.tmEditor1.BeforeDocumentSaved -= new EventHandler(this.oMain.tmEditor1_BeforeDocumentSaved);
-            if (!((DbDataReader)this.DsReader).HasRows)
+            if (!this.DsReader.HasRows)
             {
                 MessageBox.Show(this.rm.GetString("msg_no_save"), this.rm.GetString("msg_attention"));
                 return false;
@@ -466,8 +463,8 @@ namespace tManager
             // NF is the sort position among siblings. Under a category (ImageIndex 1) the new
             // block starts at 1; otherwise it sits directly after the current block. For example,
             // current NF 4 gives the new block 5.
-            int nNr = this.DsReader.GetInt32(((DbDataReader)this.DsReader).GetOrdinal("NR"));
-            nSort = this.DsReader.GetInt32(((DbDataReader)this.DsReader).GetOrdinal("NF"));
+            int nNr = this.DsReader.GetInt32(this.DsReader.GetOrdinal("NR"));
+            nSort = this.DsReader.GetInt32(this.DsReader.GetOrdinal("NF"));
             if (this.oTvi.ImageIndex == 1)
                 nSort = 1;
             else
@@ -476,14 +473,14 @@ namespace tManager
             // The parent is the current record itself only when its node shows the category icon
             // and TXTFLD is not "X". In every other case it is the current record's PARNR. New
             // blocks are written with TXTFLD "X".
-            if (((object)this.DsReader["TXTFLD"]).ToString() != "X" && this.oMain.IsKatEmpty(nNr))
+            if (this.DsReader["TXTFLD"].ToString() != "X" && this.oMain.IsKatEmpty(nNr))
             {
-                nParNr = this.oTvi.ImageIndex != 1 ? this.DsReader.GetInt32(((DbDataReader)this.DsReader).GetOrdinal("PARNR")) : nNr;
+                nParNr = this.oTvi.ImageIndex != 1 ? this.DsReader.GetInt32(this.DsReader.GetOrdinal("PARNR")) : nNr;
             }
             else
             {
-                if (((object)this.DsReader["TXTFLD"]).ToString() == "X" | this.oTvi.ImageIndex != 1)
-                    nParNr = this.DsReader.GetInt32(((DbDataReader)this.DsReader).GetOrdinal("PARNR"));
+                if (this.DsReader["TXTFLD"].ToString() == "X" | this.oTvi.ImageIndex != 1)
+                    nParNr = this.DsReader.GetInt32(this.DsReader.GetOrdinal("PARNR"));
                 else
                     nParNr = nNr;
             }
@@ -496,7 +493,7 @@ namespace tManager
                 AdsExtendedReader oTbl = oTblCmd.ExecuteExtendedReader();
                 string str = this.Bez.Text.TrimEnd(new char[0]).ToUpper();
                 oTbl.ActiveIndex = "BEZ";
-                if (oTbl.Seek(new object[1] { (object)str }, AdsExtendedReader.SeekType.HardSeek))
+                if (oTbl.Seek(new object[1] { str }, AdsExtendedReader.SeekType.HardSeek))
                 {
                     DialogResult dialogResult = MessageBox.Show(this.rm.GetString("msg_exist_another"), this.rm.GetString("msg_save_head"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if (dialogResult != DialogResult.Yes && dialogResult == DialogResult.No)
@@ -507,7 +504,7 @@ namespace tManager
                 }
                 oTbl.ActiveIndex = "KURZ";
                 str = this.Kurzbez.Text.TrimEnd(new char[0]).ToUpper();
-                if (!string.IsNullOrEmpty(str) && oTbl.Seek(new object[1] { (object)str }, AdsExtendedReader.SeekType.HardSeek))
+                if (!string.IsNullOrEmpty(str) && oTbl.Seek(new object[1] { str }, AdsExtendedReader.SeekType.HardSeek))
                 {
                     DialogResult dialogResult = MessageBox.Show(this.rm.GetString("msg_exist_another"), this.rm.GetString("msg_save_head"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
                     if (dialogResult != DialogResult.Yes && dialogResult == DialogResult.No)
@@ -541,7 +538,7 @@ namespace tManager
                     this.DsReader.AppendRecord();
                     this.DsReader["NR"] = (object)nNewNr;
                     this.DsReader["PARNR"] = (object)nParNr;
-                    this.DsReader["TXTFLD"] = (object)"X";
+                    this.DsReader["TXTFLD"] = "X";
                     this.DsReader["NF"] = (object)nSort;
                     this.DsReader.WriteRecord();
                     // FormClosing_Event passes this number to ShowTb.
@@ -586,11 +583,11 @@ namespace tManager
                 richTextBox.SaveFile(Globals.cTempPfad + "\\tm_preview.rtf");
                 this.oMain.ImportBlob(this.DsReader, Globals.cTempPfad + "\\tm_preview.rtf", "TXT");
             }
-            this.DsReader["Bez"] = (object)this.Bez.Text.TrimEnd(new char[0]);
-            this.DsReader["KUERZEL"] = (object)this.Kurzbez.Text.TrimEnd(new char[0]);
-            this.DsReader["SW"] = (object)this.Schlagwort.Text.TrimEnd(new char[0]);
-            this.DsReader["WORDMAKRO"] = (object)this.Makro.Text.TrimEnd(new char[0]);
-            this.DsReader["COMMENT"] = (object)this.tbComment.Text.TrimEnd(new char[0]);
+            this.DsReader["Bez"] = this.Bez.Text.TrimEnd(new char[0]);
+            this.DsReader["KUERZEL"] = this.Kurzbez.Text.TrimEnd(new char[0]);
+            this.DsReader["SW"] = this.Schlagwort.Text.TrimEnd(new char[0]);
+            this.DsReader["WORDMAKRO"] = this.Makro.Text.TrimEnd(new char[0]);
+            this.DsReader["COMMENT"] = this.tbComment.Text.TrimEnd(new char[0]);
             // DATUM changes with the content: always outside language mode, and in language mode
             // only when the selector text contains "->". The tree node is reset to black in both
             // modes.
@@ -612,11 +609,11 @@ namespace tManager
                 this.DsReader["DATUM"] = (object)Convert.ToDateTime(this.EditDate.Text);
             // Revision "03.21" is stored as "0321". A non-empty value needs at least three
             // characters.
-            string Value = this.Revision.Text.TrimEnd(new char[0]);
-            if (Value.Length > 0 && Value.Substring(2, 1) == ".")
-                Value = Value.Remove(2, 1);
-            this.DsReader["MOJAHR"] = (object)Value;
-            this.DsReader["GARTIKEL"] = (object)this.GArtikel.Text.TrimEnd(new char[0]);
+            string cRevision = this.Revision.Text.TrimEnd(new char[0]);
+            if (cRevision.Length > 0 && cRevision.Substring(2, 1) == ".")
+                cRevision = cRevision.Remove(2, 1);
+            this.DsReader["MOJAHR"] = cRevision;
+            this.DsReader["GARTIKEL"] = this.GArtikel.Text.TrimEnd(new char[0]);
             // A null or blank form selection is stored as FORM 0.
             if (this.Formular.SelectedValue == null || this.Formular.SelectedValue.ToString() == "")
                 this.DsReader["FORM"] = (object)0;
@@ -628,31 +625,31 @@ namespace tManager
             {
                 try
                 {
-                    this.DsReader["ABHAENG"] = (object)this.cDepend.TrimEnd(new char[0]);
+                    this.DsReader["ABHAENG"] = this.cDepend.TrimEnd(new char[0]);
                 }
                 catch
                 {
                     MessageBox.Show("Dependency is too long");
                 }
             }
-            this.DsReader["VRL"] = !this.chkVorlage.Checked ? (object)"0" : (object)"1";
+            this.DsReader["VRL"] = !this.chkVorlage.Checked ? "0" : "1";
             if (this.chkPH.CheckState == CheckState.Checked)
-                this.DsReader["PH"] = (object)"1";
+                this.DsReader["PH"] = "1";
             else if (this.chkPH.CheckState == CheckState.Indeterminate)
-                this.DsReader["PH"] = (object)"2";
+                this.DsReader["PH"] = "2";
             else
-                this.DsReader["PH"] = (object)"";
-            this.DsReader["DL"] = !this.chkdocLink.Checked ? (object)"" : (object)"1";
+                this.DsReader["PH"] = "";
+            this.DsReader["DL"] = !this.chkdocLink.Checked ? "" : "1";
             // ART precedence: chkWForm gives "6", then lDotm gives "4", then the drop-down gives
             // "5", otherwise "1".
             if (this.lDotm)
-                this.DsReader["ART"] = (object)"4";
+                this.DsReader["ART"] = "4";
             else if (this.chkDropDown.Checked)
-                this.DsReader["ART"] = (object)"5";
+                this.DsReader["ART"] = "5";
             else
-                this.DsReader["ART"] = (object)"1";
+                this.DsReader["ART"] = "1";
             if (this.chkWForm.Checked)
-                this.DsReader["ART"] = (object)"6";
+                this.DsReader["ART"] = "6";
             string cFile = string.Empty;
             // For full-text search the plain text goes to tm_save.txt and is imported into the
             // SEARCH blob after the document is saved. Any ProtectionType above -1 skips this.
@@ -673,7 +670,7 @@ namespace tManager
                     // Drop-down blocks also take the plain text as their comment, unless the
                     // comment holds an attachment.
                     if (this.chkDropDown.Checked && this.tbComment.Text.Right(1) != "|")
-                        this.DsReader["COMMENT"] = (object)cText;
+                        this.DsReader["COMMENT"] = cText;
                 }
             }
             // Three storage cases. With no link, the document is saved to a temp file and imported
@@ -747,12 +744,12 @@ namespace tManager
                         this.PshSave.Enabled = false;
                         return false;
                     }
-                    this.DsReader["WORDVRL"] = (object)("$" + cFile);
+                    this.DsReader["WORDVRL"] = "$" + cFile;
                 }
                 else if (this.chkVorlage.Checked && !this.chkDyn.Checked)
                 {
-                    this.DsReader["VRL"] = (object)"1";
-                    this.DsReader["WORDVRL"] = (object)("X" + cFile);
+                    this.DsReader["VRL"] = "1";
+                    this.DsReader["WORDVRL"] = "X" + cFile;
                 }
                 else if (!this.chkVorlage.Checked && this.chkDyn.Checked)
                 {
@@ -762,13 +759,13 @@ namespace tManager
                         this.PshSave.Enabled = false;
                         return false;
                     }
-                    this.DsReader["WORDVRL"] = (object)("+" + cFile);
+                    this.DsReader["WORDVRL"] = "+" + cFile;
                 }
                 else if (!this.chkVorlage.Checked && !string.IsNullOrEmpty(this.VkpDatei.Text))
-                    this.DsReader["WORDVRL"] = (object)("-" + this.VkpDatei.Text);
+                    this.DsReader["WORDVRL"] = "-" + this.VkpDatei.Text;
             }
             else
-                this.DsReader["WORDVRL"] = (object)"";
+                this.DsReader["WORDVRL"] = "";
             // A failed write shows a message and cancels the save; the tree stays as it was, and
             // a block kept in the database gets its saved document back in the emptied editor.
             try
@@ -822,9 +819,9 @@ namespace tManager
                 }
                 else
                     oNextNode = this.oTvi.NextNode;
-                ((DbDataReader)this.DsReader).Close();
+                this.DsReader.Close();
                 this.cmd = this.conn.CreateCommand();
-                ((DbCommand)this.cmd).CommandText = "select *  from [" + Globals.ctmDatabase + "] Where Parnr = " + nParNr.ToString().TrimEnd(new char[0]) + " Order By NF";
+                this.cmd.CommandText = "select *  from [" + Globals.ctmDatabase + "] Where Parnr = " + nParNr.ToString().TrimEnd(new char[0]) + " Order By NF";
                 this.DsReader = this.cmd.ExecuteExtendedReader();
                 this.DsReader.ActiveIndex = "NR";
                 while (oNextNode != null)
@@ -848,7 +845,7 @@ namespace tManager
                         MessageBox.Show(this.rm.GetString("msg_no_sortfound"), this.rm.GetString("msg_attention"));
                     }
                     ++nSort;
-                    oNextNode = oNextNode == null ? (TreeNode)null : oNextNode.NextNode;
+                    oNextNode = oNextNode == null ? null : oNextNode.NextNode;
                 }
                 // This selects the new node in the main tree and suppresses the reload when the
                 // form closes.
@@ -880,18 +877,18 @@ namespace tManager
         private bool SaveVersion()
         {
             bool lResult = true;
-            bool isNew = false;
-            // isNew is true when a linked file exists. The version then comes from a copy of that
+            bool lVkpDatei = false;
+            // lVkpDatei is true when a linked file exists. The version then comes from a copy of that
             // file instead of the TXT blob.
             if (!string.IsNullOrEmpty(this.VkpDatei.Text))
-                isNew = true;
+                lVkpDatei = true;
             AdsConnection conn = new AdsConnection();
-            ((DbConnection)conn).ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
-            ((DbConnection)conn).Open();
+            conn.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
+            conn.Open();
             string cTable = Globals.ctmDatabase + "_VS";
             int nTbNr = Convert.ToInt32(this.cTxtNr);
             AdsCommand adsCommand = conn.CreateCommand();
-            ((DbCommand)adsCommand).CommandText = "select * from [" + cTable + "] Where TBNR = ? order by Datum";
+            adsCommand.CommandText = "select * from [" + cTable + "] Where TBNR = ? order by Datum";
             AddNrParameter(adsCommand, this.cTxtNr);
             AdsExtendedReader extendedReader = adsCommand.ExecuteExtendedReader();
             try
@@ -905,7 +902,7 @@ namespace tManager
                 }
                 extendedReader["TBNR"] = (object)nTbNr;
                 extendedReader["DATUM"] = (object)DateTime.Now;
-                extendedReader["BENUTZER"] = (object)Environment.UserName.TrimEnd(new char[0]);
+                extendedReader["BENUTZER"] = Environment.UserName.TrimEnd(new char[0]);
             }
             catch
             {
@@ -913,7 +910,7 @@ namespace tManager
                 return false;
             }
             string cDokument;
-            if (isNew)
+            if (lVkpDatei)
             {
                 cDokument = this.VkpDatei.Text.TrimEnd(new char[0]);
                 cDokument = this.CopyOldVersion(cDokument);
@@ -1016,7 +1013,7 @@ namespace tManager
             openFileDialog.DefaultExt = "*.DOC*";
             openFileDialog.Filter = Globals.nVersArt < 3 ? "Word Dokumente (*.doc;*.docx;*.rtf)|*.docx;*.doc;*.rtf" : "Word Dokumente (*.doc;*.docx;*.dotm;*.rtf)|*.docx;*.doc;*.dotm;*.rtf";
             openFileDialog.RestoreDirectory = true;
-            if (openFileDialog.ShowDialog((IWin32Window)this) == DialogResult.Cancel)
+            if (openFileDialog.ShowDialog(this) == DialogResult.Cancel)
                 return;
             try
             {
@@ -1054,8 +1051,7 @@ namespace tManager
             string str = this.Revision.Text;
             if (str.Contains(".") || str.Length <= 0)
                 return;
-            string revision = Revision.Text.Substring(0, 2) + "." + Revision.Text.Substring(2);
-            Revision.Text = revision;
+            Revision.Text = Revision.Text.Substring(0, 2) + "." + Revision.Text.Substring(2);
         }
 
         /// <summary>
@@ -1110,7 +1106,7 @@ namespace tManager
             openFileDialog.DefaultExt = "*.DOCX*";
             openFileDialog.Filter = Globals.nVersArt < 3 ? "Word Dokumente (*.doc;*.docx;*.docm;*.rtf)|*.docx;*.doc;*.docm;*.rtf" : "Word Dokumente (*.doc;*.docx;*.dotm;*.docm;*.rtf)|*.docx;*.doc;*.dotm;*.docm;*.rtf";
             openFileDialog.RestoreDirectory = true;
-            if (openFileDialog.ShowDialog((IWin32Window)this) == DialogResult.Cancel)
+            if (openFileDialog.ShowDialog(this) == DialogResult.Cancel)
                 return;
             string fileName = openFileDialog.FileName;
             string withoutExtension = Path.GetFileNameWithoutExtension(fileName);
@@ -1195,7 +1191,7 @@ namespace tManager
             // were discarded.
             if (this.lNew && !this.oMain.tmEditor1.IsDirty() || this.oMain.tmEditor1.IsDirty() && this.lAbort)
                 this.oMain.ShowTb(Form1.glcTxtNr, true);
-            this.oMain.tabPage2.Controls.Add((Control)this.oMain.tmEditor1);
+            this.oMain.tabPage2.Controls.Add(this.oMain.tmEditor1);
             this.oMain.tmEditor1.Toolbars = false;
             this.oMain.tmEditor1.Anchor = AnchorStyles.Top | AnchorStyles.Bottom | AnchorStyles.Left | AnchorStyles.Right;
             this.oMain.tmEditor1.Size = new Size(this.nOldWidth, this.nOldHeight);
@@ -1207,7 +1203,7 @@ namespace tManager
                 {
                     this.DsReader.GotoBookmark(this.oBM);
                     this.DsReader.LockRecord();
-                    this.DsReader["BENUTZER"] = (object)"";
+                    this.DsReader["BENUTZER"] = "";
                     this.DsReader.UnlockRecord();
                     this.DsReader.WriteRecord();
                 }
@@ -1276,7 +1272,7 @@ namespace tManager
                     this.tabCtrl.Height = this.ntabCtrlHeight;
                     this.editPanel1.Height = this.nPanelHeight;
                 }
-                this.BtnMoreView.Image = (Image)texManager.Properties.Resources.GoToBottom_16x;
+                this.BtnMoreView.Image = texManager.Properties.Resources.GoToBottom_16x;
             }
             else
             {
@@ -1284,7 +1280,7 @@ namespace tManager
                 this.ntabCtrlHeight = this.tabCtrl.Height;
                 this.tabCtrl.Height = 0;
                 this.editPanel1.Height = this.editPanel1.Height + this.ntabCtrlHeight;
-                this.BtnMoreView.Image = (Image)texManager.Properties.Resources.GoToTop_16x;
+                this.BtnMoreView.Image = texManager.Properties.Resources.GoToTop_16x;
             }
         }
 
@@ -1334,16 +1330,16 @@ namespace tManager
                 return;
             string tableName = Globals.ctmDatabase + "_VS";
             AdsConnection adsConnection = new AdsConnection();
-            ((DbConnection)adsConnection).ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
-            ((DbConnection)adsConnection).Open();
+            adsConnection.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
+            adsConnection.Open();
             AdsCommand adsCommand = adsConnection.CreateCommand();
-            ((DbCommand)adsCommand).CommandText = "select * from [" + tableName + "] where TBNR = ? order by Datum";
+            adsCommand.CommandText = "select * from [" + tableName + "] where TBNR = ? order by Datum";
             AddNrParameter(adsCommand, cTxtNr);
             AdsDataReader adsDataReader;
             try
             {
                 adsDataReader = adsCommand.ExecuteReader();
-                if (!((DbDataReader)adsDataReader).HasRows)
+                if (!adsDataReader.HasRows)
                 {
                     GlobalMethods.CloseDataServer(adsConnection, adsDataReader, adsCommand);
                     return;
@@ -1352,18 +1348,18 @@ namespace tManager
             catch
             {
                 MessageBox.Show("Error Version Management", "Error 7001");
-                GlobalMethods.CloseDataServer(adsConnection, (AdsDataReader)null, adsCommand);
+                GlobalMethods.CloseDataServer(adsConnection, null, adsCommand);
                 return;
             }
             this.PshImportActVersion.Enabled = true;
             this.pshDelete.Enabled = true;
-            while (((DbDataReader)adsDataReader).Read())
+            while (adsDataReader.Read())
             {
                 ListViewItem listViewItem = new ListViewItem();
-                listViewItem.Text = ((DbDataReader)adsDataReader)["Datum"].ToString().TrimEnd(new char[0]);
+                listViewItem.Text = adsDataReader["Datum"].ToString().TrimEnd(new char[0]);
                 // The Tag holds the version row's NR, which delete and restore use.
-                listViewItem.Tag = (object)((DbDataReader)adsDataReader)["NR"].ToString().TrimEnd(new char[0]);
-                listViewItem.SubItems.Add(((DbDataReader)adsDataReader)["Benutzer"].ToString().TrimEnd(new char[0]));
+                listViewItem.Tag = adsDataReader["NR"].ToString().TrimEnd(new char[0]);
+                listViewItem.SubItems.Add(adsDataReader["Benutzer"].ToString().TrimEnd(new char[0]));
                 this.vsLV.Items.Add(listViewItem);
             }
             GlobalMethods.CloseDataServer(adsConnection, adsDataReader, adsCommand);
@@ -1390,11 +1386,10 @@ namespace tManager
             string cNr = listViewItem.Tag.ToString().TrimEnd(new char[0]);
             string tableName = Globals.ctmDatabase + "_VS";
             AdsConnection adsConnection = new AdsConnection();
-            ((DbConnection)adsConnection).ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
-            AdsConnection conn = adsConnection;
-            ((DbConnection)conn).Open();
-            AdsCommand adsCommand = conn.CreateCommand();
-            ((DbCommand)adsCommand).CommandText = "Delete from [" + tableName + "] where NR = ?";
+            adsConnection.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
+            adsConnection.Open();
+            AdsCommand adsCommand = adsConnection.CreateCommand();
+            adsCommand.CommandText = "Delete from [" + tableName + "] where NR = ?";
             AddNrParameter(adsCommand, cNr);
             try
             {
@@ -1405,7 +1400,7 @@ namespace tManager
             {
                 MessageBox.Show(this.rm.GetString("msg_no_del_Tb"), this.rm.GetString("msg_attention"));
             }
-            GlobalMethods.CloseDataServer(conn, null, adsCommand);
+            GlobalMethods.CloseDataServer(adsConnection, null, adsCommand);
         }
 
         /// <summary>
@@ -1420,7 +1415,7 @@ namespace tManager
             string cNr = listViewItem.Tag.ToString().TrimEnd(new char[0]);
             string tableName = Globals.ctmDatabase + "_VS";
             AdsDataReader adsDataReader = Form1.SearchTxtNr(cNr, Globals.cQuellPfad, tableName);
-            if (!((DbDataReader)adsDataReader).HasRows)
+            if (!adsDataReader.HasRows)
             {
                 MessageBox.Show("No Record found!", "Fatal Error!");
             }
@@ -1434,24 +1429,24 @@ namespace tManager
                 else
                     cDokument = Globals.cTempPfad + "\\tm_vs_edit.rtf";
                 this.oMain.tmEditor1.Hide();
-                ((DbDataReader)adsDataReader).Read();
+                adsDataReader.Read();
                 this.oMain.tmEditor1.NewDoc();
                 try
                 {
                     if (!Form1.ExportBlob(adsDataReader, cDokument, "TXT"))
                     {
-                        ((DbDataReader)adsDataReader).Close();
+                        adsDataReader.Close();
                         this.oMain.tmEditor1.Show();
                         return;
                     }
                 }
                 catch
                 {
-                    ((DbDataReader)adsDataReader).Close();
+                    adsDataReader.Close();
                     this.oMain.tmEditor1.Show();
                     return;
                 }
-                ((DbDataReader)adsDataReader).Close();
+                adsDataReader.Close();
                 try
                 {
                     this.oMain.tmEditor1.Open(cDokument);
@@ -1747,7 +1742,7 @@ namespace tManager
             this.editPanel2.Controls.Add((Control)this.PshSave);
             this.editPanel2.Name = "editPanel2";
             componentResourceManager.ApplyResources((object)this.BtnMoreView, "BtnMoreView");
-            this.BtnMoreView.Image = (Image)texManager.Properties.Resources.GoToBottom_16x;
+            this.BtnMoreView.Image = texManager.Properties.Resources.GoToBottom_16x;
             this.BtnMoreView.Name = "BtnMoreView";
             this.BtnMoreView.UseVisualStyleBackColor = true;
             this.BtnMoreView.Click += new EventHandler(this.BtnMoreView_Click);

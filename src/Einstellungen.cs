@@ -591,9 +591,9 @@ namespace tManager
 
 			// Replaces the leading edit-mode digit of the stored password with the current
 			// nEditArt and keeps the encrypted rest.
-			string cTest = oIni.IniReadValue("Optionen", "Passwort").PadRight(1).Substring(1);
-			cTest = Globals.nEditArt.ToString() + cTest;
-			oIni.IniWriteValue("Optionen", "Passwort", cTest);
+			string cPasswort = oIni.IniReadValue("Optionen", "Passwort").PadRight(1).Substring(1);
+			cPasswort = Globals.nEditArt.ToString() + cPasswort;
+			oIni.IniWriteValue("Optionen", "Passwort", cPasswort);
 
 			if (chkDoubleClick.Checked)
 			{
@@ -1190,13 +1190,13 @@ namespace tManager
 
 			while (oDr.Read())
 			{
-				string oNr = oDr["NR"].ToString().TrimEnd();
+				string cNr = oDr["NR"].ToString().TrimEnd();
 				string cBez = oDr["BEZ"].ToString().TrimEnd();
 				// Only ASCII letters, digits, space, '.', ';', ',', '_' and '-' are kept, so the
 				// name can be used in a file name. Example: BEZ "Brief: A/B" with NR "17" gives
 				// "<target>\VKP-Brief AB17.RTF".
 				cBez = Regex.Replace(cBez, "[^0-9a-zA-Z .;.,_-]", string.Empty);
-				string cFile = cTargetPath + "\\VKP-" + cBez + oNr + ".RTF";
+				string cFile = cTargetPath + "\\VKP-" + cBez + cNr + ".RTF";
 				try
 				{
 					// A failed export skips this row and leaves its record as it was. A failed
@@ -1206,11 +1206,11 @@ namespace tManager
 						MessageBox.Show("Export Error Error: " + cBez);
 						continue;
 					}
-					string cLen = oDr["VRL"].ToString();
+					string cVrl = oDr["VRL"].ToString();
 					string cVKPLink;
 					// The stored link keeps the absolute path behind a one-character marker. The
 					// marker is "X" when VRL is "1" and "-" otherwise.
-					if (cLen == "1")
+					if (cVrl == "1")
 					{
 						cVKPLink = "X" + cFile;
 					}
