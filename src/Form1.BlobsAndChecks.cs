@@ -309,7 +309,7 @@ namespace tManager
 			int fieldOrdinal = reader.GetOrdinal(Field);
 			buffer = SqlReader.ReadBytes(BUFFER_SIZE);
 
-			while (buffer.Length == 2048)
+			while (buffer.Length == BUFFER_SIZE)
 			{
 				buffer = SqlReader.ReadBytes(BUFFER_SIZE);
 				FileSize += BUFFER_SIZE;
@@ -326,18 +326,17 @@ namespace tManager
 		{
 			FileStream inStream = new FileStream(Filename, FileMode.Open, FileAccess.Read);
 			BinaryReader SqlReader = new BinaryReader(inStream);
-			byte[] GetSQLBlob = SqlReader.ReadBytes((int)inStream.Length);
+			byte[] aBlob = SqlReader.ReadBytes((int)inStream.Length);
 			SqlReader.Close();
 			inStream.Close();
-			return GetSQLBlob;
+			return aBlob;
 		}
 
         protected bool SaveData(string FileName, byte[] Data)
         {
-            string cTarget = FileName;
             try
             {
-                BinaryWriter bw = new BinaryWriter(File.Create(cTarget));
+                BinaryWriter bw = new BinaryWriter(File.Create(FileName));
                 bw.Write(Data);
                 bw.Flush();
                 bw.Close();
@@ -526,7 +525,7 @@ namespace tManager
 			int fieldOrdinal = reader.GetOrdinal(Field);
 			buffer = SqlReader.ReadBytes(BUFFER_SIZE);
 
-			while (buffer.Length == 2048)
+			while (buffer.Length == BUFFER_SIZE)
 			{
 				reader.SetBytes(fieldOrdinal, BytePos, FileSize, buffer, 0, BUFFER_SIZE);
 				buffer = SqlReader.ReadBytes(BUFFER_SIZE);
@@ -809,13 +808,13 @@ namespace tManager
 						ConnectTemp.Open();
 						AdsCommand command2 = ConnectTemp.CreateCommand();
 						string[] Liste = cInhalt.Split(';');
-						string cDbFName;
+						string cNrText;
 						string cKombi = "";
 						byte nFld;
 						foreach (string s in Liste)
 						{
 							string[] Liste2 = s.Split('|');
-							cDbFName = cKombi = "";
+							cNrText = cKombi = "";
 							nFld = 1;
 							foreach (string s2 in Liste2)
 							{
@@ -831,15 +830,15 @@ namespace tManager
 									}
 									else cCheck = "";
 								}
-								else cDbFName = s2;
+								else cNrText = s2;
 								nFld++;
 							}
-							int cNr = 0;
-							if (!string.IsNullOrEmpty(cDbFName))
+							int nNr = 0;
+							if (!string.IsNullOrEmpty(cNrText))
 							{
 								try
 								{
-									cNr = Convert.ToInt32(cDbFName);
+									nNr = Convert.ToInt32(cNrText);
 								}
 								catch
 								{
@@ -849,15 +848,15 @@ namespace tManager
 									break;
 								}
 								// Entries with number 0 or no number are skipped.
-								if (cNr > 0)
+								if (nNr > 0)
 								{
 									try
 									{
 										cKombi = cKombi.Replace("⌡", "§");
-										command2.CommandText = "INSERT INTO TbListe (NR, BEZ,DBPFAD,DBNAME,CHK) VALUES (" + cNr.ToString().TrimEnd(Array.Empty<char>()) + ",'" + cKombi.Replace("'", "''") + "','" + cPath.Replace("'", "''") + "','" + cTable.Replace("'", "''") + "','" + cCheck + "')";
+										command2.CommandText = "INSERT INTO TbListe (NR, BEZ,DBPFAD,DBNAME,CHK) VALUES (" + nNr.ToString().TrimEnd(Array.Empty<char>()) + ",'" + cKombi.Replace("'", "''") + "','" + cPath.Replace("'", "''") + "','" + cTable.Replace("'", "''") + "','" + cCheck + "')";
 										command2.ExecuteReader().Close();
 										// VRL-Flag + Kategorie               
-										command2.CommandText = "UPDATE tbListe SET tbListe.VRL = [" + cTable + "].VRL FROM tbListe INNER JOIN [" + cTable + "] ON tbListe.Nr = [" + cTable + "].nr WHERE tbListe.Nr = " + cNr.ToString().TrimEnd(Array.Empty<char>());
+										command2.CommandText = "UPDATE tbListe SET tbListe.VRL = [" + cTable + "].VRL FROM tbListe INNER JOIN [" + cTable + "] ON tbListe.Nr = [" + cTable + "].nr WHERE tbListe.Nr = " + nNr.ToString().TrimEnd(Array.Empty<char>());
 										command2.ExecuteReader().Close();
 										// Sort update
 										command2.CommandText = "UPDATE tbListe SET SORT = Recno()";
@@ -883,8 +882,7 @@ namespace tManager
 						ImportBlob(reader, cPath + @"\tbListe.zip", "TXT");
 						// tbListe files are removed after import, so the next record starts from
 						// the template again.
-						string[] WFiles = Directory.GetFiles(cPath + "\\", "tbListe.*");
-						foreach (string tFile in WFiles)
+						foreach (string tFile in Directory.GetFiles(cPath + "\\", "tbListe.*"))
 						{
 							try
 							{

@@ -412,9 +412,9 @@ namespace tManager
 		{
 			if (LV.SelectedItems.Count > 0)
 			{
-				int strIndex = LvItem.Index;
+				int nItemIndex = LvItem.Index;
 				int tbNr;
-				int akSt, strIndex2;
+				int akSt, nIndex;
 
 				AdsConnection conn = new AdsConnection();
                 conn.ConnectionString = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
@@ -426,8 +426,8 @@ namespace tManager
 				// recreates a tag of that name, but here the table is opened from cUserPath.
 				reader.ActiveIndex = "NR";
 
-				strIndex2 = LvItem.Index;
-                tbNr = Convert.ToInt32(LV.Items[strIndex2].Tag.ToString());
+				nIndex = LvItem.Index;
+                tbNr = Convert.ToInt32(LV.Items[nIndex].Tag.ToString());
 
                 if (!reader.Seek(new object[] { tbNr }, AdsExtendedReader.SeekType.HardSeek))
                 {
@@ -475,20 +475,20 @@ namespace tManager
 				}
                 tbNr = Convert.ToInt32(LvItem.Tag.ToString());
 
-                strIndex2 = LvItem.Index;
+                nIndex = LvItem.Index;
 
 				// Every item from the new selection to the end is renumbered to its list position.
 				// SetValue ordinal 1 is the second selected column, SORT. Items that are not found
 				// are skipped without notice.
-				for (int i= LV.Items.Count; strIndex2 < i; strIndex2++)
+				for (int i= LV.Items.Count; nIndex < i; nIndex++)
 				{
-                    tbNr = Convert.ToInt32(LV.Items[strIndex2].Tag.ToString());
+                    tbNr = Convert.ToInt32(LV.Items[nIndex].Tag.ToString());
 
 					if (reader.Seek(new object[] { tbNr }, AdsExtendedReader.SeekType.HardSeek))
                     {
                         try
                         {
-							akSt = LV.Items[strIndex2].Index;
+							akSt = LV.Items[nIndex].Index;
 
                             reader.LockRecord(); // Lock record 
 							reader.SetValue(1, akSt); // send new value to server 
@@ -637,8 +637,7 @@ namespace tManager
 					vrlName.Text = reader2["BEZ"].ToString().TrimEnd();
 					vrlShortName.Text = reader2["KUERZEL"].ToString().TrimEnd();
 					vrlMacro.Text = reader2["WORDMAKRO"].ToString().TrimEnd();
-					string cForm = reader2["FORM"].ToString().TrimEnd();
-					cbForm.SelectedValue = cForm;
+					cbForm.SelectedValue = reader2["FORM"].ToString().TrimEnd();
 
 					GlobalMethods.CloseDataServer(conn, reader2, cmd);
 					Save_GenData();
@@ -656,12 +655,12 @@ namespace tManager
 				return false;
 			}
 
-			int nOther = TV.SelectedNode.ImageIndex;
+			int nImageIndex = TV.SelectedNode.ImageIndex;
 
 
 			// Only the listed node image indexes are accepted, and 13 is excluded even though it
 			// is at least 8.
-			if (!(nOther == 2 || nOther == 6 || nOther == 3 || nOther == 4 || nOther >= 8) || nOther == 13)
+			if (!(nImageIndex == 2 || nImageIndex == 6 || nImageIndex == 3 || nImageIndex == 4 || nImageIndex >= 8) || nImageIndex == 13)
 			{
 				MessageBox.Show(rm.GetString("msg_no_selection"), "Information");
 				return false;
@@ -691,10 +690,9 @@ namespace tManager
 			}
 			else
 			{
-				ListViewItem SelLvItem = LV.SelectedItems[0];
 				// The new block goes after the selected item, or at the end if nothing is
 				// selected.
-				LV.Items.Insert(SelLvItem.Index + 1, LvItem);
+				LV.Items.Insert(LV.SelectedItems[0].Index + 1, LvItem);
 			}
 
 			LV.Focus();
@@ -744,12 +742,12 @@ namespace tManager
 			reader.Read();
 
 
-			string cPara = reader["WORDMAKRO"].ToString().TrimEnd();
+			string cMakro = reader["WORDMAKRO"].ToString().TrimEnd();
 			string cVrl = reader["WordVrl"].ToString().TrimEnd();
             string cBlob = cVrl;
 			string cArt = reader["ART"].ToString().TrimEnd();
 			string cVkp = reader["VRL"].ToString().TrimEnd();
-			bool lB = false;
+			bool lVorlage = false;
 			bool lV = false;
 			string cAbh = reader["ABHAENG"].ToString().TrimEnd();
 			string cPh = reader["PH"].ToString().TrimEnd();
@@ -770,7 +768,7 @@ namespace tManager
 
 			if (GetVkpCheck(cBlob, reader["VRL"].ToString()))
 			{
-				lB = true;
+				lVorlage = true;
 			}
 
 			bool lPut;
@@ -826,7 +824,7 @@ namespace tManager
 			LvItem.ToolTipText = reader["COMMENT"].ToString().TrimEnd();
 
 			GlobalMethods.CloseDataServer(conn2, reader, cmd2);
-			return TbListe_Save2(cBlob, lB, LvItem, cArt, cPara, lV, cVkp, lPut, cAbh, cPh, cDl, cComment, nForm, cKurzel, cDatum);
+			return TbListe_Save2(cBlob, lVorlage, LvItem, cArt, cMakro, lV, cVkp, lPut, cAbh, cPh, cDl, cComment, nForm, cKurzel, cDatum);
 
 		}
 		
