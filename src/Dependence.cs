@@ -83,8 +83,7 @@ namespace tManager {
             nodeImages.Images.Add(new Icon("Vorlage.ICO"));
             nodeImages.Images.Add(new Icon("MacroundKbt.ICO"));
             TV.ImageList = nodeImages;
-            var hNode = (TreeNode) oMain.TV.Nodes[0].Clone();
-            TV.Nodes.Add(hNode);
+            TV.Nodes.Add((TreeNode) oMain.TV.Nodes[0].Clone());
             // With the tag -1, the first expand of the root loads the rows with PARNR = -1.
             TV.Nodes[0].Tag = -1;
             node.Expand();
@@ -181,8 +180,7 @@ namespace tManager {
             e.Node.Nodes.Clear();
             // TV_BuildChild adds to TV.SelectedNode, so the expanding node must be selected first.
             TV.SelectedNode = e.Node;
-            var cNrBuff = e.Node.Tag.ToString();
-            TV_BuildChild(Convert.ToInt32(cNrBuff));
+            TV_BuildChild(Convert.ToInt32(e.Node.Tag.ToString()));
         }
 
         private void TV_BuildChild(Int32 nNr)
@@ -203,7 +201,7 @@ namespace tManager {
                 String cNr0;
                 cName = myReader["BEZ"].ToString().TrimEnd();
                 cNr0 = myReader["NR"].ToString().TrimEnd();
-                var cBuff = myReader["WORDMAKRO"].ToString().TrimEnd();
+                var cMakro = myReader["WORDMAKRO"].ToString().TrimEnd();
                 if ((myReader["HIDDEN"].ToString() == "1") && (Globals.nEditArt == 1))
                 {
                     // In edit mode 1 hidden rows are left out.
@@ -231,7 +229,7 @@ namespace tManager {
                 {
                     case "2":
                         node.ImageIndex = 4;
-                        if (!String.IsNullOrEmpty(cBuff))
+                        if (!String.IsNullOrEmpty(cMakro))
                         {
                             node.ImageIndex = 7;
                         }

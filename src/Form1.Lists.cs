@@ -397,8 +397,7 @@ namespace tManager
 			}
 
 			AdsConnection Connection = new AdsConnection();
-			string strSource = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
-			Connection.ConnectionString = strSource;
+			Connection.ConnectionString = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
 			Connection.Open();
 
 			AdsCommand Command = Connection.CreateCommand();
@@ -514,8 +513,8 @@ namespace tManager
 			{
 				Bez.Text = dreader["BEZ"].ToString();
 				Kurzbez.Text = dreader["KURZBEZ"].ToString();
-				Ini.IniFile SectionList = new Ini.IniFile(Globals.cUserPath + @"\TMUSER.INI");
-				string cGenPath = SectionList.IniReadValue("Pfade", "tmGenerator").TrimEnd();
+				Ini.IniFile oIni = new Ini.IniFile(Globals.cUserPath + @"\TMUSER.INI");
+				string cGenPath = oIni.IniReadValue("Pfade", "tmGenerator").TrimEnd();
 				
 				tbListe.Text = cGenPath;
 				Datum.Text = dreader["DATUM"].ToString();
@@ -616,8 +615,7 @@ namespace tManager
 			}
 
 			AdsConnection Connection = new AdsConnection();
-			string strSource = "data source=" + cPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
-			Connection.ConnectionString = strSource;
+			Connection.ConnectionString = "data source=" + cPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
 			Connection.Open();
 
 			AdsCommand Command = Connection.CreateCommand();

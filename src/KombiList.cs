@@ -94,8 +94,7 @@ namespace tManager
       adsConnection.Open();
       AdsCommand adsCommand = adsConnection.CreateCommand();
       adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT-1 Where TBNR = " + Convert.ToInt32(text1).ToString();
-      AdsDataReader adsDataReader1 = adsCommand.ExecuteReader();
-      adsDataReader1.Close();
+      adsCommand.ExecuteReader().Close();
       adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT+1 Where TBNR = " + Convert.ToInt32(text2).ToString();
       AdsDataReader adsDataReader2 = adsCommand.ExecuteReader();
       GlobalMethods.CloseDataServer(adsConnection, adsDataReader2, adsCommand);
@@ -125,8 +124,7 @@ namespace tManager
       adsConnection.Open();
       AdsCommand adsCommand = adsConnection.CreateCommand();
       adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT+1 Where TBNR = " + Convert.ToInt32(text1).ToString();
-      AdsDataReader adsDataReader1 = adsCommand.ExecuteReader();
-      adsDataReader1.Close();
+      adsCommand.ExecuteReader().Close();
       adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT-1 Where TBNR = " + Convert.ToInt32(text2).ToString();
       AdsDataReader adsDataReader2 = adsCommand.ExecuteReader();
       GlobalMethods.CloseDataServer(adsConnection, adsDataReader2, adsCommand);
@@ -225,20 +223,19 @@ namespace tManager
             return;
           }
           this.LV.SelectedItems[0].Checked = true;
-          int int32 = Convert.ToInt32(this.LV.SelectedItems[0].Tag);
-          adsCommand.CommandText = "UPDATE tbListe SET CHK = '1' Where TBNR = " + int32.ToString();
+          adsCommand.CommandText = "UPDATE tbListe SET CHK = '1' Where TBNR = " + Convert.ToInt32(this.LV.SelectedItems[0].Tag).ToString();
           AdsDataReader adsDataReader = adsCommand.ExecuteReader();
         }
         // Rows are read in SORT order, so blocks are inserted in the order the user arranged them.
         // Only rows with CHK '1' are used.
         adsCommand.CommandText = "select * from tbListe Order by SORT";
-        IDataReader dataReader = (IDataReader) adsCommand.ExecuteReader();
+        IDataReader dataReader = adsCommand.ExecuteReader();
         while (dataReader.Read())
         {
           if (dataReader["CHK"].ToString() == "1")
           {
-            string str1 = dataReader["NR"].ToString().TrimEnd(new char[0]);
-            string str2 = dataReader["BEZ"].ToString().TrimEnd(new char[0]);
+            string cNr = dataReader["NR"].ToString().TrimEnd(new char[0]);
+            string cBez = dataReader["BEZ"].ToString().TrimEnd(new char[0]);
             string cSourcePath = Globals.cQuellPfad;
             string cDbName = dataReader["DBNAME"].ToString().TrimEnd(new char[0]);
             dataSource = dataReader["DOKPFAD"].ToString().TrimEnd(new char[0]);
@@ -253,19 +250,19 @@ namespace tManager
             {
               if (Globals.lCopy)
               {
-                cExportFilePath = Form1.ExportFromMainDb(str1, cSourcePath, cDbName, false);
+                cExportFilePath = Form1.ExportFromMainDb(cNr, cSourcePath, cDbName, false);
                 if (string.IsNullOrEmpty(cExportFilePath))
                 {
-                  MessageBox.Show(this.Resources.GetString("msg_no_export"), "Error-Main: " + str2);
+                  MessageBox.Show(this.Resources.GetString("msg_no_export"), "Error-Main: " + cBez);
                   continue;
                 }
               }
               else
               {
-                cExportFilePath = Form1.ExportFromMainDb(str1, cSourcePath, cDbName, false);
+                cExportFilePath = Form1.ExportFromMainDb(cNr, cSourcePath, cDbName, false);
                 if (string.IsNullOrEmpty(cExportFilePath))
                 {
-                  MessageBox.Show(this.Resources.GetString("msg_no_export"), "Error-Main: " + str2);
+                  MessageBox.Show(this.Resources.GetString("msg_no_export"), "Error-Main: " + cBez);
                   continue;
                 }
               }
@@ -323,7 +320,7 @@ namespace tManager
       openFileDialog.DefaultExt = "*.gfil";
       openFileDialog.Filter = this.Resources.GetString("dlg_select_projectdata");
       openFileDialog.RestoreDirectory = true;
-      if (openFileDialog.ShowDialog((IWin32Window) this) == DialogResult.Cancel)
+      if (openFileDialog.ShowDialog(this) == DialogResult.Cancel)
         return;
       Cursor.Current = Cursors.WaitCursor;
       // An existing generator table is zipped to a backup before it is overwritten. If the backup

@@ -53,7 +53,7 @@ namespace tManager {
             this.oMain = oWin;
             this.tvItem = tNode;
             this.lNew = lNewRec;
-            this.conn = (AdsConnection)new AdsConnection();
+            this.conn = new AdsConnection();
             this.conn.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + ";Shared=True";
             this.conn.Open();
             this.cmd = this.conn.CreateCommand();
@@ -76,15 +76,15 @@ namespace tManager {
             // FillForm must run first: SelectedValue only matches once the combo has its
             // DataSource. "" selects the blank first row.
             this.FillForm();
-            this.Formular.SelectedValue = (object)"";
+            this.Formular.SelectedValue = "";
             if (!this.lNew && this.DsReader.HasRows)
                 this.FillData(this.DsReader);
             // Image order is relied on by index. 0 and 1 are the closed and open folder
             // (TV_Collapsed/TV_Expanded). Save assigns 4 and 7. CopyToTbL filters on these
             // positions. The icons load from files in the working directory.
             ImageList imageList = new ImageList();
-            imageList.Images.Add("Book", (Image)texManager.Properties.Resources.FolderClosed_grey_16x);
-            imageList.Images.Add("oBook", (Image)texManager.Properties.Resources.FolderOpened_grey_16x);
+            imageList.Images.Add("Book", texManager.Properties.Resources.FolderClosed_grey_16x);
+            imageList.Images.Add("oBook", texManager.Properties.Resources.FolderOpened_grey_16x);
             imageList.Images.Add(new Icon("Blatt.ICO"));
             imageList.Images.Add(new Icon("Macro.ICO"));
             imageList.Images.Add(new Icon("Blatt3.ICO"));
@@ -116,9 +116,7 @@ namespace tManager {
             this.Kurzbez.Text = reader["KUERZEL"].ToString().TrimEnd();
             this.Makro.Text = reader["WORDMAKRO"].ToString().TrimEnd();
             this.chkDialog.Checked = reader["WORDVRL"].ToString().TrimEnd() == "1";
-            string str1 = reader["FORM"].ToString().TrimEnd().ToString();
-            string str2 = str1;
-            this.Formular.SelectedValue = (object)str2;
+            this.Formular.SelectedValue = reader["FORM"].ToString().TrimEnd().ToString();
         }
         private void Fill_LV(byte nArt) {
             AdsConnection adsConnection1 = new AdsConnection();
@@ -131,27 +129,27 @@ namespace tManager {
             // The query only checks that tbListe has the expected column count. The list items
             // themselves come from the main window, not from this reader.
             if (adsDataReader.FieldCount < this.oMain.GeneratorFields) {
-                GlobalMethods.CloseDataServer(adsConnection2, (AdsDataReader)adsDataReader, adsCommand);
+                GlobalMethods.CloseDataServer(adsConnection2, adsDataReader, adsCommand);
                 if (!this.oMain.UpdateGenDb(Globals.cUserPath, "tbListe")) {
-                    GlobalMethods.CloseDataServer(adsConnection2, (AdsDataReader)adsDataReader, adsCommand);
-                    int num = (int)MessageBox.Show(this.rm.GetString("msg_no_update"), this.rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                    GlobalMethods.CloseDataServer(adsConnection2, adsDataReader, adsCommand);
+                    MessageBox.Show(this.rm.GetString("msg_no_update"), this.rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return;
                 }
             }
             // nArt 1 copies the main window's keyboard list, any other value its entry list. The
             // items are cloned because a ListViewItem can belong to only one ListView.
             if (nArt == (byte)1) {
-                this.LV.Items.AddRange(this.oMain.KbLV.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>((Func<ListViewItem, ListViewItem>)(item => (ListViewItem)item.Clone())).ToArray<ListViewItem>());
+                this.LV.Items.AddRange(this.oMain.KbLV.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>(item => (ListViewItem)item.Clone()).ToArray<ListViewItem>());
             } else {
-                this.LV.Items.AddRange(this.oMain.LV.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>((Func<ListViewItem, ListViewItem>)(item => (ListViewItem)item.Clone())).ToArray<ListViewItem>());
+                this.LV.Items.AddRange(this.oMain.LV.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>(item => (ListViewItem)item.Clone()).ToArray<ListViewItem>());
             }
-            GlobalMethods.CloseDataServer(adsConnection2, (AdsDataReader)adsDataReader, adsCommand);
+            GlobalMethods.CloseDataServer(adsConnection2, adsDataReader, adsCommand);
         }
         private void Fill_TV() {
             new TreeNode("Root Node").Expand();
             ImageList imageList = new ImageList();
-            imageList.Images.Add("Book", (Image)texManager.Properties.Resources.FolderClosed_grey_16x);
-            imageList.Images.Add("oBook", (Image)texManager.Properties.Resources.FolderOpened_grey_16x);
+            imageList.Images.Add("Book", texManager.Properties.Resources.FolderClosed_grey_16x);
+            imageList.Images.Add("oBook", texManager.Properties.Resources.FolderOpened_grey_16x);
             imageList.Images.Add(new Icon("Blatt.ICO"));
             imageList.Images.Add(new Icon("Macro.ICO"));
             imageList.Images.Add(new Icon("Blatt3.ICO"));
@@ -184,11 +182,10 @@ namespace tManager {
             // TV_BuildChild adds its nodes to TV.SelectedNode, so the expanding node must be
             // selected first.
             this.TV.SelectedNode = e.Node;
-            string str = e.Node.Tag.ToString();
-            this.TV_BuildChild(Convert.ToInt32(str));
+            this.TV_BuildChild(Convert.ToInt32(e.Node.Tag.ToString()));
             if (!this.oMain.lCatSort || this.TV.SelectedNode == null)
                 return;
-            this.oMain.SortNodes((TreeNodeCollection)this.TV.SelectedNode.Nodes, true);
+            this.oMain.SortNodes(this.TV.SelectedNode.Nodes, true);
         }
         private void TV_BuildChild(int nNr) {
             new ImageList();
@@ -200,15 +197,15 @@ namespace tManager {
             adsCommand.CommandText = "select * from [" + Globals.ctmDatabase + "] Where PARNR = " + Convert.ToString(nNr) + " Order by PARNR,NF";
             AdsDataReader adsDataReader = adsCommand.ExecuteReader();
             while (adsDataReader.Read()) {
-                string toolTipText = adsDataReader["BEZ"].ToString();
+                string cBez = adsDataReader["BEZ"].ToString();
                 string s = adsDataReader["NR"].ToString();
                 TreeNode node1 = new TreeNode();
-                node1.Text = toolTipText;
-                node1.Tag = (object)s;
+                node1.Text = cBez;
+                node1.Tag = s;
                 node1.ImageIndex = 1;
                 // ImageIndex 1 is only the default and may be replaced by SetItemIcon. Save and
                 // CopyToTbL treat index 1 as a category.
-                this.oMain.SetItemIcon((AdsDataReader)adsDataReader, node1);
+                this.oMain.SetItemIcon(adsDataReader, node1);
                 this.TV.SelectedNode.Nodes.Add(node1);
                 // Records with TXTFLD "X" are leaf text entries. Everything else gets an empty
                 // child tagged -1, so the expand glyph shows and BeforeExpand fires to load the
@@ -240,7 +237,7 @@ namespace tManager {
                     break;
                 default:
                     if (imageIndex < 8 || imageIndex == 13) {
-                        int num1 = (int)MessageBox.Show(this.rm.GetString("msg_no_selection"), "Information");
+                        MessageBox.Show(this.rm.GetString("msg_no_selection"), "Information");
                         return;
                     }
                     break;
@@ -266,7 +263,7 @@ namespace tManager {
                 this.oMain.TbListe_Save(listViewItem1);
             }
             catch {
-                int num = (int)MessageBox.Show("Error 3010");
+                MessageBox.Show("Error 3010");
             }
             this.TV.Focus();
         }
@@ -279,17 +276,17 @@ namespace tManager {
             dataTable.Columns.Add(new DataColumn("BEZ"));
             dataTable.Columns.Add(new DataColumn("NR"));
             // Blank first row for "no form". Save writes FORM 0 when it is selected.
-            dataTable.Rows.Add((object)"", (object)"");
+            dataTable.Rows.Add("", "");
             if (adsDataReader.HasRows) {
                 while (adsDataReader.Read()) {
                     if (adsDataReader["ART"].ToString() == "4") {
-                        dataTable.Rows.Add((object)(adsDataReader["BEZ"].ToString().TrimEnd() + " VB"), (object)adsDataReader["NR"].ToString().TrimEnd());
+                        dataTable.Rows.Add(adsDataReader["BEZ"].ToString().TrimEnd() + " VB", adsDataReader["NR"].ToString().TrimEnd());
                     } else {
-                        dataTable.Rows.Add((object)adsDataReader["BEZ"].ToString().TrimEnd(), (object)adsDataReader["NR"].ToString().TrimEnd());
+                        dataTable.Rows.Add(adsDataReader["BEZ"].ToString().TrimEnd(), adsDataReader["NR"].ToString().TrimEnd());
                     }
                 }
             }
-            this.Formular.DataSource = (object)dataTable;
+            this.Formular.DataSource = dataTable;
             this.Formular.DisplayMember = "BEZ";
             this.Formular.ValueMember = "NR";
             adsDataReader.Close();
@@ -324,14 +321,14 @@ namespace tManager {
             } else {
                 // A refused or failed save keeps the dialog open with its entries.
                 if (adsExtendedReader.Read() && !this.Save(adsExtendedReader)) {
-                    GlobalMethods.CloseDataServer(adsConnection, (AdsDataReader)adsExtendedReader, adsCommand);
+                    GlobalMethods.CloseDataServer(adsConnection, adsExtendedReader, adsCommand);
                     return;
                 }
                 // The main window's keyboard list is replaced by clones of this list. A
                 // ListViewItem can belong to only one ListView.
                 this.oMain.KbLV.Items.Clear();
-                this.oMain.KbLV.Items.AddRange(this.LV.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>((Func<ListViewItem, ListViewItem>)(item => (ListViewItem)item.Clone())).ToArray<ListViewItem>());
-                GlobalMethods.CloseDataServer(adsConnection, (AdsDataReader)adsExtendedReader, adsCommand);
+                this.oMain.KbLV.Items.AddRange(this.LV.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>(item => (ListViewItem)item.Clone()).ToArray<ListViewItem>());
+                GlobalMethods.CloseDataServer(adsConnection, adsExtendedReader, adsCommand);
                 this.Close();
             }
         }
@@ -340,7 +337,7 @@ namespace tManager {
             AdsBookmark bookmark = Reader.GetBookmark();
             int nF = 0;
             if (Reader.HasRows) {
-                int ordinal1 = Reader.GetInt32(Reader.GetOrdinal("NR"));
+                int nNr = Reader.GetInt32(Reader.GetOrdinal("NR"));
                 nF = Reader.GetInt32(Reader.GetOrdinal("NF"));
                 // Sort position of the new record: first (NF 1) under a category node (ImageIndex
                 // 1), otherwise right after the selected entry. Example: selected entry has NF 4,
@@ -349,7 +346,7 @@ namespace tManager {
                 // The new record's parent: the selected node's own NR only when it is not a text
                 // record (TXTFLD is not "X") and its ImageIndex is 1; in every other case its
                 // PARNR, so the new entry becomes a sibling.
-                int ordinal2 = Reader["TXTFLD"].ToString() == "X" || !this.oMain.IsKatEmpty(ordinal1) ? (Reader["TXTFLD"].ToString() == "X" | this.tvItem.ImageIndex != 1 ? Reader.GetInt32(Reader.GetOrdinal("PARNR")) : ordinal1) : (this.tvItem.ImageIndex != 1 ? Reader.GetInt32(Reader.GetOrdinal("PARNR")) : ordinal1);
+                int nNewParNr = Reader["TXTFLD"].ToString() == "X" || !this.oMain.IsKatEmpty(nNr) ? (Reader["TXTFLD"].ToString() == "X" | this.tvItem.ImageIndex != 1 ? Reader.GetInt32(Reader.GetOrdinal("PARNR")) : nNr) : (this.tvItem.ImageIndex != 1 ? Reader.GetInt32(Reader.GetOrdinal("PARNR")) : nNr);
                 if (!string.IsNullOrEmpty(this.Bez.Text) && this.lNew) {
                     // The duplicate check runs only for new records with a name, against the
                     // uppercased BEZ and KURZ index keys of the whole table. Answering No aborts
@@ -359,7 +356,7 @@ namespace tManager {
                     AdsExtendedReader oTbl = oCmd.ExecuteExtendedReader();
                     string str = this.Bez.Text.TrimEnd().ToUpper().TrimEnd();
                     oTbl.ActiveIndex = "BEZ";
-                    if (oTbl.Seek(new object[1] { (object)str }, AdsExtendedReader.SeekType.SoftSeek)) {
+                    if (oTbl.Seek(new object[1] { str }, AdsExtendedReader.SeekType.SoftSeek)) {
                         switch (MessageBox.Show(this.rm.GetString("msg_exist_another"), this.rm.GetString("msg_save_head"), MessageBoxButtons.YesNo, MessageBoxIcon.Question)) {
                             case DialogResult.No:
                                 oTbl.Close();
@@ -368,10 +365,9 @@ namespace tManager {
                     }
                     oTbl.ActiveIndex = "KURZ";
                     string s = this.Kurzbez.Text.TrimEnd().ToUpper().TrimEnd();
-                    if (!string.IsNullOrEmpty(s) && oTbl.Seek(new object[1] { (object)s }, AdsExtendedReader.SeekType.SoftSeek)) {
-                        int num2 = (int)MessageBox.Show(this.rm.GetString("msg_exist_another"), "Frage");
-                        DialogResult dialogResult = MessageBox.Show(this.rm.GetString("msg_exist_another"), this.rm.GetString("msg_save_head"), MessageBoxButtons.YesNo, MessageBoxIcon.Question);
-                        switch (dialogResult) {
+                    if (!string.IsNullOrEmpty(s) && oTbl.Seek(new object[1] { s }, AdsExtendedReader.SeekType.SoftSeek)) {
+                        MessageBox.Show(this.rm.GetString("msg_exist_another"), "Frage");
+                        switch (MessageBox.Show(this.rm.GetString("msg_exist_another"), this.rm.GetString("msg_save_head"), MessageBoxButtons.YesNo, MessageBoxIcon.Question)) {
                             case DialogResult.Yes:
                                 break;
                             case DialogResult.No:
@@ -385,22 +381,22 @@ namespace tManager {
                 }
                 if (this.lNew) {
                     // NeueTbNr returning 0 is mapped to 1.
-                    int num3 = this.oMain.NeueTbNr();
-                    if (num3 == 0)
-                        num3 = 1;
+                    int nNewNr = this.oMain.NeueTbNr();
+                    if (nNewNr == 0)
+                        nNewNr = 1;
                     try {
                         Reader.AppendRecord();
-                        Reader["NR"] = (object)num3;
-                        Reader["PARNR"] = (object)ordinal2;
+                        Reader["NR"] = (object)nNewNr;
+                        Reader["PARNR"] = (object)nNewParNr;
                         // New records are always text entries (TXTFLD "X", ART "2").
-                        Reader["TXTFLD"] = (object)"X";
-                        Reader["ART"] = (object)"2";
+                        Reader["TXTFLD"] = "X";
+                        Reader["ART"] = "2";
                         Reader["NF"] = (object)nF;
                         Reader.WriteRecord();
-                        Form1.glcTxtNr = num3.ToString().TrimEnd();
+                        Form1.glcTxtNr = nNewNr.ToString().TrimEnd();
                     }
                     catch {
-                        int num2 = (int)MessageBox.Show(this.rm.GetString("msg_no_newtb"), this.rm.GetString("msg_attention"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
+                        MessageBox.Show(this.rm.GetString("msg_no_newtb"), this.rm.GetString("msg_attention"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation);
                         return false;
                     }
                 } else {
@@ -410,17 +406,17 @@ namespace tManager {
                         Reader.LockRecord();
                     }
                     catch {
-                        int num = (int)MessageBox.Show(this.rm.GetString("msg_no_lock"), this.rm.GetString("msg_attention"));
+                        MessageBox.Show(this.rm.GetString("msg_no_lock"), this.rm.GetString("msg_attention"));
                         return false;
                     }
                 }
-                Reader["Bez"] = (object)this.Bez.Text.TrimEnd();
-                Reader["KUERZEL"] = (object)this.Kurzbez.Text.TrimEnd();
-                Reader["WORDMAKRO"] = (object)this.Makro.Text.TrimEnd();
+                Reader["Bez"] = this.Bez.Text.TrimEnd();
+                Reader["KUERZEL"] = this.Kurzbez.Text.TrimEnd();
+                Reader["WORDMAKRO"] = this.Makro.Text.TrimEnd();
                 if (this.chkDialog.Checked)
-                    Reader["WORDVRL"] = (object)"1";
+                    Reader["WORDVRL"] = "1";
                 else
-                    Reader["WORDVRL"] = (object)"";
+                    Reader["WORDVRL"] = "";
                 if (this.Formular.SelectedValue == null || this.Formular.SelectedValue.ToString() == "")
                     Reader["FORM"] = (object)0;
                 else
@@ -433,7 +429,7 @@ namespace tManager {
                     Reader.WriteRecord();
                 }
                 catch {
-                    int num = (int)MessageBox.Show(this.rm.GetString("msg_no_save"), this.rm.GetString("msg_attention"));
+                    MessageBox.Show(this.rm.GetString("msg_no_save"), this.rm.GetString("msg_attention"));
                     return false;
                 }
             }
@@ -451,17 +447,17 @@ namespace tManager {
             // node. That value picks which sibling group gets renumbered.
             Reader.GotoBookmark(bookmark);
             if (this.lNew) {
-                int customer;
+                int nParNr;
                 TreeNode treeNode2;
                 // A sibling is inserted right after the selected node. Under a category the new
                 // node becomes the first child.
                 if (this.tvItem.ImageIndex != 1) {
                     int insertIndex = this.tvItem.Index + 1;
                     this.tvItem.TreeView.SelectedNode.Parent.Nodes.Insert(insertIndex, treeNode);
-                    customer = Convert.ToInt32(Reader["PARNR"]);
+                    nParNr = Convert.ToInt32(Reader["PARNR"]);
                 } else {
                     this.tvItem.TreeView.SelectedNode.Nodes.Insert(0, treeNode);
-                    customer = Convert.ToInt32(Reader["NR"]);
+                    nParNr = Convert.ToInt32(Reader["NR"]);
                 }
                 // Renumbering walks the tree siblings from here. Under a category nF is reset to
                 // 0, so the first child gets NF 1 and each following node one more.
@@ -477,7 +473,7 @@ namespace tManager {
                 AdsCommand adsCommand = adsConnection.CreateCommand();
                 // The reader now covers only the siblings under one parent, and seeks go by NR
                 // rather than by the BEZ/KURZ indexes used above.
-                adsCommand.CommandText = "select *  from [" + Globals.ctmDatabase + "] Where Parnr = " + customer.ToString().TrimEnd() + " Order By NF";
+                adsCommand.CommandText = "select *  from [" + Globals.ctmDatabase + "] Where Parnr = " + nParNr.ToString().TrimEnd() + " Order By NF";
                 Reader = adsCommand.ExecuteExtendedReader();
                 Reader.ActiveIndex = "NR";
                 // The counter advances even when a node's record is not found. That keeps each NF
@@ -493,10 +489,10 @@ namespace tManager {
                         }
                         catch { }
                     } else {
-                        int num1 = (int)MessageBox.Show(this.rm.GetString("msg_no_sortfound"), this.rm.GetString("msg_attention"));
+                        MessageBox.Show(this.rm.GetString("msg_no_sortfound"), this.rm.GetString("msg_attention"));
                     }
                     ++counter;
-                    treeNode2 = treeNode2 != null ? treeNode2.NextNode : (TreeNode)null;
+                    treeNode2 = treeNode2 != null ? treeNode2.NextNode : null;
                 }
                 adsConnection.Close();
                 Reader.Close();
@@ -539,7 +535,7 @@ namespace tManager {
                 AdsConnection.FlushConnectionPool();
             }
             catch {
-                int num = (int)MessageBox.Show(this.rm.GetString("msg_no_check"), this.rm.GetString("msg_information"));
+                MessageBox.Show(this.rm.GetString("msg_no_check"), this.rm.GetString("msg_information"));
             }
         }
         private void ev_load(object sender, EventArgs e) {
@@ -641,7 +637,7 @@ namespace tManager {
             // Names longer than 3 characters ending in "_VS", and the list table TBLISTE itself,
             // cannot be used as a source. && binds before ||, so either condition rejects.
             if (str.Length > 3 && str.Substring(str.Length - 3) == "_VS" || str.TrimEnd().ToUpper() == "TBLISTE") {
-                int num = (int)MessageBox.Show(rm.GetString("msg_no_use"), "Information", MessageBoxButtons.OK, MessageBoxIcon.Hand);
+                MessageBox.Show(rm.GetString("msg_no_use"), "Information", MessageBoxButtons.OK, MessageBoxIcon.Hand);
             } else {
                 Globals.cQuellPfad = directoryName;
                 Globals.ctmDatabase = str;
@@ -662,9 +658,9 @@ namespace tManager {
             // must exist and must not be locked.
             string filename = new IniFile(Globals.cUserPath + "\\TMUSER.INI").IniReadValue("PFADE", "AUTOTEXTFILE");
             if (!File.Exists(filename)) {
-                int num = (int)MessageBox.Show(Form1.rm.GetString("msg_no_AutoTextFile"));
+                MessageBox.Show(Form1.rm.GetString("msg_no_AutoTextFile"));
             } else if (GlobalMethods.IsFileLocked(filename)) {
-                int num1 = (int)MessageBox.Show("Text Block File is locked!\r\n" + filename, "STOP");
+                MessageBox.Show("Text Block File is locked!\r\n" + filename, "STOP");
             } else {
                 MsgInfo msgInfo = new MsgInfo(Form1.rm.GetString("msg_autotext_Update"));
                 msgInfo.Show();
@@ -681,7 +677,7 @@ namespace tManager {
                         autoTextFile = winWord.Documents.Open(filename);
                     }
                     catch {
-                        int num = (int)MessageBox.Show("Open Error: " + filename);
+                        MessageBox.Show("Open Error: " + filename);
                         autoTextFile = (object)null;
                         winWord = (object)null;
                         msgInfo.Close();
@@ -699,7 +695,7 @@ namespace tManager {
                                 file1 = adsDataReader["WORDVRL"].ToString().TrimEnd();
                             }
                             catch {
-                                int num = (int)MessageBox.Show("Error AutoTextList Update", "Attention");
+                                MessageBox.Show("Error AutoTextList Update", "Attention");
                                 break;
                             }
                             // A record with a WORDVRL file uses that file as the source. Otherwise
@@ -710,7 +706,7 @@ namespace tManager {
                             else {
                                 file2 = Globals.cUserPath + "\\tmExport.rtf";
                                 if (!Form1.ExportBlob(adsDataReader, file2, "TXT")) {
-                                    int num = (int)MessageBox.Show("Textblock Export Error!", "Attention");
+                                    MessageBox.Show("Textblock Export Error!", "Attention");
                                     adsDataReader.Close();
                                     break;
                                 }
@@ -734,7 +730,7 @@ namespace tManager {
                                 winWord.Templates(1).BuildingBlockEntries.Add(str, 15, this.Kurzbez.Text.TrimEnd(), winWord.Selection.Range, bez);
                             }
                             catch {
-                                int num = (int)MessageBox.Show("Updating Error Text Block: " + bez);
+                                MessageBox.Show("Updating Error Text Block: " + bez);
                             }
                             // Clearing the document and saving after each entry leaves the file
                             // with only the stored entries, not the last inserted text.
@@ -749,7 +745,7 @@ namespace tManager {
                     winWord = (object)null;
                     msgInfo.Close();
                     this.oMain.tmEditor1.NewDoc();
-                    int num2 = (int)MessageBox.Show("AutoText-Datei wurde aktualisiert: \r\n" + filename);
+                    MessageBox.Show("AutoText-Datei wurde aktualisiert: \r\n" + filename);
                 }
             }
         }
@@ -762,7 +758,7 @@ namespace tManager {
             adsCommand.CommandText = "Select * from tbListe";
             AdsExtendedReader adsExtendedReader = adsCommand.ExecuteExtendedReader();
             if (!adsExtendedReader.HasRows) {
-                GlobalMethods.CloseDataServer(adsConnection2, (AdsDataReader)adsExtendedReader, adsCommand);
+                GlobalMethods.CloseDataServer(adsConnection2, adsExtendedReader, adsCommand);
             } else {
                 bool flag = false;
                 while (adsExtendedReader.Read()) {
@@ -777,36 +773,35 @@ namespace tManager {
                         str1 = Globals.ctmDatabase;
                         flag = true;
                     }
-                    string str2 = adsExtendedReader["NR"].ToString().TrimEnd();
-                    AdsDataReader reader = Form1.SearchTxtNr(str2, directoryName, str1);
+                    AdsDataReader reader = Form1.SearchTxtNr(adsExtendedReader["NR"].ToString().TrimEnd(), directoryName, str1);
                     if (reader != null && reader.HasRows) {
                         reader.Read();
                         try {
                             adsExtendedReader.LockRecord();
-                            adsExtendedReader["BEZ"] = (object)reader["BEZ"].ToString().TrimEnd();
-                            adsExtendedReader["ABHAENG"] = (object)reader["ABHAENG"].ToString().TrimEnd();
-                            adsExtendedReader["WORDMAKRO"] = (object)reader["WORDMAKRO"].ToString().TrimEnd();
-                            adsExtendedReader["WORDVRL"] = (object)reader["WORDVRL"].ToString().TrimEnd();
-                            adsExtendedReader["PH"] = (object)reader["PH"].ToString().TrimEnd();
-                            adsExtendedReader["DL"] = (object)reader["DL"].ToString().TrimEnd();
+                            adsExtendedReader["BEZ"] = reader["BEZ"].ToString().TrimEnd();
+                            adsExtendedReader["ABHAENG"] = reader["ABHAENG"].ToString().TrimEnd();
+                            adsExtendedReader["WORDMAKRO"] = reader["WORDMAKRO"].ToString().TrimEnd();
+                            adsExtendedReader["WORDVRL"] = reader["WORDVRL"].ToString().TrimEnd();
+                            adsExtendedReader["PH"] = reader["PH"].ToString().TrimEnd();
+                            adsExtendedReader["DL"] = reader["DL"].ToString().TrimEnd();
                             adsExtendedReader["FORM"] = reader["FORM"];
                             adsExtendedReader["COMMENT"] = reader["COMMENT"];
                             adsExtendedReader["VRL"] = reader["VRL"];
                             if (flag) {
-                                adsExtendedReader["DBNAME"] = (object)str1;
-                                adsExtendedReader["DBPFAD"] = (object)directoryName;
+                                adsExtendedReader["DBNAME"] = str1;
+                                adsExtendedReader["DBPFAD"] = directoryName;
                             }
                             adsExtendedReader.UnlockRecord();
                             adsExtendedReader.WriteRecord();
                         }
                         catch {
-                            int num = (int)MessageBox.Show("Updating Error: " + adsExtendedReader["BEZ"].ToString().TrimEnd(), "Attention");
+                            MessageBox.Show("Updating Error: " + adsExtendedReader["BEZ"].ToString().TrimEnd(), "Attention");
                             // An update failure stops the whole refresh, and the list view is not
                             // rebuilt.
                             return;
                         }
                     } else {
-                        int num = (int)MessageBox.Show("Not Found: " + adsExtendedReader["BEZ"].ToString().TrimEnd(), "Attention");
+                        MessageBox.Show("Not Found: " + adsExtendedReader["BEZ"].ToString().TrimEnd(), "Attention");
                     }
                     reader?.Close();
                 }
@@ -819,7 +814,7 @@ namespace tManager {
                 adsExtendedReader = adsCommand.ExecuteExtendedReader();
                 while (adsExtendedReader.Read()) {
                     ListViewItem listViewItem = new ListViewItem(adsExtendedReader["BEZ"].ToString().TrimEnd()) {
-                        Tag = (object)adsExtendedReader["TBNR"],
+                        Tag = adsExtendedReader["TBNR"],
                         Checked = (adsExtendedReader["CHK"].ToString() == "1")
                     };
                     listViewItem.SubItems.Add(Globals.cQuellPfad);
@@ -829,13 +824,13 @@ namespace tManager {
                     listViewItem.ImageIndex = (int)this.oMain.FillLvIcons(adsExtendedReader);
                     this.LV.Items.Add(listViewItem);
                 }
-                GlobalMethods.CloseDataServer(adsConnection2, (AdsDataReader)adsExtendedReader, adsCommand);
+                GlobalMethods.CloseDataServer(adsConnection2, adsExtendedReader, adsCommand);
                 if (this.LV.Items.Count > 0) {
                     this.LV.Items[0].Selected = true;
                     this.LV.Items[0].EnsureVisible();
                     this.LV.Focus();
                 }
-                int num1 = (int)MessageBox.Show(this.rm.GetString("msg_update_ok"), "Information");
+                MessageBox.Show(this.rm.GetString("msg_update_ok"), "Information");
             }
         }
         protected override void Dispose(bool disposing) {

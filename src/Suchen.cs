@@ -159,7 +159,7 @@ public class Suchen : Form
         // No default is given here, so only an explicit "1" turns on the extended view.
         lExtView = iniFile.IniReadValue("SEARCH", "EXTVIEW") == "1";
         lMarkText = iniFile.IniReadValue("SEARCH", "MARKTEXT", "0") == "1";
-        bool flag = iniFile.IniReadValue("SEARCH", "MAXWIN", "0") == "1";
+        bool lMaxWin = iniFile.IniReadValue("SEARCH", "MAXWIN", "0") == "1";
         iniFile = null;
         cBack_TxtNr = "";
         cActDocument = "";
@@ -217,7 +217,7 @@ public class Suchen : Form
                 grpSuchart.Enabled = false;
             }
         }
-        if (flag)
+        if (lMaxWin)
         {
             WindowState = FormWindowState.Maximized;
         }
@@ -244,7 +244,7 @@ public class Suchen : Form
         }
         // If the selected node is a text (TXTFLD "X"), its parent is taken as the category.
         // Otherwise the node itself is the category.
-        int num = (adsDataReader.Read() && adsDataReader["TXTFLD"].ToString() == "X" ? Convert.ToInt32(adsDataReader["PARNR"]) : Convert.ToInt32(adsDataReader["NR"]));
+        int nCatNr = (adsDataReader.Read() && adsDataReader["TXTFLD"].ToString() == "X" ? Convert.ToInt32(adsDataReader["PARNR"]) : Convert.ToInt32(adsDataReader["NR"]));
         adsDataReader.Close();
         AdsConnection adsConnection = new AdsConnection();
         adsConnection.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + ";Shared=True";
@@ -252,7 +252,7 @@ public class Suchen : Form
         AdsCommand adsCommand = adsConnection.CreateCommand();
         // AND binds tighter than OR, so this returns the category row itself plus those children
         // of it whose TXTFLD is empty.
-        adsCommand.CommandText = "select * from [" + Globals.ctmDatabase + "] Where NR = " + num.ToString().TrimEnd() + " OR PARNR = " + num.ToString().TrimEnd() + " AND (Empty(TXTFLD) or Length(TXTFLD) = 0)";
+        adsCommand.CommandText = "select * from [" + Globals.ctmDatabase + "] Where NR = " + nCatNr.ToString().TrimEnd() + " OR PARNR = " + nCatNr.ToString().TrimEnd() + " AND (Empty(TXTFLD) or Length(TXTFLD) = 0)";
         AdsDataReader adsDataReader2 = adsCommand.ExecuteReader();
         if (!adsDataReader2.HasRows)
         {
@@ -272,16 +272,16 @@ public class Suchen : Form
 
     private void SqlSearch()
     {
-        string text = "";
-        string text2 = "";
-        string text3 = "";
-        if (!Suche.Text.ToUpper().TrimEnd().Equals(text.ToUpper()) || !cFeld.Equals(text2) && Suche.Text.Length > 0)
+        string cSuchText = "";
+        string cLastFeld = "";
+        string cSql = "";
+        if (!Suche.Text.ToUpper().TrimEnd().Equals(cSuchText.ToUpper()) || !cFeld.Equals(cLastFeld) && Suche.Text.Length > 0)
         {
-            text2 = cFeld;
+            cLastFeld = cFeld;
             // Single quotes are doubled so the term stays inside the SQL literal, so O'NEIL
             // becomes O''NEIL. The term is upper-cased to match Upper(field) and the upper-case
             // input box.
-            text = Suche.Text.ToUpper().TrimEnd().Replace("'", "''");
+            cSuchText = Suche.Text.ToUpper().TrimEnd().Replace("'", "''");
             // BEZVOLL searches several columns at once, and the law edition adds GARTIKEL and
             // MOJAHR. A non-exact search matches SEARCH anywhere ('*MIET*') and the other columns
             // by prefix ('MIET*'). An exact search wraps the term in double quotes.
@@ -289,26 +289,26 @@ public class Suchen : Form
             {
                 if (Globals.lLawVersion)
                 {
-                    text3 = ((!lSearchKat) ? ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (SEARCH, '*" + text + "*') or contains (BEZ, '" + text + "*') or contains (KUERZEL, '" + text + "*') or contains (GARTIKEL, '" + text + "*') or contains (MOJAHR, '" + text + "*')") : ("SELECT * FROM [" + Globals.ctmDatabase + "]  where contains (SEARCH, '\"" + text + "\"') or contains (BEZ, '\"" + text + "\"') or contains (KUERZEL, '\"" + text + "\"') or contains (GARTIKEL, '\"" + text + "\"') or contains (MOJAHR, '\"" + text + "\"')")) : ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where (contains (SEARCH, '*" + text + "*') or contains (BEZ, '" + text + "*') or contains (KUERZEL, '" + text + "*') or contains (GARTIKEL, '" + text + "*') or contains (MOJAHR, '" + text + "*')) AND parnr IN " + cSearchCat) : ("SELECT * FROM [" + Globals.ctmDatabase + "]  where (contains (SEARCH, '\"" + text + "\"') or contains (BEZ, '\"" + text + "\"') or contains (KUERZEL, '\"" + text + "\"') or contains (GARTIKEL, '\"" + text + "\"') or contains (MOJAHR, '\"" + text + "\"')) AND parnr IN " + cSearchCat)));
+                    cSql = ((!lSearchKat) ? ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (SEARCH, '*" + cSuchText + "*') or contains (BEZ, '" + cSuchText + "*') or contains (KUERZEL, '" + cSuchText + "*') or contains (GARTIKEL, '" + cSuchText + "*') or contains (MOJAHR, '" + cSuchText + "*')") : ("SELECT * FROM [" + Globals.ctmDatabase + "]  where contains (SEARCH, '\"" + cSuchText + "\"') or contains (BEZ, '\"" + cSuchText + "\"') or contains (KUERZEL, '\"" + cSuchText + "\"') or contains (GARTIKEL, '\"" + cSuchText + "\"') or contains (MOJAHR, '\"" + cSuchText + "\"')")) : ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where (contains (SEARCH, '*" + cSuchText + "*') or contains (BEZ, '" + cSuchText + "*') or contains (KUERZEL, '" + cSuchText + "*') or contains (GARTIKEL, '" + cSuchText + "*') or contains (MOJAHR, '" + cSuchText + "*')) AND parnr IN " + cSearchCat) : ("SELECT * FROM [" + Globals.ctmDatabase + "]  where (contains (SEARCH, '\"" + cSuchText + "\"') or contains (BEZ, '\"" + cSuchText + "\"') or contains (KUERZEL, '\"" + cSuchText + "\"') or contains (GARTIKEL, '\"" + cSuchText + "\"') or contains (MOJAHR, '\"" + cSuchText + "\"')) AND parnr IN " + cSearchCat)));
                 }
                 else
                 {
-                    text3 = ((!lSearchKat) ? ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (SEARCH, '*" + text + "*') or contains (BEZ, '" + text + "*') or contains (KUERZEL, '" + text + "*')") : ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (SEARCH, '\"" + text + "\"') or contains (BEZ, '\"" + text + "\"') or contains(KUERZEL, '\"" + text + "\"')")) : ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where (contains (SEARCH, '*" + text + "*') or contains (BEZ, '" + text + "*') or contains (KUERZEL, '" + text + "*')) AND parnr IN " + cSearchCat) : ("SELECT * FROM [" + Globals.ctmDatabase + "] where (contains (SEARCH, '\"" + text + "\"') or contains (BEZ, '\"" + text + "\"') or contains (KUERZEL, '\"" + text + "\"')) AND parnr IN " + cSearchCat)));
+                    cSql = ((!lSearchKat) ? ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (SEARCH, '*" + cSuchText + "*') or contains (BEZ, '" + cSuchText + "*') or contains (KUERZEL, '" + cSuchText + "*')") : ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (SEARCH, '\"" + cSuchText + "\"') or contains (BEZ, '\"" + cSuchText + "\"') or contains(KUERZEL, '\"" + cSuchText + "\"')")) : ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where (contains (SEARCH, '*" + cSuchText + "*') or contains (BEZ, '" + cSuchText + "*') or contains (KUERZEL, '" + cSuchText + "*')) AND parnr IN " + cSearchCat) : ("SELECT * FROM [" + Globals.ctmDatabase + "] where (contains (SEARCH, '\"" + cSuchText + "\"') or contains (BEZ, '\"" + cSuchText + "\"') or contains (KUERZEL, '\"" + cSuchText + "\"')) AND parnr IN " + cSearchCat)));
                 }
             }
             else if (cFeld == "SEARCH")
             {
-                text3 = ((!lSearchKat) ? ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (SEARCH, '*" + text + "*')") : ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (SEARCH, '\"" + text + "\"')")) : ((!chkExactSearch.Checked) ? ("SELECT * from [" + Globals.ctmDatabase + "] WHERE (contains (SEARCH, '*" + text + "*')) AND parnr IN " + cSearchCat) : ("SELECT * from [" + Globals.ctmDatabase + "] WHERE (contains (SEARCH,'\"" + text + "\"')) AND parnr IN " + cSearchCat)));
+                cSql = ((!lSearchKat) ? ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (SEARCH, '*" + cSuchText + "*')") : ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (SEARCH, '\"" + cSuchText + "\"')")) : ((!chkExactSearch.Checked) ? ("SELECT * from [" + Globals.ctmDatabase + "] WHERE (contains (SEARCH, '*" + cSuchText + "*')) AND parnr IN " + cSearchCat) : ("SELECT * from [" + Globals.ctmDatabase + "] WHERE (contains (SEARCH,'\"" + cSuchText + "\"')) AND parnr IN " + cSearchCat)));
             }
             else
             {
-                text3 = ((!lSearchKat) ? ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (Upper(" + cFeld + "), '*" + text + "*')") : ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (Upper(" + cFeld + "), '\"" + text + "\"')")) : ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where (contains (Upper(" + cFeld + "), '*" + text + "*')) AND parnr IN " + cSearchCat) : ("SELECT * FROM [" + Globals.ctmDatabase + "] where (contains (Upper(" + cFeld + "), '\"" + text + "\"')) AND parnr IN " + cSearchCat)));
+                cSql = ((!lSearchKat) ? ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (Upper(" + cFeld + "), '*" + cSuchText + "*')") : ("SELECT * FROM [" + Globals.ctmDatabase + "] where contains (Upper(" + cFeld + "), '\"" + cSuchText + "\"')")) : ((!chkExactSearch.Checked) ? ("SELECT * FROM [" + Globals.ctmDatabase + "] where (contains (Upper(" + cFeld + "), '*" + cSuchText + "*')) AND parnr IN " + cSearchCat) : ("SELECT * FROM [" + Globals.ctmDatabase + "] where (contains (Upper(" + cFeld + "), '\"" + cSuchText + "\"')) AND parnr IN " + cSearchCat)));
             }
             Statusanzeige.Text = "Suche läuft...";
             lvSuche.Items.Clear();
             AdsDataReader adsDataReader;
             AdsCommand adsCommand = conn.CreateCommand();
-            adsCommand.CommandText = text3;
+            adsCommand.CommandText = cSql;
             try
             {
                 adsDataReader = adsCommand.ExecuteReader();
@@ -329,10 +329,10 @@ public class Suchen : Form
             // Caps the hit list at 100 rows. Read() is called before b is checked, so row 101 is
             // fetched but not shown. With a byte, b never passes 101.
             byte b = 1;
-            string text4 = "";
-            string text5 = "";
-            string text6 = "";
-            string text7 = "";
+            string cAnzeige = "";
+            string cArtikel = "";
+            string cMoJahr = "";
+            string cKuerzel = "";
             while (adsDataReader.Read() && b <= 100)
             {
                 ListViewItem listViewItem = new ListViewItem();
@@ -342,62 +342,62 @@ public class Suchen : Form
                 switch (adsDataReader["ART"].ToString())
                 {
                     case "1":
-                        text4 = adsDataReader["BEZ"].ToString().TrimEnd();
+                        cAnzeige = adsDataReader["BEZ"].ToString().TrimEnd();
                         break;
                     case "2":
-                        text4 = "KT: " + adsDataReader["BEZ"].ToString().TrimEnd();
+                        cAnzeige = "KT: " + adsDataReader["BEZ"].ToString().TrimEnd();
                         break;
                     case "3":
-                        text4 = "FO: " + adsDataReader["BEZ"].ToString().TrimEnd();
+                        cAnzeige = "FO: " + adsDataReader["BEZ"].ToString().TrimEnd();
                         break;
                     case "4":
-                        text4 = "VB: " + adsDataReader["BEZ"].ToString().TrimEnd();
+                        cAnzeige = "VB: " + adsDataReader["BEZ"].ToString().TrimEnd();
                         break;
                     case "5":
-                        text4 = "DD: " + adsDataReader["BEZ"].ToString().TrimEnd();
+                        cAnzeige = "DD: " + adsDataReader["BEZ"].ToString().TrimEnd();
                         break;
                     case " ":
-                        text4 = "KA: " + adsDataReader["BEZ"].ToString().TrimEnd();
+                        cAnzeige = "KA: " + adsDataReader["BEZ"].ToString().TrimEnd();
                         break;
                     case "":
-                        text4 = "KA: " + adsDataReader["BEZ"].ToString().TrimEnd();
+                        cAnzeige = "KA: " + adsDataReader["BEZ"].ToString().TrimEnd();
                         break;
                     default:
-                        text4 = "not found";
+                        cAnzeige = "not found";
                         break;
                 }
                 if (Globals.lLawVersion)
                 {
-                    text5 = adsDataReader["GARTIKEL"].ToString().TrimEnd();
-                    text6 = adsDataReader["MOJAHR"].ToString().TrimEnd();
-                    if (!string.IsNullOrEmpty(text5) || !string.IsNullOrEmpty(text6))
+                    cArtikel = adsDataReader["GARTIKEL"].ToString().TrimEnd();
+                    cMoJahr = adsDataReader["MOJAHR"].ToString().TrimEnd();
+                    if (!string.IsNullOrEmpty(cArtikel) || !string.IsNullOrEmpty(cMoJahr))
                     {
-                        if (text6.Length > 0)
+                        if (cMoJahr.Length > 0)
                         {
                             // A dot goes after the first two characters, so MOJAHR "0519" shows as
                             // "05.19" and a row reads "Mietvertrag  / 05.19 / 12".
-                            text6 = text6.Insert(2, ".");
+                            cMoJahr = cMoJahr.Insert(2, ".");
                         }
-                        text4 += "  / ";
-                        text4 = text4 + text6 + " / " + text5;
+                        cAnzeige += "  / ";
+                        cAnzeige = cAnzeige + cMoJahr + " / " + cArtikel;
                     }
                 }
                 if (lExtView)
                 {
-                    text7 = adsDataReader["Kuerzel"].ToString().TrimEnd();
-                    if (!string.IsNullOrEmpty(text7))
+                    cKuerzel = adsDataReader["Kuerzel"].ToString().TrimEnd();
+                    if (!string.IsNullOrEmpty(cKuerzel))
                     {
                         // In the extended view, the short name comes first, followed by "* ".
-                        listViewItem.Text = text7 + "* " + text4;
+                        listViewItem.Text = cKuerzel + "* " + cAnzeige;
                     }
                     else
                     {
-                        listViewItem.Text = text4;
+                        listViewItem.Text = cAnzeige;
                     }
                 }
                 else
                 {
-                    listViewItem.Text = text4;
+                    listViewItem.Text = cAnzeige;
                 }
                 // Tag holds NR as a string and becomes cTbNr when the row is selected.
                 listViewItem.Tag = adsDataReader["NR"].ToString();
