@@ -38,19 +38,19 @@ namespace tManager {
          string cDocCreator = Globals.cUserPath + "\\tmdocCreator" + cExtension;
          AdsDataReader oReader;
          
-         AdsConnection oMemConn21 = new AdsConnection();
-         oMemConn21.ConnectionString = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
-         oMemConn21.Open();
-         AdsCommand oCmd21 = oMemConn21.CreateCommand();
-         oCmd21.CommandText = "select * from [" + cDatabase + "] Order by SORT";
-         oReader = oCmd21.ExecuteReader();
+         AdsConnection oConn = new AdsConnection();
+         oConn.ConnectionString = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
+         oConn.Open();
+         AdsCommand oCmd = oConn.CreateCommand();
+         oCmd.CommandText = "select * from [" + cDatabase + "] Order by SORT";
+         oReader = oCmd.ExecuteReader();
          // A table with fewer columns than GeneratorFields lacks fields read below (CHK, VRL,
          // DBNAME, ABHAENG and the rest), so it is rejected before any row is read.
          if (oReader.FieldCount < GeneratorFields) {
             _ = MessageBox.Show(rm.GetString("msg_no_valid_db2"), rm.GetString("msg_error"),
                               MessageBoxButtons.OK, MessageBoxIcon.Warning,
                               MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
-            GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
+            GlobalMethods.CloseDataServer(oConn, oReader, oCmd);
             return;
          }
          AdsDataReader oDataR;
@@ -101,7 +101,7 @@ namespace tManager {
                               MessageBoxButtons.OK, MessageBoxIcon.Warning,
                               MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
             oMain.Activate();
-            GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
+            GlobalMethods.CloseDataServer(oConn, oReader, oCmd);
             return;
          }
          MsgInfo oInfo = new MsgInfo(rm.GetString("msg_generating"));
@@ -123,7 +123,7 @@ namespace tManager {
             } catch {
                oInfo.Close();
                _ = MessageBox.Show(rm.GetString("msg_no_kopie"), "Error E 4056");    //Could not copy the template. Do you hav space on the hard drive?
-               GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
+               GlobalMethods.CloseDataServer(oConn, oReader, oCmd);
                return;
             } 
             Boolean lSync = false;
@@ -186,7 +186,7 @@ namespace tManager {
             // here, unlike the exception path below.
             oApp = GlobalMethods.GetWordObjekt(true, this, tmEditor1);
             if (oApp == null) {
-               GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
+               GlobalMethods.CloseDataServer(oConn, oReader, oCmd);
                oInfo.Close();
                return;
             }
@@ -200,7 +200,7 @@ namespace tManager {
             _ = MessageBox.Show(rm.GetString("msg_no_word"), rm.GetString("msg_error"),
                               MessageBoxButtons.OK, MessageBoxIcon.Warning,
                               MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
-            GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
+            GlobalMethods.CloseDataServer(oConn, oReader, oCmd);
             return;
          }
          // Screen updating stays off while blocks are inserted. Every return after this point
@@ -210,7 +210,7 @@ namespace tManager {
          oReader.Close();
          // The reader is forward-only, so the same query is run again to give the insertion pass a
          // fresh start. nPhInstanz is reset before that pass.
-         oReader = oCmd21.ExecuteReader();
+         oReader = oCmd.ExecuteReader();
          oDataR = null;
          cSource = "";
          cDiffNr = "";
@@ -243,7 +243,7 @@ namespace tManager {
             Application.DoEvents();
             oInfo.Activate();
             if (lEscape) {
-               GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
+               GlobalMethods.CloseDataServer(oConn, oReader, oCmd);
                oReader.Close();
                oInfo.Close();
                lEscape = false;
@@ -298,7 +298,7 @@ namespace tManager {
                   if (oDataR == null) {
                      oInfo.Close();
                      MessageBox.Show("Search Error 3333", "Fatal Error");
-                     GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
+                     GlobalMethods.CloseDataServer(oConn, oReader, oCmd);
                      oApp.ScreenUpdating = true;
                      oApp = null;
                      if (lCloseDot) {
@@ -314,7 +314,7 @@ namespace tManager {
                                        MessageBoxButtons.OK, MessageBoxIcon.Warning,
                                        MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
                      oDataR.Close();
-                     GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
+                     GlobalMethods.CloseDataServer(oConn, oReader, oCmd);
                      oApp.ScreenUpdating = true;
                      oApp = null;
                      if (lCloseDot) {
@@ -400,7 +400,7 @@ namespace tManager {
                   oDataR.Close();
                }
                oInfo.Close();
-               GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
+               GlobalMethods.CloseDataServer(oConn, oReader, oCmd);
                oApp.ScreenUpdating = true;
                oApp = null;
                return;
@@ -410,7 +410,7 @@ namespace tManager {
             if (oDataR != null) {
                oDataR.Close();
             }
-            GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
+            GlobalMethods.CloseDataServer(oConn, oReader, oCmd);
             GlobalMethods.ShowWord();
             if (!string.IsNullOrEmpty(cDiffNr)) {
                _ = MessageBox.Show(rm.GetString("msg_differnet_no") + "\r\n" + cDiffNr, rm.GetString("msg_error"),
@@ -454,7 +454,7 @@ namespace tManager {
          if (cDatabase == "tmGenerator" && cbForm.SelectedValue != null && cbForm.SelectedValue.ToString().Length > 0) {
             InsertFormData(oApp, cbForm.SelectedValue.ToString(), cMacro);
          }
-         GlobalMethods.CloseDataServer(oMemConn21, oReader, oCmd21);
+         GlobalMethods.CloseDataServer(oConn, oReader, oCmd);
          if (!lFormDocCreator && cWordFile.Length > 0 && File.Exists(cWordFile) && Globals.nVersArt > 2) {
             if (lCloseDot) {
                oInfo.Activate();

@@ -26,12 +26,12 @@ namespace tManager
 			int count = LV.Items.Count;
 			// The index is lowered by one and raised again whenever it is below the item count, so
 			// it always ends as the selected index.
-			int num = LV.SelectedIndices[0] - 1;
-			if (num < count)
+			int nIndex = LV.SelectedIndices[0] - 1;
+			if (nIndex < count)
 			{
-				num++;
+				nIndex++;
 			}
-			ListViewItem listViewItem = LV.Items[num];
+			ListViewItem listViewItem = LV.Items[nIndex];
 			// The Sort value of the selected generator row is the anchor for the insert position.
 			AdsDataReader adsDataReader = SearchTxtNr(LV.SelectedItems[0].Tag.ToString(), Globals.cUserPath, "tmGenerator");
 			if (!adsDataReader.HasRows)
@@ -41,7 +41,7 @@ namespace tManager
 				return;
 			}
 			adsDataReader.Read();
-			int num2 = Convert.ToInt32(adsDataReader["Sort"].ToString());
+			int nSort = Convert.ToInt32(adsDataReader["Sort"].ToString());
 			adsDataReader.Close();
 			AdsConnection adsConnection = new AdsConnection();
 			adsConnection.ConnectionString = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
@@ -56,7 +56,7 @@ namespace tManager
 				return;
 			}
 			adsDataReader.Read();
-			int num3 = Convert.ToInt32(adsDataReader["EXPR"].ToString());
+			int nCount = Convert.ToInt32(adsDataReader["EXPR"].ToString());
 			adsDataReader.Close();
 			if (Globals.lCopy)
 			{
@@ -68,45 +68,45 @@ namespace tManager
 				adsCommand.Parameters.Add(adsParameter);
 				while (adsDataReader.Read())
 				{
-					string value = adsDataReader["NR"].ToString();
+					string cNr = adsDataReader["NR"].ToString();
 					MessageBox.Show(adsDataReader["BEZ"].ToString());
-					AdsDataReader adsDataReader2 = SearchTxtNr(value, Globals.cQuellPfad, Globals.ctmDatabase);
+					AdsDataReader adsDataReader2 = SearchTxtNr(cNr, Globals.cQuellPfad, Globals.ctmDatabase);
 					if (!adsDataReader2.HasRows)
 					{
 						continue;
 					}
 					adsDataReader2.Read();
-					string text = adsDataReader2["WORDVRL"].ToString().TrimEnd();
-					bool flag2;
+					string cFile = adsDataReader2["WORDVRL"].ToString().TrimEnd();
+					bool lLinked;
 					// An empty WORDVRL means the text is exported from the TXT blob. Otherwise the
 					// value is resolved to an existing file through GetVkpDatei.
-					if (string.IsNullOrEmpty(text))
+					if (string.IsNullOrEmpty(cFile))
 					{
-						flag2 = false;
+						lLinked = false;
 					}
 					else
 					{
-						flag2 = true;
+						lLinked = true;
 					}
-					if (!flag2)
+					if (!lLinked)
 					{
 						// This alternates between two export file names so the file named in
 						// cLastExport is not overwritten.
 						if (Globals.cLastExport == Globals.cTempPfad + "\\tm_export.rtf")
 						{
-							text = Globals.cTempPfad + "\\tm_export2.rtf";
+							cFile = Globals.cTempPfad + "\\tm_export2.rtf";
 						}
 						else
 						{
-							text = Globals.cTempPfad + "\\tm_export.rtf";
+							cFile = Globals.cTempPfad + "\\tm_export.rtf";
 						}
-						ExportBlob(adsDataReader2, text, "TXT");
+						ExportBlob(adsDataReader2, cFile, "TXT");
 					}
 					else
 					{
-						text = GlobalMethods.GetVkpDatei(text);
+						cFile = GlobalMethods.GetVkpDatei(cFile);
 					}
-					blob = GetBlobFromFile(text);
+					blob = GetBlobFromFile(cFile);
 					adsCommand.CommandText = "Insert Into tmGenerator (TXT) Values (:Blob)";
 					adsParameter.DbType = DbType.Binary;
 					adsParameter.Value = blob;
@@ -134,16 +134,16 @@ namespace tManager
 			}
 			ListViewItem listViewItem;
 			int count = LV.Items.Count;
-			int num = LV.SelectedIndices[0] - 1;
-			if (num < count)
+			int nIndex = LV.SelectedIndices[0] - 1;
+			if (nIndex < count)
 			{
-				num++;
+				nIndex++;
 			}
-			listViewItem = LV.Items[num];
-			int num2 = 0;
-			int num3;
-			int num4 = 0;
-			// The selected row's Sort becomes num3, the position the combination list is inserted
+			listViewItem = LV.Items[nIndex];
+			int nCount = 0;
+			int nSort;
+			int nOffset = 0;
+			// The selected row's Sort becomes nSort, the position the combination list is inserted
 			// after.
 			AdsDataReader adsDataReader = SearchTxtNr(LV.SelectedItems[0].Tag.ToString(), Globals.cUserPath, "tmGenerator");
 			if (!adsDataReader.HasRows)
@@ -153,7 +153,7 @@ namespace tManager
 				return;
 			}
 			adsDataReader.Read();
-			num3 = Convert.ToInt32(adsDataReader["Sort"].ToString());
+			nSort = Convert.ToInt32(adsDataReader["Sort"].ToString());
 			adsDataReader.Close();
 			AdsConnection adsConnection = new AdsConnection();
 			adsConnection.ConnectionString = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
@@ -168,13 +168,13 @@ namespace tManager
 				return;
 			}
 			adsDataReader.Read();
-			num2 = Convert.ToInt32(adsDataReader["EXPR"].ToString());
-			// With Sort 5 and 3 rows in tbListe, num4 = 5 + 3 - 1 = 7.
-			num4 = num3 + num2 - 1;
+			nCount = Convert.ToInt32(adsDataReader["EXPR"].ToString());
+			// With Sort 5 and 3 rows in tbListe, nOffset = 5 + 3 - 1 = 7.
+			nOffset = nSort + nCount - 1;
 			adsDataReader.Close();
-			// Every generator row after the anchor moves up by num4 to open room for the inserted
+			// Every generator row after the anchor moves up by nOffset to open room for the inserted
 			// rows.
-			adsCommand.CommandText = "Update tmGenerator set SORT = SORT + " + num4 + " where SORT > " + num3;
+			adsCommand.CommandText = "Update tmGenerator set SORT = SORT + " + nOffset + " where SORT > " + nSort;
 			try
 			{
 				adsDataReader = adsCommand.ExecuteReader();
@@ -185,9 +185,9 @@ namespace tManager
 			}
 			// The combination rows are offset by anchor + 1. With anchor 5, every tbListe SORT
 			// grows by 6.
-			num3++;
+			nSort++;
 			adsDataReader.Close();
-			adsCommand.CommandText = "Update tbListe set SORT = SORT + " + num3;
+			adsCommand.CommandText = "Update tbListe set SORT = SORT + " + nSort;
 			try
 			{
 				adsDataReader = adsCommand.ExecuteReader();
@@ -213,9 +213,9 @@ namespace tManager
 			// index.
 			FillTab1("tmGenerator");
 			_ = listViewItem.Index;
-			// num4 is used as a list index here. It only matches the new rows if the list order
+			// nOffset is used as a list index here. It only matches the new rows if the list order
 			// follows SORT.
-			LV.Items[num4].Selected = true;
+			LV.Items[nOffset].Selected = true;
 		}
 
 		private void click_AbortWForm(object sender, EventArgs e)
@@ -289,7 +289,7 @@ namespace tManager
 				MessageBox.Show("Save Error, no selected Text Block!");
 				return;
 			}
-			string text = LV.SelectedItems[0].Tag.ToString();
+			string cTbNr = LV.SelectedItems[0].Tag.ToString();
 			AdsConnection adsConnection = new AdsConnection();
 			adsConnection.ConnectionString = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
 			adsConnection.Open();
@@ -299,7 +299,7 @@ namespace tManager
 			adsCommand.CommandText = "select TXT, DATUM from [tmGenerator] Where TBNR = :tbnr";
 			AdsParameter tbnrParameter = adsCommand.CreateParameter();
 			tbnrParameter.ParameterName = "tbnr";
-			tbnrParameter.Value = text;
+			tbnrParameter.Value = cTbNr;
 			adsCommand.Parameters.Add(tbnrParameter);
 			AdsExtendedReader adsExtendedReader = adsCommand.ExecuteExtendedReader();
 			if (!adsExtendedReader.HasRows)
@@ -350,7 +350,7 @@ namespace tManager
 			string documentFullName = tmEditor1.GetDocumentFullName();
 			DocEditor docEditor = new DocEditor(this, lEditor: true);
 			richEdit.Hide();
-			((Control)(object)tmEditor1).Show();
+			tmEditor1.Show();
 			docEditor.ShowDialog();
 			// Toolbars are turned off again once the edit dialog closes.
 			tmEditor1.Toolbars = false;

@@ -48,18 +48,18 @@ namespace tManager
             // cancelling it returns to the first tab and the settings form is never opened.
             if (cEintrag.TrimEnd().Length == 0 || cEintrag != "<MASTER_PASSWORD>")
             {
-                Passwort Par = new Passwort(this);
-                Par.ShowDialog();
+                Passwort PasswortForm = new Passwort(this);
+                PasswortForm.ShowDialog();
 
-                if (Par.DialogResult != DialogResult.OK)
+                if (PasswortForm.DialogResult != DialogResult.OK)
                 {
                     tabControl1.SelectedIndex = 0;
                     return;
                 }
             }
 
-            Einstellungen pwd = new Einstellungen(this);
-            pwd.ShowDialog();
+            Einstellungen EinstellungenForm = new Einstellungen(this);
+            EinstellungenForm.ShowDialog();
         }
 
         private void Click_NewTb(object sender, System.EventArgs e)
@@ -139,8 +139,8 @@ namespace tManager
             // The same switch of the table name is made around the Kombitext dialog.
             Globals.cTblName = "tbListe";
 
-            Kombitext oD1 = new Kombitext(this, true, TV.SelectedNode, 2);
-            oD1.ShowDialog();
+            Kombitext KombitextForm = new Kombitext(this, true, TV.SelectedNode, 2);
+            KombitextForm.ShowDialog();
 
             Globals.cTblName = "tmGenerator";
 
@@ -506,9 +506,9 @@ namespace tManager
                 string cPath = @file.DirectoryName + "\\" + file.Name;
                 if (AddRecord($@"{cTxtNr}", cPath, nLvl, nChdNr, false))
                 {
-                    TreeNode cAktNode = new TreeNode(cWord);
-                    cAktNode.Tag = nAktTbNr;  // Auch die Word-Dokumente abspeichern und mit der Snr referenzieren.
-                    aNode.Nodes.Add(cAktNode);
+                    TreeNode oAktNode = new TreeNode(cWord);
+                    oAktNode.Tag = nAktTbNr;  // Auch die Word-Dokumente abspeichern und mit der Snr referenzieren.
+                    aNode.Nodes.Add(oAktNode);
                     // Here nChdNr grows only when a file record was added; in the nested overload
                     // it grows for every file.
                     nChdNr += 1;
@@ -571,9 +571,9 @@ namespace tManager
                 string cFilePath = @file.DirectoryName + "\\" + file.Name;
                 if (AddRecord($@"{cTxtNr}", cFilePath, nLvl, nChdNr, false))
                 {
-                    TreeNode cAktNode = new TreeNode(cTxtNr);
-                    cAktNode.Tag = nAktTbNr;
-                    childNode.Nodes.Add(cAktNode);
+                    TreeNode oAktNode = new TreeNode(cTxtNr);
+                    oAktNode.Tag = nAktTbNr;
+                    childNode.Nodes.Add(oAktNode);
 
                 }
                 nChdNr += 1;

@@ -116,21 +116,21 @@ namespace tManager
 				bool lAddAddIns = false;
 				// The add-in is loaded into the editor's own application, so the macro runs there
 				// and not in oWord.
-				dynamic oAddIn = oMain.tmEditor1.GetApplication();
+				dynamic oEditorApp = oMain.tmEditor1.GetApplication();
 				
 				if(!String.IsNullOrEmpty(cMakro)){
 					
 					if(System.IO.File.Exists(cDotmPath)){
 						// The add-in is loaded only when the user template file exists; lAddAddIns
 						// records this so it is unloaded and deleted only in that case.
-						oAddIn.AddIns.Add(Globals.cUserPath + "\\tm_DotmVrl.dotm" ,true);
+						oEditorApp.AddIns.Add(Globals.cUserPath + "\\tm_DotmVrl.dotm" ,true);
 						lAddAddIns = true;
 					}
 					
 					if(!String.IsNullOrEmpty(cMakro)){
 						
 						try{
-							oAddIn.Run(cMakro);
+							oEditorApp.Run(cMakro);
 						} catch{
 							System.Windows.Forms.MessageBox.Show("Macro Error!");
 						}
@@ -139,7 +139,7 @@ namespace tManager
 				}
 				
 				if(lAddAddIns){
-					oAddIn.AddIns.Item(Globals.cUserPath + "\\tm_DotmVrl.dotm").Installed = false;
+					oEditorApp.AddIns.Item(Globals.cUserPath + "\\tm_DotmVrl.dotm").Installed = false;
 				}
 				
 				if(lVerlErzwingen){
@@ -151,9 +151,9 @@ namespace tManager
 					try{
 						// The editor's whole content is copied to the clipboard so that
 						// tmscript.exe can deliver it.
-						oAddIn.Selection.WholeStory();
-						oAddIn.Selection.Copy();
-						oAddIn = null;
+						oEditorApp.Selection.WholeStory();
+						oEditorApp.Selection.Copy();
+						oEditorApp = null;
 					} catch{
 						System.Windows.Forms.MessageBox.Show("No automation server found!", "Automation Error 1299");
 					}
@@ -180,7 +180,7 @@ namespace tManager
 			
 			// Verläufe und Makroformulare
 			
-			short lFormRet = 0;
+			short nFormRet = 0;
 			
 			// FORM must be numeric when it is non-empty; a non-numeric value makes Convert.ToInt32
 			// throw.
@@ -197,9 +197,9 @@ namespace tManager
 				
 				// Handled results: 1 = form server, 6 = web form, 0 = abort; other values fall
 				// through to insertion unchanged.
-				lFormRet = oMain.FormularSuchen(cForm, cdbName, ref lDotmVrl);
+				nFormRet = oMain.FormularSuchen(cForm, cdbName, ref lDotmVrl);
 				
-				if(lFormRet == 1){
+				if(nFormRet == 1){
 					
 					// Cross-thread checks are off only while the form server works on tmEditor1,
 					// and are restored on both exit paths.
@@ -244,7 +244,7 @@ namespace tManager
 				
 				// Webformulare
 				
-				if(lFormRet == 6){
+				if(nFormRet == 6){
 					System.Windows.Forms.Control.CheckForIllegalCrossThreadCalls = false;
 					
 					string cWebForm = Globals.cUserPath + "\\tmdocCreator.docx";
@@ -258,7 +258,7 @@ namespace tManager
 					oMain.tmEditor1.Open(cWebForm);
 					
 					oMain.richEdit.Hide();
-					((System.Windows.Forms.Control)oMain.tmEditor1).Show();
+					oMain.tmEditor1.Show();
 					
 					oDocEditor.ShowDialog();
 					
@@ -271,7 +271,7 @@ namespace tManager
 					dynamic oWord2 = GlobalMethods.CreateWordApplication();
 					
 					try{
-						bool oWordScreenUpd = oWord2.ScreenUpdating;
+						bool lWordScreenUpd = oWord2.ScreenUpdating;
 					
 						oWord2.ScreenUpdating = false;
 					
@@ -304,7 +304,7 @@ namespace tManager
 					
 						// Word nach durchgeführter Formularausfüllung wieder sichtbar machen.
 					
-						oWord2.ScreenUpdating = oWordScreenUpd;
+						oWord2.ScreenUpdating = lWordScreenUpd;
 						oWord2.Quit();
 						oWord2 = null;
 					} catch {
@@ -319,8 +319,8 @@ namespace tManager
 				
 				// Baustein soll nicht eingefügt werden, falsches Passwort
 				
-				if(lFormRet == 0){
-					((System.Data.Common.DbDataReader)oReadQuelle).Close();
+				if(nFormRet == 0){
+					oReadQuelle.Close();
 					// The reader is closed here only, which is why the caller must not use it
 					// after a 0 result.
 					return;
@@ -482,7 +482,7 @@ namespace tManager
 							oWord.Selection.EndKey(6);
 							
 						} catch {
-							MessageBox.Show("Error while creating the document: \r\n" + "Description: " + ((System.Data.Common.DbDataReader)oReadQuelle)["BEZ"].ToString().Trim() + "\r\n", rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
+							MessageBox.Show("Error while creating the document: \r\n" + "Description: " + oReadQuelle["BEZ"].ToString().Trim() + "\r\n", rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Warning, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
 						}
 						
 						if(lBaustein){
@@ -495,13 +495,13 @@ namespace tManager
 			
 			// Dokument einem Makro übergeben
 			
-			string cWordMakro = ((System.Data.Common.DbDataReader)oReadQuelle)["WORDMAKRO"].ToString().TrimEnd();
+			string cWordMakro = oReadQuelle["WORDMAKRO"].ToString().TrimEnd();
 			
 			// MakroArt may change cWordMakro; only mode 2 runs the macro on the resulting
 			// document.
-			int lMakroModus = GlobalMethods.MakroArt(ref cWordMakro);
+			int nMakroModus = GlobalMethods.MakroArt(ref cWordMakro);
 			
-			if(!String.IsNullOrEmpty(cWordMakro) && lMakroModus == 2){
+			if(!String.IsNullOrEmpty(cWordMakro) && nMakroModus == 2){
 				
 				// In mode 1 with OLE insertion oWord was set to null, so a Word object is fetched
 				// again here.

@@ -243,9 +243,8 @@ namespace tManager
 
 			//****Versionen löschen
 			if (gllVersion == false) return;
-			AdsConnection cn2 = new AdsConnection();
-			cn2.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
-			AdsConnection cn = cn2;
+			AdsConnection cn = new AdsConnection();
+			cn.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
 			string cDatabaseVs = Globals.ctmDatabase + "_VS";
 			cn.Open();
 			AdsCommand sqlCommand2 = cn.CreateCommand();
@@ -581,22 +580,22 @@ namespace tManager
 
         public Boolean Placeholder(Boolean lInsert, AdsDataReader reader, String cQuellDatei)
         {
-            dynamic StoryRanges;
+            dynamic oApp;
             if (lTvAktiv == false)
             {
-                StoryRanges = tmEditor1.GetApplication();
-                if (StoryRanges == null)
+                oApp = tmEditor1.GetApplication();
+                if (oApp == null)
                 {
                     return false;
                 }
             }
             else
             {
-                StoryRanges = tmEditor1.GetApplication();
+                oApp = tmEditor1.GetApplication();
             }
             nTbInsert = 1;
             bool lAdvanceFieldPlace = false;
-            foreach (dynamic oStoryRange in StoryRanges.ActiveDocument.StoryRanges)
+            foreach (dynamic oStoryRange in oApp.ActiveDocument.StoryRanges)
             {
                 // Only the result for the last story range is kept in lAdvanceFieldPlace.
                 lAdvanceFieldPlace = ReplaceInternPlaceholder(oStoryRange);
@@ -609,7 +608,7 @@ namespace tManager
                 }
                 if (!lTvAktiv)
                 {
-                    StoryRanges = null;
+                    oApp = null;
                 }
                 bool lVorschau = GetVkpCheck(cQuellDatei, reader["VRL"].ToString());
             }

@@ -135,10 +135,10 @@ namespace tManager
         {
             FileStream stream = new FileStream(filePath, FileMode.Open, FileAccess.Read);
             BinaryReader reader = new BinaryReader(stream);
-            byte[] photo = reader.ReadBytes((int)stream.Length);
+            byte[] blob = reader.ReadBytes((int)stream.Length);
             reader.Close();
             stream.Close();
-            return photo;
+            return blob;
         }
 
         /// <summary>
@@ -339,19 +339,19 @@ namespace tManager
                     // tbListe is emptied for each record, so it holds only the entries of the
                     // current list when it is zipped.
                     wrUpd.ZapTable();
-                    string zipFile = Globals.cTempPfad + "\\tm_Text.txt";
-                    if (ExportBlob(DataReader, zipFile, "TXT"))
+                    string cTextFile = Globals.cTempPfad + "\\tm_Text.txt";
+                    if (ExportBlob(DataReader, cTextFile, "TXT"))
                     {
                         string cLine, cEntry, cKey;
                         // The old list is read as code page 437 text. Entries are separated by ";"
                         // and each has the form "name|key", e.g. "+Letters|12".
-                        string[] entries = System.IO.File.ReadAllText(zipFile, Encoding.GetEncoding(437)).Split(";".ToCharArray()); ;
+                        string[] entries = System.IO.File.ReadAllText(cTextFile, Encoding.GetEncoding(437)).Split(";".ToCharArray()); ;
                         string cExport = "";
                         if (entries.Length > 0)
                         {
-                            foreach (string login in entries)
+                            foreach (string cItem in entries)
                             {
-                                cLine = login.ToString();
+                                cLine = cItem.ToString();
                                 cExport += cLine;
                                 string[] para = cLine.Split("|".ToCharArray());
                                 // An entry without "|" or with an empty name throws here or below.
@@ -497,7 +497,7 @@ namespace tManager
                                 {
                                     // A failed zip is recorded by the record's BEZ. The import
                                     // below still runs with whatever tbListe.zip holds.
-                                    cErr += ((System.Object)wrUpdDB["BEZ"]).ToString().TrimEnd() + "\r\n";
+                                    cErr += wrUpdDB["BEZ"].ToString().TrimEnd() + "\r\n";
                                     System.Windows.Forms.MessageBox.Show(rm.GetString("msg_no_kopie"), rm.GetString("msg_kopie_error"));
                                 }
                                 wrUpdDB.LockRecord();
@@ -509,7 +509,7 @@ namespace tManager
                             }
                             catch
                             {
-                                cErr += ((System.Object)wrUpdDB["BEZ"]).ToString().TrimEnd() + "\r\n";
+                                cErr += wrUpdDB["BEZ"].ToString().TrimEnd() + "\r\n";
                             }
                             cn.Close();
                         }
@@ -519,7 +519,7 @@ namespace tManager
                 {
                     // Failures are collected by name, so one bad record does not stop the rest.
                     // All of them are reported together at the end.
-                    cErr += ((System.Object)wrUpdDB["BEZ"]).ToString().TrimEnd() + "\r\n";
+                    cErr += wrUpdDB["BEZ"].ToString().TrimEnd() + "\r\n";
                 }
             }
             // Flushing the pool releases the pooled connections to the temp tables, so the files
@@ -554,10 +554,10 @@ namespace tManager
 
             GlobalMethods.New_TbListe();
 
-            foreach (string login in entries)
+            foreach (string cItem in entries)
             {
 
-                string[] para = login.ToString().Split("|".ToCharArray());
+                string[] para = cItem.ToString().Split("|".ToCharArray());
 
                 try
                 {
