@@ -31,7 +31,7 @@ namespace tManager
                             // controls and other read-only state stay at the new instance's
                             // defaults. A property whose getter or setter throws is skipped
                             // silently, leaving that default.
-                            propInfo.SetValue(instance, propInfo.GetValue(controlToClone, (object[])null), (object[])null);
+                            propInfo.SetValue(instance, propInfo.GetValue(controlToClone, null), null);
                         }
                         catch { }
                     }

@@ -103,20 +103,20 @@ namespace tManager
           return;
         }
 
-        string cStr = tmpDialogDoc.FileName;
+        string cFile = tmpDialogDoc.FileName;
         tmpDialogDoc.Dispose();
-        if (!oMain.tmEditor1.SaveAs(cStr))
+        if (!oMain.tmEditor1.SaveAs(cFile))
         {
           MessageBox.Show("Save Error!", rm.GetString("msg_attention"), MessageBoxButtons.OK, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
           return;
         }
 
         // Anhang-Datei anpassen:
-        string cStr2 = String.Format("{0}\\tmdocCreator.docx", Globals.cUserPath);
+        string cDocCreator = String.Format("{0}\\tmdocCreator.docx", Globals.cUserPath);
         try
         {
           // Overwrites the fixed working copy in the user's folder with the file just saved.
-          File.Copy(cStr, cStr2, true);
+          File.Copy(cFile, cDocCreator, true);
         }
         catch
         {

@@ -4,18 +4,18 @@ namespace tManager
     {
         private bool PrepareWord()
         {
-            object val;
+            object oWord;
             string startupPath;
             // Word-Instanz holen, Pfad zu ihr ermitteln, Update-Datei kopieren if necessary
             try
             {
-                val = GlobalMethods.GetWordObjekt(true, this, this.tmEditor1);
-                startupPath = ((dynamic)val).StartupPath;
+                oWord = GlobalMethods.GetWordObjekt(true, this, this.tmEditor1);
+                startupPath = ((dynamic)oWord).StartupPath;
             }
             catch (System.Exception)
             {
                 System.Windows.Forms.MessageBox.Show("Word Install Error");
-                val = null;
+                oWord = null;
                 return false;
             }
 
@@ -42,9 +42,9 @@ namespace tManager
                     System.Windows.Forms.MessageBox.Show("The Word control file <tmCPWordCtrl.dotm> was not found!");
                     if (Globals.lDelWordInstance)
                     {
-                        ((dynamic)val).Quit();
+                        ((dynamic)oWord).Quit();
                     }
-                    val = null;
+                    oWord = null;
                     return false;
                 }
                 // Kopie der betreffenden Datei holen
@@ -59,19 +59,19 @@ namespace tManager
                     System.Windows.Forms.MessageBox.Show(Form1.rm.GetString("msg_no_kopie"), Form1.rm.GetString("msg_kopie_error"));
                     return false;
                 }
-                ((dynamic)val).AddIns.Add(startupPath + "\\tmCPWordCtrl.dotm", true);
+                ((dynamic)oWord).AddIns.Add(startupPath + "\\tmCPWordCtrl.dotm", true);
                 if (Globals.lDelWordInstance)
                 {
-                    ((dynamic)val).Quit();
+                    ((dynamic)oWord).Quit();
                 }
-                val = null;
+                oWord = null;
                 return true;
             }
 
             // Runs only when the template was already installed; stores Word's startup path for
             // later use.
-            Ini.IniFile Abkapp = new Ini.IniFile(Globals.cUserPath + "\\TMUSER.INI");
-            Abkapp.IniWriteValue("PFADE", "WORDSTARTUP", startupPath);
+            Ini.IniFile oIni = new Ini.IniFile(Globals.cUserPath + "\\TMUSER.INI");
+            oIni.IniWriteValue("PFADE", "WORDSTARTUP", startupPath);
 
             updPath = startupPath + "\\tmWordCtrl.dotm";
 
@@ -80,7 +80,7 @@ namespace tManager
             {
                 try
                 {
-                    ((dynamic)val).Run("tm_DeInstallOldTemplate");
+                    ((dynamic)oWord).Run("tm_DeInstallOldTemplate");
                     try
                     {
                         System.IO.File.Delete(updPath);

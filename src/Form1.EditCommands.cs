@@ -81,7 +81,7 @@ namespace tManager
 					return;
 				}
 				
-				string txtNames = dynFormDesigner.CFORMBEZ;
+				string txtName = dynFormDesigner.CFORMBEZ;
 				dynFormDesigner.Ende();
 				dynFormDesigner = null;
 				CheckForIllegalCrossThreadCalls = true;
@@ -93,9 +93,8 @@ namespace tManager
 				aCmd = aConn.CreateCommand();
 				// Single quotes in the form name are doubled so the literal stays valid SQL; a
 				// null name is stored as an empty string.
-				aCmd.CommandText = "Update [" + Globals.ctmDatabase + "] Set BEZ = '" + (txtNames ?? "").Replace("'", "''") + "' WHERE NR = " + txtNr;
-				AdsDataReader aReaderUp = aCmd.ExecuteReader();
-				aReaderUp.Close();
+				aCmd.CommandText = "Update [" + Globals.ctmDatabase + "] Set BEZ = '" + (txtName ?? "").Replace("'", "''") + "' WHERE NR = " + txtNr;
+				aCmd.ExecuteReader().Close();
 				
 				// The record is read again after the update so that ImportBlob writes the edited
 				// file into the row that now has the new BEZ.
@@ -109,7 +108,7 @@ namespace tManager
 				try {
 					aReader2.Read();
 					ImportBlob(aReader2, Globals.cUserPath + "\\tm_Form.wdf", "TXT");
-					TV.SelectedNode.Text = txtNames;
+					TV.SelectedNode.Text = txtName;
 				} catch {
 					MessageBox.Show("Blob Import Error", "Error 3044");
 				}
@@ -191,7 +190,7 @@ namespace tManager
 				nForm = 0;
 			}
 			string vVkpPath = Reader["WORDVRL"].ToString().TrimEnd();
-			string Text = Reader["BEZ"].ToString().TrimEnd();
+			string cBez = Reader["BEZ"].ToString().TrimEnd();
 			int nNr;
 			int.TryParse(Reader["NR"].ToString(), out nNr);
 			int nParNummer;
@@ -212,7 +211,7 @@ namespace tManager
 				string ext = Path.GetExtension(vVkpPath.Substring(1));
 				// Each copy gets its own template file named from the text truncated to 30
 				// characters plus the new number, so two copies never share one template.
-				string cDatei = Text.Truncate(30) + nTxtNr.ToString() + ext;
+				string cDatei = cBez.Truncate(30) + nTxtNr.ToString() + ext;
 				string cNVorlage = Globals.cVkpPfad + "\\VKP-" + cDatei;
 				try {
 					File.Copy(cVkpDatei, cNVorlage, true);
@@ -246,15 +245,14 @@ namespace tManager
 				Reader = aCmd.ExecuteReader();
 				
 				TreeNode objNewNode = new TreeNode();
-				objNewNode.Text = Text;
+				objNewNode.Text = cBez;
 				objNewNode.ImageIndex = Knoten.ImageIndex;
 				objNewNode.Tag = nTxtNr;
 				
 				// Image index 1 marks a category, so its copy goes in as the first child; any
 				// other node is placed right after itself under the same parent.
 				if (Knoten.ImageIndex != 1) {
-					int nIndex = Knoten.Index + 1;
-					TV.SelectedNode.Parent.Nodes.Insert(nIndex, objNewNode);
+					TV.SelectedNode.Parent.Nodes.Insert(Knoten.Index + 1, objNewNode);
 				} else {
 					TV.SelectedNode.Nodes.Insert(0, objNewNode);
 				}

@@ -90,7 +90,7 @@ namespace tManager
 				}
 				else
 				{
-					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject((object)osh);
+					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject(osh);
 					m_excel = null;
 					GC.Collect();
 					aDlg.Close();
@@ -108,7 +108,7 @@ namespace tManager
 				}
 				else
 				{
-					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject((object)osh);
+					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject(osh);
 					m_excel = null;
 					GC.Collect();
 					aDlg.Close();
@@ -225,15 +225,15 @@ namespace tManager
 					MessageBox.Show(no_tbs, rm.GetString("msg_attention"), MessageBoxButtons.OK, MessageBoxIcon.Exclamation, MessageBoxDefaultButton.Button1);
 					GlobalMethods.CloseDataServer(conn, null, aCmd);
 					Application.UseWaitCursor = false;
-					if (Marshal.IsComObject(range)) Marshal.ReleaseComObject((object)range);
-					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject((object)osh);
+					if (Marshal.IsComObject(range)) Marshal.ReleaseComObject(range);
+					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject(osh);
 				}
 				else
 				{
-					if (Marshal.IsComObject(range)) Marshal.ReleaseComObject((object)range);
-					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject((object)osh);
+					if (Marshal.IsComObject(range)) Marshal.ReleaseComObject(range);
+					if (Marshal.IsComObject(osh)) Marshal.ReleaseComObject(osh);
 				}
-				if (Marshal.IsComObject(owb)) Marshal.ReleaseComObject((object)owb);
+				if (Marshal.IsComObject(owb)) Marshal.ReleaseComObject(owb);
 				GlobalMethods.CloseDataServer(conn, null, aCmd);
 			}
 			catch

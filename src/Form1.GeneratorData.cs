@@ -163,7 +163,7 @@ namespace tManager
             oTmConn.ConnectionString = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
             oTmConn.Open();
 
-            string cResult = "", cische = "";
+            string cResult = "", cKurzbez = "";
 
             var oCommand = oTmConn.CreateCommand();
 
@@ -173,29 +173,29 @@ namespace tManager
             {
                 foreach (String s in cSearchArray)
                 {
-                    cische = s.ToString().Trim();
+                    cKurzbez = s.ToString().Trim();
                     // Blanks around a name are dropped, and empty items from doubled or trailing
                     // commas are skipped, so "A, ,B ," checks only A and B.
-                    if (cische == "")
+                    if (cKurzbez == "")
                         continue;
 
                     // Matched without case, as GenList_Save looks the short name up.
                     oCommand.CommandText = @"UPDATE tmGenerator SET CHK = '1' WHERE RTRIM(Upper(KURZBEZ)) = :cKurzbez";
                     oCommand.Parameters.Clear();
-                    oCommand.Parameters.Add(new AdsParameter("cKurzbez", cische.ToUpper()));
+                    oCommand.Parameters.Add(new AdsParameter("cKurzbez", cKurzbez.ToUpper()));
                     try
                     {
                         // Zero updated rows means the short name is not in the list yet, so it is
                         // added. Names that cannot be added, or that throw, go into the result.
                         if (oCommand.ExecuteNonQuery() == 0)
                         {
-                            if (!GenList_Save(cische))
-                                cResult = cResult + cische + "\r\n";
+                            if (!GenList_Save(cKurzbez))
+                                cResult = cResult + cKurzbez + "\r\n";
                         }
                     }
                     catch
                     {
-                        cResult = cResult + cische + "\r\n";
+                        cResult = cResult + cKurzbez + "\r\n";
                     }
                 }
             }
@@ -288,8 +288,7 @@ namespace tManager
                     if (System.Convert.ToInt32(oDr["FORM"].ToString()) > 0)
                     {
                         dynamic doc = GlobalMethods.GetWordObjekt(true, this, tmEditor1);
-                        string formdata = oDr["FORM"].ToString();
-                        cFormResult = InsertFormData(doc, formdata, cMacro);
+                        cFormResult = InsertFormData(doc, oDr["FORM"].ToString(), cMacro);
                     }
                 }
 
@@ -356,11 +355,9 @@ namespace tManager
                 CheckForIllegalCrossThreadCalls = false;
                 objWordApp = GlobalMethods.GetWordObjekt(true, this, tmEditor1);
 
-                Type type;
                 dynamic instance;
 
-                type = Office.RunningObjects.GetTypeFromProgID("tmFormular.Server");
-                instance = Activator.CreateInstance(type);
+                instance = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("tmFormular.Server"));
 
                 instance.InsertForm((dynamic)objWordApp);
 

@@ -71,9 +71,9 @@ namespace tManager
 				GlobalMethods.CloseDataServer(oConnection1, oReader, oCommand);
 				return;
 			}
-			string cLength = "";
+			string cKurzbez = "";
 			tmEditor1.NewDoc();
-			string cName, pfad;
+			string cName, cDatum;
 			MsgInfo msg = ShowMessage(rm.GetString("msg_tb_transfer"));
 			try
 			{
@@ -87,11 +87,11 @@ namespace tManager
 					if (oReader["ART"].ToString() == "1" || oReader["ART"].ToString() == "")
 					{
 						cName = oReader["BEZ"].ToString().TrimEnd();
-						cLength = oReader["KURZBEZ"].ToString().TrimEnd();
-						pfad = oReader["DATUM"].ToString().TrimEnd();
+						cKurzbez = oReader["KURZBEZ"].ToString().TrimEnd();
+						cDatum = oReader["DATUM"].ToString().TrimEnd();
 						// The macro tm_print_Baustein2 must exist in the Word template and take three
 						// string arguments in this order: name, short name, path.
-						oWord.Run("tm_print_Baustein2", cName, cLength, pfad);
+						oWord.Run("tm_print_Baustein2", cName, cKurzbez, cDatum);
 					}
 				}
 			}

@@ -67,7 +67,7 @@ namespace tManager
                 return;
             }
 
-            string nextTextNr = "";
+            string cTextSource = "";
 
             nPhInstanz = 0;
 
@@ -154,11 +154,11 @@ namespace tManager
                     if (Globals.lCopy && cDatabase.ToUpper() == "TMGENERATOR")
                     {
                         cQ = ExportFromTmGenerator(oQ);
-                        nextTextNr = "GENERATOR";
+                        cTextSource = "GENERATOR";
                     }
                     else
                     {
-                        nextTextNr = "MAIN";
+                        cTextSource = "MAIN";
                         // Only one lookup reader is open at a time; the previous row's reader is
                         // closed first.
                         if (oQuery != null)
@@ -213,7 +213,7 @@ namespace tManager
                         }
                     }
 
-                    if (nextTextNr == "MAIN")
+                    if (cTextSource == "MAIN")
                     {
                         TextEinfuegen(oQuery, cQ, oWord, cFr, oMain, cType, true, cDb);
                     }

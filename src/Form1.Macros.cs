@@ -129,8 +129,7 @@ namespace tManager
 				MessageBox.Show(rm.GetString("msg_no_dynpath"), rm.GetString("msg_attention"));
 				return "";
 			}
-			int tx = Globals.cVkpPfad.Length;
-			return cDatei.Substring(tx + 1);
+			return cDatei.Substring(Globals.cVkpPfad.Length + 1);
 		}
 		/// <summary>
 		/// Chooses the list icon index. Order matters: VRL wins over ART, ART 4/7 over macro/DL,

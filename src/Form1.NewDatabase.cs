@@ -68,10 +68,10 @@ namespace tManager
             if (!CreateIndex(cPath, cName))
                 return false;
 
-            Ini.IniFile INILesen = new Ini.IniFile(Globals.cUserPath + @"\TMUSER.INI");
-            INILesen.IniWriteValue("DATABASE", "SOURCEPATH", cPath);
-            INILesen.IniWriteValue("DATABASE", "Name", cName);
-            INILesen.IniWriteValue("OPTIONEN", "TBLANG", "");
+            Ini.IniFile oIni = new Ini.IniFile(Globals.cUserPath + @"\TMUSER.INI");
+            oIni.IniWriteValue("DATABASE", "SOURCEPATH", cPath);
+            oIni.IniWriteValue("DATABASE", "Name", cName);
+            oIni.IniWriteValue("OPTIONEN", "TBLANG", "");
             Globals.cQuellPfad = cPath;
             Globals.ctmDatabase = cName;
             Globals.cLangFile = cName + "_LF.tmf";

@@ -22,13 +22,13 @@ namespace tManager
             }
 
             int e;
-            string m, r;
-            AdsDataReader s = null;
+            string cKey, cText;
+            AdsDataReader oDr = null;
             byte count = 0;
 
             if (!(oDoc == null))
             {
-                string ehDwUser;
+                string cMacro;
                 KombiList kl;
                 bool lFound;
                 oDoc.Find.ClearFormatting();
@@ -48,44 +48,44 @@ namespace tManager
                     count = (byte)(count + 1);
 
                     oDoc.Select();
-                    r = oDoc.Text;
-                    if (r.Right(3) == "-||")
+                    cText = oDoc.Text;
+                    if (cText.Right(3) == "-||")
                     {
                         // A trailing "-||" is cut off entirely: "||ABC-||" (8 chars) gives e = 3
                         // and the key "ABC".
-                        e = r.Length - 5;
-                        m = r.ToUpper().Substring(2, e);
+                        e = cText.Length - 5;
+                        cKey = cText.ToUpper().Substring(2, e);
                     }
                     else
                     {
                         // Without the dash only the two closing bars go: "||ABC||" (7 chars) gives
                         // e = 3 and the key "ABC".
-                        e = r.Length - 4;
-                        m = r.ToUpper().Substring(2, e);
+                        e = cText.Length - 4;
+                        cKey = cText.ToUpper().Substring(2, e);
                     }
                     // "||+" placeholders are not looked up; only the inner text is written back in
                     // place, e.g. "||+XY||" (7 chars) gives e = 2 and "XY".
-                    if (r.Left(3) == "||+")
+                    if (cText.Left(3) == "||+")
                     {
-                        e = r.Length - 5;
-                        r = r.Substring(3, e);
-                        oDoc.Text = r;
+                        e = cText.Length - 5;
+                        cText = cText.Substring(3, e);
+                        oDoc.Text = cText;
                     }
                     else
                     {
                         // nach Namen suchen
-                        s = SearchShortName(m, Globals.cQuellPfad, Globals.ctmDatabase);
+                        oDr = SearchShortName(cKey, Globals.cQuellPfad, Globals.ctmDatabase);
                         // An unknown key is marked as "**KEY**" in place and the whole search loop
                         // stops, so later placeholders stay untouched.
-                        if (!(s.HasRows == true))
+                        if (!(oDr.HasRows == true))
                         {
-                            s.Close();
-                            oDoc.Text = "**" + m + "**";
+                            oDr.Close();
+                            oDoc.Text = "**" + cKey + "**";
                             break;
                         }
-                        s.Read();
+                        oDr.Read();
 
-                        if (s["ART"].ToString() == "2")
+                        if (oDr["ART"].ToString() == "2")
                         {
                             // Anzahl der rekursiven Aufrufe pruefen
                             nPhInstanz += 1;
@@ -98,20 +98,20 @@ namespace tManager
                                 // Only the local reference is cleared; the caller's document
                                 // object is not affected.
                                 oDoc = null;
-                                s.Close();
+                                oDr.Close();
                                 return false;
                             }
                             // Archiv aus Datenbank extrahieren und entpacken
                             string cArchiv = Globals.cTempPfad + @"\tbListe.zip";
                             try
                             {
-                                ExportBlob(s, cArchiv, "TXT");
+                                ExportBlob(oDr, cArchiv, "TXT");
                                 unzipTbListe(0, Globals.cTempPfad);
                             }
                             catch
                             {
                                 MessageBox.Show("Error exporting tbliste.zip");
-                                s.Close();
+                                oDr.Close();
                                 return false;
                             }
                             // Liste anzeigen
@@ -122,7 +122,7 @@ namespace tManager
                             if ((kl.lAbort))
                             {
                                 // Aborting the list leaves the whole loop.
-                                s.Close();
+                                oDr.Close();
                                 nPhInstanz -= 1;
                                 break;
                             }
@@ -130,11 +130,11 @@ namespace tManager
                         }
                         else
                         {
-                            if (s["PH"].ToString() == "1")
+                            if (oDr["PH"].ToString() == "1")
                             {
                                 lPhFound = true;
                             }
-                            string f = s["WORDVRL"].ToString().TrimEnd();
+                            string f = oDr["WORDVRL"].ToString().TrimEnd();
                             // With no template file named in WORDVRL, the stored blob is written
                             // as RTF to the temp folder and inserted from there; a failed export
                             // leaves an empty file name.
@@ -142,7 +142,7 @@ namespace tManager
                             {
                                 // Blob in tempordner schreiben
                                 f = Globals.cTempPfad + @"\tm_export.rtf";
-                                if (!ExportBlob(s, f, "TXT"))
+                                if (!ExportBlob(oDr, f, "TXT"))
                                 {
                                     f = "";
                                 }
@@ -158,7 +158,7 @@ namespace tManager
                             // paragraph mark.
                             oDoc.Application.Selection.TypeBackspace();
                             lFound = false;
-                            if (FormularSuchen(s["FORM"].ToString().TrimEnd(), Globals.ctmDatabase, ref lFound) > 0)
+                            if (FormularSuchen(oDr["FORM"].ToString().TrimEnd(), Globals.ctmDatabase, ref lFound) > 0)
                             {
                                 // Cross-thread checks are off only while the COM form server runs
                                 // and are switched back on both on success and on failure.
@@ -179,17 +179,17 @@ namespace tManager
                                 Control.CheckForIllegalCrossThreadCalls = true;
                             }
                         }
-                        ehDwUser = s["WORDMAKRO"].ToString().TrimEnd();
+                        cMacro = oDr["WORDMAKRO"].ToString().TrimEnd();
                         // MakroArt may rewrite or empty the macro name, so the emptiness test must
                         // follow it.
-                        GlobalMethods.MakroArt(ref ehDwUser);
-                        if (!string.IsNullOrEmpty(ehDwUser))
+                        GlobalMethods.MakroArt(ref cMacro);
+                        if (!string.IsNullOrEmpty(cMacro))
                         {
                             // make einmalig starten
                             try
                             {
                                 object oApp = oDoc.Application;
-                                StartoDocMacro(ehDwUser, "", ref oApp);
+                                StartoDocMacro(cMacro, "", ref oApp);
                             }
                             catch
                             {
@@ -200,7 +200,7 @@ namespace tManager
                                 MessageBoxDefaultButton.Button1, MessageBoxOptions.ServiceNotification);
                             }
                         }
-                        s.Close();
+                        oDr.Close();
                     }
                 }
                 // Moves the cursor one character right so it sits after the last inserted text,

@@ -78,8 +78,7 @@ namespace tManager
 			{
 				TV.SelectedNode = tNode.Parent;
 				tNode.Parent.Nodes.Clear();
-				string cTmp = TV.SelectedNode.Tag.ToString();
-				TV_BuildChild(Convert.ToInt32(cTmp));
+				TV_BuildChild(Convert.ToInt32(TV.SelectedNode.Tag.ToString()));
 				if (i < TV.SelectedNode.Nodes.Count) TV.SelectedNode = TV.SelectedNode.Nodes[i];
                 return;
 			} 
@@ -88,8 +87,7 @@ namespace tManager
 			// Erstmal alle alten Children löschen
 			tNode.Nodes.Clear();
 
-			string cTmp2 = TV.SelectedNode.Tag.ToString();
-			TV_BuildChild(Convert.ToInt32(cTmp2));
+			TV_BuildChild(Convert.ToInt32(TV.SelectedNode.Tag.ToString()));
 		}
 
 		public void tmEditor1_BeforeDocumentSaved(object sender, System.EventArgs e)

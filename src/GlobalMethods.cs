@@ -253,7 +253,7 @@ namespace tManager
             // activating a window. A found or created Excel is always made visible.
             int iTry = 0;      // Count the tries
             int iMaxTry = 0; // Maximum tries to wait until ACcess bekommt er focus
-            dynamic oWin;
+            dynamic oExcel;
             while (true)
             {
                 try
@@ -262,15 +262,15 @@ namespace tManager
                     var xWin = Process.GetProcessesByName("EXCEL");
                     try
                     {
-                        oWin = Office.RunningObjects.GetActiveObject("Excel.Application");
+                        oExcel = Office.RunningObjects.GetActiveObject("Excel.Application");
                     }
                     catch (COMException)
                     {
                         MsgInfo oInfo = new MsgInfo("No Excel found!"); oInfo.Show();
-                        oWin = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("Excel.Application"));
+                        oExcel = Activator.CreateInstance(Office.RunningObjects.GetTypeFromProgID("Excel.Application"));
                         oInfo.Close();
                     }
-                    oWin.Visible = true;
+                    oExcel.Visible = true;
                     iTry = 0;
                     break;
                 }
@@ -287,18 +287,18 @@ namespace tManager
                         else
                         {
                             MessageBox.Show("Excel abort");
-                            oWin = null;
+                            oExcel = null;
                             break;
                         }
                     }
                     MessageBox.Show(ex.Message);
-                    oWin = null;
+                    oExcel = null;
                 }
 
                 break;
             }
 
-            return oWin;
+            return oExcel;
         }
         public static object CreateExcelApplication()
         {

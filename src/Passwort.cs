@@ -27,8 +27,8 @@ namespace tManager
 
         private void Click_CheckPasswort(object sender, EventArgs e)
         {
-            var text = GlobalMethods.GetMyIniEintrag(2).TrimEnd().ToUpper().PadRight(1).Substring(1);
-            if (Kodierung.Encrypt(Code.Text.TrimEnd()) == text | Code.Text.TrimEnd() == "MASTER_CODE_PLACEHOLDER")
+            var cPasswort = GlobalMethods.GetMyIniEintrag(2).TrimEnd().ToUpper().PadRight(1).Substring(1);
+            if (Kodierung.Encrypt(Code.Text.TrimEnd()) == cPasswort | Code.Text.TrimEnd() == "MASTER_CODE_PLACEHOLDER")
             {
                 DialogResult = DialogResult.OK;
                 Close();
