@@ -1033,7 +1033,7 @@ namespace tManager
         this.btnNewList.Name = "btnNewList";
         this.toolTip1.SetToolTip(this.btnNewList, resources.GetString("btnNewList.ToolTip"));
         this.btnNewList.UseVisualStyleBackColor = true;
-        this.btnNewList.Click += new System.EventHandler(this.psh_NewList_dG);
+        this.btnNewList.Click += new System.EventHandler(this.psh_NewList);
         // 
         // btnOpenFile
         // 
@@ -1334,7 +1334,7 @@ namespace tManager
         resources.ApplyResources(this.InsertTbToLst, "InsertTbToLst");
         this.InsertTbToLst.Name = "InsertTbToLst";
         this.InsertTbToLst.UseVisualStyleBackColor = true;
-        this.InsertTbToLst.Click += new System.EventHandler(this.Click_InsertTL_dG);
+        this.InsertTbToLst.Click += new System.EventHandler(this.Click_InsertTL);
         // 
         // DeleteTbFromLst
         // 

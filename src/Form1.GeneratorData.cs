@@ -15,7 +15,7 @@ namespace tManager
 {
     public partial class Form1 : Form
     {
-        public void psh_NewList_dG(object sender, System.EventArgs e)
+        public void psh_NewList(object sender, System.EventArgs e)
         {
             // Answering No returns before the table is touched.
             if (MessageBox.Show(rm.GetString("msg_del_entry"), rm.GetString("msg_question"), MessageBoxButtons.YesNo, MessageBoxIcon.Question, MessageBoxDefaultButton.Button1) == DialogResult.No) return;
@@ -53,7 +53,7 @@ namespace tManager
             Save_GenData();
         }
 
-        private void Click_InsertTL_dG(object sender, System.EventArgs e)
+        private void Click_InsertTL(object sender, System.EventArgs e)
         {
             if (this.TV.CheckBoxes && cQueryMode == "1")
             {

@@ -64,7 +64,7 @@ namespace texManager.Tests
             for (int i = 0; i < add; i++)
             {
                 f.TV.SelectedNode = f.TV.Nodes[0].Nodes[i];
-                Click("Click_InsertTL_dG");
+                Click("Click_InsertTL");
             }
             return env;
         }
@@ -100,7 +100,7 @@ namespace texManager.Tests
                 env.Run(() => { f.FillTV(f.TV); Ctl<TabControl>("tabControl1").SelectedIndex = 1; });
                 Globals.lCopy = false; // NOSAVELOCAL=1: lists are refused in copy mode
                 f.TV.SelectedNode = f.TV.Nodes[0].Nodes[3];
-                Click("Click_InsertTL_dG");
+                Click("Click_InsertTL");
                 Assert.Equal(new[] { "Anrede", "Gruss" }, Col("BEZ"));
             }
         }
@@ -187,7 +187,7 @@ namespace texManager.Tests
                 Assert.True(File.Exists(gfil));
                 Assert.Equal(gfil, env.IniRead("Pfade", "TMGENERATOR"));
 
-                Click("psh_NewList_dG");
+                Click("psh_NewList");
                 Assert.Empty(f.LV.Items);
                 Assert.Empty(Col("BEZ"));
                 Ctl<TextBox>("vrlName").Text = "";

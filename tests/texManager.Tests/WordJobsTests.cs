@@ -58,7 +58,7 @@ namespace texManager.Tests
             foreach (string n in new[] { "A", "B" })
             {
                 f.TV.SelectedNode = Node(n);
-                Click("Click_InsertTL_dG");
+                Click("Click_InsertTL");
             }
             TestEnv.Sql(env.UserPath, "UPDATE tmGenerator SET CHK = '1'");
             env.Run(() => f.FillTab1("tmGenerator"));
@@ -283,7 +283,7 @@ namespace texManager.Tests
             try
             {
                 env.Run(() => f.TV.SelectedNode = Node("A"));
-                Click("Click_InsertTL_dG");
+                Click("Click_InsertTL");
                 TestEnv.Sql(env.UserPath, "UPDATE tmGenerator SET CHK = '0'");
                 Click("click_ExcelCreator");
                 Assert.Contains(env.Dialogs, d => d.Contains("Excel"));
