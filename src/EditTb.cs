@@ -244,7 +244,7 @@ namespace tManager
                     if (string.IsNullOrEmpty(FileName))
                         this.oMain.tmEditor1.NewDoc();
                     else
-                        this.oMain.tmEditor1.NewDoc((object)FileName, (object)false);
+                        this.oMain.tmEditor1.NewDoc(FileName, false);
                     if (!Globals.lLawVersion)
                         this.tabCtrl.TabPages.Remove(this.tabPage5);
                     if (!string.IsNullOrEmpty(Globals.cVkpPfad))
@@ -536,10 +536,10 @@ namespace tManager
                     // From here the reader sits on the appended record. All field writes below go
                     // to it, and oBM still marks the original.
                     this.DsReader.AppendRecord();
-                    this.DsReader["NR"] = (object)nNewNr;
-                    this.DsReader["PARNR"] = (object)nParNr;
+                    this.DsReader["NR"] = nNewNr;
+                    this.DsReader["PARNR"] = nParNr;
                     this.DsReader["TXTFLD"] = "X";
-                    this.DsReader["NF"] = (object)nSort;
+                    this.DsReader["NF"] = nSort;
                     this.DsReader.WriteRecord();
                     // FormClosing_Event passes this number to ShowTb.
                     Form1.glcTxtNr = nNewNr.ToString().TrimEnd(new char[0]);
@@ -595,18 +595,18 @@ namespace tManager
             {
                 if (!Globals.lLanguage)
                 {
-                    this.DsReader["DATUM"] = (object)DateTime.Now;
+                    this.DsReader["DATUM"] = DateTime.Now;
                     this.oTvi.ForeColor = Color.Black;
                 }
                 else
                 {
                     if (this.oMain.tSLangSel.Text.Contains("->"))
-                        this.DsReader["DATUM"] = (object)DateTime.Now;
+                        this.DsReader["DATUM"] = DateTime.Now;
                     this.oTvi.ForeColor = Color.Black;
                 }
             }
             else if (this.lVkpBtnPressed)
-                this.DsReader["DATUM"] = (object)Convert.ToDateTime(this.EditDate.Text);
+                this.DsReader["DATUM"] = Convert.ToDateTime(this.EditDate.Text);
             // Revision "03.21" is stored as "0321". A non-empty value needs at least three
             // characters.
             string cRevision = this.Revision.Text.TrimEnd(new char[0]);
@@ -616,9 +616,9 @@ namespace tManager
             this.DsReader["GARTIKEL"] = this.GArtikel.Text.TrimEnd(new char[0]);
             // A null or blank form selection is stored as FORM 0.
             if (this.Formular.SelectedValue == null || this.Formular.SelectedValue.ToString() == "")
-                this.DsReader["FORM"] = (object)0;
+                this.DsReader["FORM"] = 0;
             else
-                this.DsReader["FORM"] = (object)Convert.ToInt32(this.Formular.SelectedValue);
+                this.DsReader["FORM"] = Convert.ToInt32(this.Formular.SelectedValue);
             // ABHAENG is written only after the dependency tab was opened. A value that cannot be
             // stored shows a message, and the rest of the save continues.
             if (this.lDepSave)
@@ -827,13 +827,13 @@ namespace tManager
                 while (oNextNode != null)
                 {
                     int nNodeNr = Convert.ToInt32(oNextNode.Tag);
-                    if (this.DsReader.Seek(new object[1] { (object)nNodeNr }, AdsExtendedReader.SeekType.HardSeek))
+                    if (this.DsReader.Seek(new object[1] { nNodeNr }, AdsExtendedReader.SeekType.HardSeek))
                     {
                         // A sibling that cannot be locked keeps its old NF. The loop goes on.
                         try
                         {
                             this.DsReader.LockRecord();
-                            this.DsReader["NF"] = (object)nSort;
+                            this.DsReader["NF"] = nSort;
                             this.DsReader.UnlockRecord();
                         }
                         catch
@@ -900,8 +900,8 @@ namespace tManager
                     extendedReader.GotoTop();
                     extendedReader.LockRecord();
                 }
-                extendedReader["TBNR"] = (object)nTbNr;
-                extendedReader["DATUM"] = (object)DateTime.Now;
+                extendedReader["TBNR"] = nTbNr;
+                extendedReader["DATUM"] = DateTime.Now;
                 extendedReader["BENUTZER"] = Environment.UserName.TrimEnd(new char[0]);
             }
             catch
@@ -1536,26 +1536,26 @@ namespace tManager
             this.tabPage5.SuspendLayout();
             this.editPanel2.SuspendLayout();
             this.SuspendLayout();
-            componentResourceManager.ApplyResources((object)this.tabPage2, "tabPage2");
+            componentResourceManager.ApplyResources(this.tabPage2, "tabPage2");
             this.tabPage2.BackColor = SystemColors.Control;
-            this.tabPage2.Controls.Add((Control)this.pshDelete);
-            this.tabPage2.Controls.Add((Control)this.PshActVersion);
-            this.tabPage2.Controls.Add((Control)this.PshImportActVersion);
-            this.tabPage2.Controls.Add((Control)this.vsLV);
+            this.tabPage2.Controls.Add(this.pshDelete);
+            this.tabPage2.Controls.Add(this.PshActVersion);
+            this.tabPage2.Controls.Add(this.PshImportActVersion);
+            this.tabPage2.Controls.Add(this.vsLV);
             this.tabPage2.Name = "tabPage2";
-            componentResourceManager.ApplyResources((object)this.pshDelete, "pshDelete");
+            componentResourceManager.ApplyResources(this.pshDelete, "pshDelete");
             this.pshDelete.Name = "pshDelete";
             this.pshDelete.UseVisualStyleBackColor = true;
             this.pshDelete.Click += new EventHandler(this.pshDelete_Click);
-            componentResourceManager.ApplyResources((object)this.PshActVersion, "PshActVersion");
+            componentResourceManager.ApplyResources(this.PshActVersion, "PshActVersion");
             this.PshActVersion.Name = "PshActVersion";
             this.PshActVersion.UseVisualStyleBackColor = true;
             this.PshActVersion.Click += new EventHandler(this.Click_PshLastVersion);
-            componentResourceManager.ApplyResources((object)this.PshImportActVersion, "PshImportActVersion");
+            componentResourceManager.ApplyResources(this.PshImportActVersion, "PshImportActVersion");
             this.PshImportActVersion.Name = "PshImportActVersion";
             this.PshImportActVersion.UseVisualStyleBackColor = true;
             this.PshImportActVersion.Click += new EventHandler(this.PshImportActVersion_Click);
-            componentResourceManager.ApplyResources((object)this.vsLV, "vsLV");
+            componentResourceManager.ApplyResources(this.vsLV, "vsLV");
             this.vsLV.Columns.AddRange(new ColumnHeader[2]
             {
         this.Datum,
@@ -1569,189 +1569,189 @@ namespace tManager
             this.vsLV.Sorting = SortOrder.Descending;
             this.vsLV.UseCompatibleStateImageBehavior = false;
             this.vsLV.View = View.Details;
-            componentResourceManager.ApplyResources((object)this.Datum, "Datum");
-            componentResourceManager.ApplyResources((object)this.Bearbeiter, "Bearbeiter");
-            componentResourceManager.ApplyResources((object)this.tabPage1, "tabPage1");
+            componentResourceManager.ApplyResources(this.Datum, "Datum");
+            componentResourceManager.ApplyResources(this.Bearbeiter, "Bearbeiter");
+            componentResourceManager.ApplyResources(this.tabPage1, "tabPage1");
             this.tabPage1.BackColor = SystemColors.Control;
-            this.tabPage1.Controls.Add((Control)this.PshDokListe);
-            this.tabPage1.Controls.Add((Control)this.Txtnr);
-            this.tabPage1.Controls.Add((Control)this.PshVkp);
-            this.tabPage1.Controls.Add((Control)this.PshImport);
-            this.tabPage1.Controls.Add((Control)this.PshInsert);
-            this.tabPage1.Controls.Add((Control)this.groupBox1);
-            this.tabPage1.Controls.Add((Control)this.EditDate);
-            this.tabPage1.Controls.Add((Control)this.label7);
-            this.tabPage1.Controls.Add((Control)this.Formular);
-            this.tabPage1.Controls.Add((Control)this.label6);
-            this.tabPage1.Controls.Add((Control)this.Makro);
-            this.tabPage1.Controls.Add((Control)this.label5);
-            this.tabPage1.Controls.Add((Control)this.Schlagwort);
-            this.tabPage1.Controls.Add((Control)this.label4);
-            this.tabPage1.Controls.Add((Control)this.label3);
-            this.tabPage1.Controls.Add((Control)this.Kurzbez);
-            this.tabPage1.Controls.Add((Control)this.label2);
-            this.tabPage1.Controls.Add((Control)this.label1);
-            this.tabPage1.Controls.Add((Control)this.Bez);
+            this.tabPage1.Controls.Add(this.PshDokListe);
+            this.tabPage1.Controls.Add(this.Txtnr);
+            this.tabPage1.Controls.Add(this.PshVkp);
+            this.tabPage1.Controls.Add(this.PshImport);
+            this.tabPage1.Controls.Add(this.PshInsert);
+            this.tabPage1.Controls.Add(this.groupBox1);
+            this.tabPage1.Controls.Add(this.EditDate);
+            this.tabPage1.Controls.Add(this.label7);
+            this.tabPage1.Controls.Add(this.Formular);
+            this.tabPage1.Controls.Add(this.label6);
+            this.tabPage1.Controls.Add(this.Makro);
+            this.tabPage1.Controls.Add(this.label5);
+            this.tabPage1.Controls.Add(this.Schlagwort);
+            this.tabPage1.Controls.Add(this.label4);
+            this.tabPage1.Controls.Add(this.label3);
+            this.tabPage1.Controls.Add(this.Kurzbez);
+            this.tabPage1.Controls.Add(this.label2);
+            this.tabPage1.Controls.Add(this.label1);
+            this.tabPage1.Controls.Add(this.Bez);
             this.tabPage1.Name = "tabPage1";
-            componentResourceManager.ApplyResources((object)this.PshDokListe, "PshDokListe");
+            componentResourceManager.ApplyResources(this.PshDokListe, "PshDokListe");
             this.PshDokListe.Name = "PshDokListe";
             this.PshDokListe.UseVisualStyleBackColor = true;
             this.PshDokListe.Click += new EventHandler(this.PshDokListe_Click);
-            componentResourceManager.ApplyResources((object)this.Txtnr, "Txtnr");
+            componentResourceManager.ApplyResources(this.Txtnr, "Txtnr");
             this.Txtnr.Name = "Txtnr";
-            componentResourceManager.ApplyResources((object)this.PshVkp, "PshVkp");
+            componentResourceManager.ApplyResources(this.PshVkp, "PshVkp");
             this.PshVkp.Name = "PshVkp";
             this.PshVkp.UseVisualStyleBackColor = true;
             this.PshVkp.Click += new EventHandler(this.Click_VkpDoc);
-            componentResourceManager.ApplyResources((object)this.PshImport, "PshImport");
+            componentResourceManager.ApplyResources(this.PshImport, "PshImport");
             this.PshImport.Name = "PshImport";
             this.PshImport.UseVisualStyleBackColor = true;
             this.PshImport.Click += new EventHandler(this.Click_ImportTb);
-            componentResourceManager.ApplyResources((object)this.PshInsert, "PshInsert");
+            componentResourceManager.ApplyResources(this.PshInsert, "PshInsert");
             this.PshInsert.Name = "PshInsert";
             this.PshInsert.UseVisualStyleBackColor = true;
             this.PshInsert.Click += new EventHandler(this.Click_InsertClp);
-            componentResourceManager.ApplyResources((object)this.groupBox1, "groupBox1");
-            this.groupBox1.Controls.Add((Control)this.chkOnlyVkp);
-            this.groupBox1.Controls.Add((Control)this.chkDyn);
-            this.groupBox1.Controls.Add((Control)this.chkVorlage);
-            this.groupBox1.Controls.Add((Control)this.VkpDatei);
+            componentResourceManager.ApplyResources(this.groupBox1, "groupBox1");
+            this.groupBox1.Controls.Add(this.chkOnlyVkp);
+            this.groupBox1.Controls.Add(this.chkDyn);
+            this.groupBox1.Controls.Add(this.chkVorlage);
+            this.groupBox1.Controls.Add(this.VkpDatei);
             this.groupBox1.Name = "groupBox1";
             this.groupBox1.TabStop = false;
-            componentResourceManager.ApplyResources((object)this.chkOnlyVkp, "chkOnlyVkp");
+            componentResourceManager.ApplyResources(this.chkOnlyVkp, "chkOnlyVkp");
             this.chkOnlyVkp.Name = "chkOnlyVkp";
             this.chkOnlyVkp.UseVisualStyleBackColor = true;
-            componentResourceManager.ApplyResources((object)this.chkDyn, "chkDyn");
+            componentResourceManager.ApplyResources(this.chkDyn, "chkDyn");
             this.chkDyn.Name = "chkDyn";
             this.chkDyn.UseVisualStyleBackColor = true;
-            componentResourceManager.ApplyResources((object)this.chkVorlage, "chkVorlage");
+            componentResourceManager.ApplyResources(this.chkVorlage, "chkVorlage");
             this.chkVorlage.Name = "chkVorlage";
             this.chkVorlage.UseVisualStyleBackColor = true;
-            componentResourceManager.ApplyResources((object)this.VkpDatei, "VkpDatei");
+            componentResourceManager.ApplyResources(this.VkpDatei, "VkpDatei");
             this.VkpDatei.Name = "VkpDatei";
-            componentResourceManager.ApplyResources((object)this.EditDate, "EditDate");
+            componentResourceManager.ApplyResources(this.EditDate, "EditDate");
             this.EditDate.Name = "EditDate";
             this.EditDate.ReadOnly = true;
-            componentResourceManager.ApplyResources((object)this.label7, "label7");
+            componentResourceManager.ApplyResources(this.label7, "label7");
             this.label7.Name = "label7";
-            componentResourceManager.ApplyResources((object)this.Formular, "Formular");
+            componentResourceManager.ApplyResources(this.Formular, "Formular");
             this.Formular.DropDownStyle = ComboBoxStyle.DropDownList;
             this.Formular.FormattingEnabled = true;
             this.Formular.Name = "Formular";
-            componentResourceManager.ApplyResources((object)this.label6, "label6");
+            componentResourceManager.ApplyResources(this.label6, "label6");
             this.label6.Name = "label6";
-            componentResourceManager.ApplyResources((object)this.Makro, "Makro");
+            componentResourceManager.ApplyResources(this.Makro, "Makro");
             this.Makro.Name = "Makro";
-            componentResourceManager.ApplyResources((object)this.label5, "label5");
+            componentResourceManager.ApplyResources(this.label5, "label5");
             this.label5.Name = "label5";
-            componentResourceManager.ApplyResources((object)this.Schlagwort, "Schlagwort");
+            componentResourceManager.ApplyResources(this.Schlagwort, "Schlagwort");
             this.Schlagwort.Name = "Schlagwort";
-            componentResourceManager.ApplyResources((object)this.label4, "label4");
+            componentResourceManager.ApplyResources(this.label4, "label4");
             this.label4.Name = "label4";
-            componentResourceManager.ApplyResources((object)this.label3, "label3");
+            componentResourceManager.ApplyResources(this.label3, "label3");
             this.label3.Name = "label3";
-            componentResourceManager.ApplyResources((object)this.Kurzbez, "Kurzbez");
+            componentResourceManager.ApplyResources(this.Kurzbez, "Kurzbez");
             this.Kurzbez.Name = "Kurzbez";
-            componentResourceManager.ApplyResources((object)this.label2, "label2");
+            componentResourceManager.ApplyResources(this.label2, "label2");
             this.label2.Name = "label2";
-            componentResourceManager.ApplyResources((object)this.label1, "label1");
+            componentResourceManager.ApplyResources(this.label1, "label1");
             this.label1.Name = "label1";
-            componentResourceManager.ApplyResources((object)this.Bez, "Bez");
+            componentResourceManager.ApplyResources(this.Bez, "Bez");
             this.Bez.Name = "Bez";
-            componentResourceManager.ApplyResources((object)this.tabCtrl, "tabCtrl");
-            this.tabCtrl.Controls.Add((Control)this.tabPage1);
-            this.tabCtrl.Controls.Add((Control)this.tabPage2);
-            this.tabCtrl.Controls.Add((Control)this.tabPage3);
-            this.tabCtrl.Controls.Add((Control)this.tabPage4);
-            this.tabCtrl.Controls.Add((Control)this.tabPage5);
+            componentResourceManager.ApplyResources(this.tabCtrl, "tabCtrl");
+            this.tabCtrl.Controls.Add(this.tabPage1);
+            this.tabCtrl.Controls.Add(this.tabPage2);
+            this.tabCtrl.Controls.Add(this.tabPage3);
+            this.tabCtrl.Controls.Add(this.tabPage4);
+            this.tabCtrl.Controls.Add(this.tabPage5);
             this.tabCtrl.Multiline = true;
             this.tabCtrl.Name = "tabCtrl";
             this.tabCtrl.SelectedIndex = 0;
             this.tabCtrl.Selected += new TabControlEventHandler(this.Tab_Sel_Change);
-            componentResourceManager.ApplyResources((object)this.tabPage3, "tabPage3");
+            componentResourceManager.ApplyResources(this.tabPage3, "tabPage3");
             this.tabPage3.BackColor = SystemColors.Control;
             this.tabPage3.Name = "tabPage3";
-            componentResourceManager.ApplyResources((object)this.tabPage4, "tabPage4");
+            componentResourceManager.ApplyResources(this.tabPage4, "tabPage4");
             this.tabPage4.BackColor = SystemColors.Control;
-            this.tabPage4.Controls.Add((Control)this.btnAnhang);
-            this.tabPage4.Controls.Add((Control)this.groupBox2);
-            this.tabPage4.Controls.Add((Control)this.label8);
-            this.tabPage4.Controls.Add((Control)this.tbComment);
+            this.tabPage4.Controls.Add(this.btnAnhang);
+            this.tabPage4.Controls.Add(this.groupBox2);
+            this.tabPage4.Controls.Add(this.label8);
+            this.tabPage4.Controls.Add(this.tbComment);
             this.tabPage4.Name = "tabPage4";
-            componentResourceManager.ApplyResources((object)this.btnAnhang, "btnAnhang");
+            componentResourceManager.ApplyResources(this.btnAnhang, "btnAnhang");
             this.btnAnhang.Name = "btnAnhang";
             this.btnAnhang.UseVisualStyleBackColor = true;
             this.btnAnhang.Click += new EventHandler(this.pshAnhang);
-            componentResourceManager.ApplyResources((object)this.groupBox2, "groupBox2");
-            this.groupBox2.Controls.Add((Control)this.chkWForm);
-            this.groupBox2.Controls.Add((Control)this.chkDropDown);
-            this.groupBox2.Controls.Add((Control)this.chkPH);
-            this.groupBox2.Controls.Add((Control)this.chkdocLink);
+            componentResourceManager.ApplyResources(this.groupBox2, "groupBox2");
+            this.groupBox2.Controls.Add(this.chkWForm);
+            this.groupBox2.Controls.Add(this.chkDropDown);
+            this.groupBox2.Controls.Add(this.chkPH);
+            this.groupBox2.Controls.Add(this.chkdocLink);
             this.groupBox2.Name = "groupBox2";
             this.groupBox2.TabStop = false;
-            componentResourceManager.ApplyResources((object)this.chkWForm, "chkWForm");
+            componentResourceManager.ApplyResources(this.chkWForm, "chkWForm");
             this.chkWForm.Name = "chkWForm";
             this.chkWForm.UseVisualStyleBackColor = true;
-            componentResourceManager.ApplyResources((object)this.chkDropDown, "chkDropDown");
+            componentResourceManager.ApplyResources(this.chkDropDown, "chkDropDown");
             this.chkDropDown.Name = "chkDropDown";
             this.chkDropDown.UseVisualStyleBackColor = true;
-            componentResourceManager.ApplyResources((object)this.chkPH, "chkPH");
+            componentResourceManager.ApplyResources(this.chkPH, "chkPH");
             this.chkPH.Name = "chkPH";
             this.chkPH.ThreeState = true;
             this.chkPH.UseVisualStyleBackColor = true;
-            componentResourceManager.ApplyResources((object)this.chkdocLink, "chkdocLink");
+            componentResourceManager.ApplyResources(this.chkdocLink, "chkdocLink");
             this.chkdocLink.Name = "chkdocLink";
             this.chkdocLink.UseVisualStyleBackColor = true;
             this.chkdocLink.Click += new EventHandler(this.click_checked_dl);
-            componentResourceManager.ApplyResources((object)this.label8, "label8");
+            componentResourceManager.ApplyResources(this.label8, "label8");
             this.label8.Name = "label8";
-            componentResourceManager.ApplyResources((object)this.tbComment, "tbComment");
+            componentResourceManager.ApplyResources(this.tbComment, "tbComment");
             this.tbComment.Name = "tbComment";
-            componentResourceManager.ApplyResources((object)this.tabPage5, "tabPage5");
+            componentResourceManager.ApplyResources(this.tabPage5, "tabPage5");
             this.tabPage5.BackColor = SystemColors.Control;
-            this.tabPage5.Controls.Add((Control)this.label11);
-            this.tabPage5.Controls.Add((Control)this.label10);
-            this.tabPage5.Controls.Add((Control)this.Revision);
-            this.tabPage5.Controls.Add((Control)this.GArtikel);
-            this.tabPage5.Controls.Add((Control)this.label9);
+            this.tabPage5.Controls.Add(this.label11);
+            this.tabPage5.Controls.Add(this.label10);
+            this.tabPage5.Controls.Add(this.Revision);
+            this.tabPage5.Controls.Add(this.GArtikel);
+            this.tabPage5.Controls.Add(this.label9);
             this.tabPage5.Name = "tabPage5";
-            componentResourceManager.ApplyResources((object)this.label11, "label11");
+            componentResourceManager.ApplyResources(this.label11, "label11");
             this.label11.Name = "label11";
-            componentResourceManager.ApplyResources((object)this.label10, "label10");
+            componentResourceManager.ApplyResources(this.label10, "label10");
             this.label10.Name = "label10";
-            componentResourceManager.ApplyResources((object)this.Revision, "Revision");
+            componentResourceManager.ApplyResources(this.Revision, "Revision");
             this.Revision.Cursor = Cursors.Arrow;
             this.Revision.Name = "Revision";
             this.Revision.Leave += new EventHandler(this.ev_leave);
-            componentResourceManager.ApplyResources((object)this.GArtikel, "GArtikel");
+            componentResourceManager.ApplyResources(this.GArtikel, "GArtikel");
             this.GArtikel.Name = "GArtikel";
-            componentResourceManager.ApplyResources((object)this.label9, "label9");
+            componentResourceManager.ApplyResources(this.label9, "label9");
             this.label9.Name = "label9";
-            componentResourceManager.ApplyResources((object)this.PshSave, "PshSave");
+            componentResourceManager.ApplyResources(this.PshSave, "PshSave");
             this.PshSave.Name = "PshSave";
             this.PshSave.UseVisualStyleBackColor = true;
             this.PshSave.Click += new EventHandler(this.PshSave_Click);
-            componentResourceManager.ApplyResources((object)this.PshAbort, "PshAbort");
+            componentResourceManager.ApplyResources(this.PshAbort, "PshAbort");
             this.PshAbort.Name = "PshAbort";
             this.PshAbort.UseVisualStyleBackColor = true;
             this.PshAbort.Click += new EventHandler(this.Psh_Abort);
-            componentResourceManager.ApplyResources((object)this.editPanel2, "editPanel2");
-            this.editPanel2.Controls.Add((Control)this.BtnMoreView);
-            this.editPanel2.Controls.Add((Control)this.tabCtrl);
-            this.editPanel2.Controls.Add((Control)this.PshAbort);
-            this.editPanel2.Controls.Add((Control)this.PshSave);
+            componentResourceManager.ApplyResources(this.editPanel2, "editPanel2");
+            this.editPanel2.Controls.Add(this.BtnMoreView);
+            this.editPanel2.Controls.Add(this.tabCtrl);
+            this.editPanel2.Controls.Add(this.PshAbort);
+            this.editPanel2.Controls.Add(this.PshSave);
             this.editPanel2.Name = "editPanel2";
-            componentResourceManager.ApplyResources((object)this.BtnMoreView, "BtnMoreView");
+            componentResourceManager.ApplyResources(this.BtnMoreView, "BtnMoreView");
             this.BtnMoreView.Image = texManager.Properties.Resources.GoToBottom_16x;
             this.BtnMoreView.Name = "BtnMoreView";
             this.BtnMoreView.UseVisualStyleBackColor = true;
             this.BtnMoreView.Click += new EventHandler(this.BtnMoreView_Click);
-            componentResourceManager.ApplyResources((object)this.editPanel1, "editPanel1");
+            componentResourceManager.ApplyResources(this.editPanel1, "editPanel1");
             this.editPanel1.Name = "editPanel1";
-            componentResourceManager.ApplyResources((object)this, "$this");
+            componentResourceManager.ApplyResources(this, "$this");
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.Controls.Add((Control)this.editPanel1);
-            this.Controls.Add((Control)this.editPanel2);
+            this.Controls.Add(this.editPanel1);
+            this.Controls.Add(this.editPanel2);
             this.KeyPreview = true;
             this.Name = "EditTb";
             this.ShowInTaskbar = false;

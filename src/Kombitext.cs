@@ -167,7 +167,7 @@ namespace tManager {
             // The main tree's root is cloned, and Tag -1 marks it as the root for TV_Expanded.
             TreeNode node = (TreeNode)this.oMain.TV.Nodes[0].Clone();
             this.TV.Nodes.Add(node);
-            this.TV.Nodes[0].Tag = (object)-1;
+            this.TV.Nodes[0].Tag = -1;
         }
         private void TV_Collapsed(object sender, TreeViewCancelEventArgs e) {
             e.Node.SelectedImageIndex = (int)(byte)0;
@@ -213,7 +213,7 @@ namespace tManager {
                 if (adsDataReader["TXTFLD"].ToString() != "X") {
                     TreeNode node2 = new TreeNode();
                     node2.Text = "";
-                    node2.Tag = (object)-1;
+                    node2.Tag = -1;
                     node1.Nodes.Add(node2);
                 }
             }
@@ -386,12 +386,12 @@ namespace tManager {
                         nNewNr = 1;
                     try {
                         Reader.AppendRecord();
-                        Reader["NR"] = (object)nNewNr;
-                        Reader["PARNR"] = (object)nNewParNr;
+                        Reader["NR"] = nNewNr;
+                        Reader["PARNR"] = nNewParNr;
                         // New records are always text entries (TXTFLD "X", ART "2").
                         Reader["TXTFLD"] = "X";
                         Reader["ART"] = "2";
-                        Reader["NF"] = (object)nF;
+                        Reader["NF"] = nF;
                         Reader.WriteRecord();
                         Form1.glcTxtNr = nNewNr.ToString().TrimEnd();
                     }
@@ -418,9 +418,9 @@ namespace tManager {
                 else
                     Reader["WORDVRL"] = "";
                 if (this.Formular.SelectedValue == null || this.Formular.SelectedValue.ToString() == "")
-                    Reader["FORM"] = (object)0;
+                    Reader["FORM"] = 0;
                 else
-                    Reader["FORM"] = (object)Convert.ToInt32(this.Formular.SelectedValue);
+                    Reader["FORM"] = Convert.ToInt32(this.Formular.SelectedValue);
                 try {
                     // The list is stored as a zip in the record's TXT blob. WriteRecord runs only
                     // after the import succeeds.
@@ -481,10 +481,10 @@ namespace tManager {
                 int counter = nF + 1;
                 while (treeNode2 != null) {
                     int num = Convert.ToInt32(treeNode2.Tag);
-                    if (Reader.Seek(new object[1] { (object)num }, AdsExtendedReader.SeekType.SoftSeek)) {
+                    if (Reader.Seek(new object[1] { num }, AdsExtendedReader.SeekType.SoftSeek)) {
                         try {
                             Reader.LockRecord();
-                            Reader["NF"] = (object)counter;
+                            Reader["NF"] = counter;
                             Reader.UnlockRecord();
                         }
                         catch { }
@@ -678,8 +678,8 @@ namespace tManager {
                     }
                     catch {
                         MessageBox.Show("Open Error: " + filename);
-                        autoTextFile = (object)null;
-                        winWord = (object)null;
+                        autoTextFile = null;
+                        winWord = null;
                         msgInfo.Close();
                         this.oMain.tmEditor1.NewDoc();
                         return;
@@ -742,7 +742,7 @@ namespace tManager {
                     }
                     autoTextFile.Close();
                     winWord.Quit();
-                    winWord = (object)null;
+                    winWord = null;
                     msgInfo.Close();
                     this.oMain.tmEditor1.NewDoc();
                     MessageBox.Show("AutoText-Datei wurde aktualisiert: \r\n" + filename);
@@ -866,7 +866,7 @@ namespace tManager {
             this.UpdateAutoText = new Button();
             this.SuspendLayout();
             this.TV.AllowDrop = true;
-            resources.ApplyResources((object)this.TV, "TV");
+            resources.ApplyResources(this.TV, "TV");
             this.TV.Name = "TV";
             this.TV.BeforeCollapse += new TreeViewCancelEventHandler(this.TV_Collapsed);
             this.TV.BeforeExpand += new TreeViewCancelEventHandler(this.TV_Expanded);
@@ -874,7 +874,7 @@ namespace tManager {
             this.TV.MouseDoubleClick += new MouseEventHandler(this.MouseDbl_Click_TV);
             this.LV.Activation = ItemActivation.OneClick;
             this.LV.AllowColumnReorder = true;
-            resources.ApplyResources((object)this.LV, "LV");
+            resources.ApplyResources(this.LV, "LV");
             this.LV.CheckBoxes = true;
             this.LV.Columns.AddRange(new ColumnHeader[1] { this.Textbaustein });
             this.LV.Cursor = Cursors.Default;
@@ -885,99 +885,99 @@ namespace tManager {
             this.LV.UseCompatibleStateImageBehavior = false;
             this.LV.View = View.Details;
             this.LV.ItemCheck += new ItemCheckEventHandler(this.ev_ItemCheck);
-            resources.ApplyResources((object)this.Textbaustein, "Textbaustein");
-            resources.ApplyResources((object)this.label1, "label1");
+            resources.ApplyResources(this.Textbaustein, "Textbaustein");
+            resources.ApplyResources(this.label1, "label1");
             this.label1.Name = "label1";
-            resources.ApplyResources((object)this.label2, "label2");
+            resources.ApplyResources(this.label2, "label2");
             this.label2.Name = "label2";
-            resources.ApplyResources((object)this.button1, "button1");
+            resources.ApplyResources(this.button1, "button1");
             this.button1.Name = "button1";
             this.button1.UseVisualStyleBackColor = true;
             this.button1.Click += new EventHandler(this.psh_Abort);
-            resources.ApplyResources((object)this.PshChangeDb, "PshChangeDb");
+            resources.ApplyResources(this.PshChangeDb, "PshChangeDb");
             this.PshChangeDb.Name = "PshChangeDb";
             this.PshChangeDb.UseVisualStyleBackColor = true;
             this.PshChangeDb.Click += new EventHandler(this.PshChangeDb_Click);
-            resources.ApplyResources((object)this.pshSave, "pshSave");
+            resources.ApplyResources(this.pshSave, "pshSave");
             this.pshSave.Name = "pshSave";
             this.pshSave.UseVisualStyleBackColor = true;
             this.pshSave.Click += new EventHandler(this.psh_Save);
-            resources.ApplyResources((object)this.PshNewList, "PshNewList");
+            resources.ApplyResources(this.PshNewList, "PshNewList");
             this.PshNewList.Name = "PshNewList";
             this.PshNewList.UseVisualStyleBackColor = true;
             this.PshNewList.Click += new EventHandler(this.Psh_NewList);
-            resources.ApplyResources((object)this.KbUpdate, "KbUpdate");
+            resources.ApplyResources(this.KbUpdate, "KbUpdate");
             this.KbUpdate.Name = "KbUpdate";
             this.KbUpdate.UseVisualStyleBackColor = true;
             this.KbUpdate.Click += new EventHandler(this.Psh_UpdateLv);
-            resources.ApplyResources((object)this.Psh_SortDown, "Psh_SortDown");
+            resources.ApplyResources(this.Psh_SortDown, "Psh_SortDown");
             this.Psh_SortDown.Name = "Psh_SortDown";
             this.Psh_SortDown.UseVisualStyleBackColor = true;
             this.Psh_SortDown.Click += new EventHandler(this.Psh_SortDown_Click);
-            resources.ApplyResources((object)this.Psh_SortUp, "Psh_SortUp");
+            resources.ApplyResources(this.Psh_SortUp, "Psh_SortUp");
             this.Psh_SortUp.Name = "Psh_SortUp";
             this.Psh_SortUp.UseVisualStyleBackColor = true;
             this.Psh_SortUp.Click += new EventHandler(this.Psh_SortUp_Click);
-            resources.ApplyResources((object)this.InsertTbToLst, "InsertTbToLst");
+            resources.ApplyResources(this.InsertTbToLst, "InsertTbToLst");
             this.InsertTbToLst.Name = "InsertTbToLst";
             this.InsertTbToLst.UseVisualStyleBackColor = true;
             this.InsertTbToLst.Click += new EventHandler(this.Psh_CopyTbl);
-            resources.ApplyResources((object)this.DeleteTbFromLst, "DeleteTbFromLst");
+            resources.ApplyResources(this.DeleteTbFromLst, "DeleteTbFromLst");
             this.DeleteTbFromLst.Name = "DeleteTbFromLst";
             this.DeleteTbFromLst.UseVisualStyleBackColor = true;
             this.DeleteTbFromLst.Click += new EventHandler(this.Click_DelLvItem);
-            resources.ApplyResources((object)this.label3, "label3");
+            resources.ApplyResources(this.label3, "label3");
             this.label3.Name = "label3";
-            resources.ApplyResources((object)this.Bez, "Bez");
+            resources.ApplyResources(this.Bez, "Bez");
             this.Bez.Name = "Bez";
-            resources.ApplyResources((object)this.Kurzbez, "Kurzbez");
+            resources.ApplyResources(this.Kurzbez, "Kurzbez");
             this.Kurzbez.Name = "Kurzbez";
-            resources.ApplyResources((object)this.label4, "label4");
+            resources.ApplyResources(this.label4, "label4");
             this.label4.Name = "label4";
-            resources.ApplyResources((object)this.Makro, "Makro");
+            resources.ApplyResources(this.Makro, "Makro");
             this.Makro.Name = "Makro";
-            resources.ApplyResources((object)this.label5, "label5");
+            resources.ApplyResources(this.label5, "label5");
             this.label5.Name = "label5";
-            resources.ApplyResources((object)this.Formular, "Formular");
+            resources.ApplyResources(this.Formular, "Formular");
             this.Formular.DropDownStyle = ComboBoxStyle.DropDownList;
             this.Formular.ForeColor = SystemColors.WindowText;
             this.Formular.FormattingEnabled = true;
             this.Formular.Name = "Formular";
-            resources.ApplyResources((object)this.label6, "label6");
+            resources.ApplyResources(this.label6, "label6");
             this.label6.Name = "label6";
-            resources.ApplyResources((object)this.chkDialog, "chkDialog");
+            resources.ApplyResources(this.chkDialog, "chkDialog");
             this.chkDialog.Name = "chkDialog";
             this.chkDialog.TabStop = false;
             this.chkDialog.UseVisualStyleBackColor = true;
-            resources.ApplyResources((object)this.UpdateAutoText, "UpdateAutoText");
+            resources.ApplyResources(this.UpdateAutoText, "UpdateAutoText");
             this.UpdateAutoText.Name = "UpdateAutoText";
             this.UpdateAutoText.UseVisualStyleBackColor = true;
             this.UpdateAutoText.Click += new EventHandler(this.UpdateAutoText_Click);
-            resources.ApplyResources((object)this, "$this");
+            resources.ApplyResources(this, "$this");
             this.AutoScaleMode = AutoScaleMode.Font;
-            this.Controls.Add((Control)this.UpdateAutoText);
-            this.Controls.Add((Control)this.chkDialog);
-            this.Controls.Add((Control)this.Formular);
-            this.Controls.Add((Control)this.label6);
-            this.Controls.Add((Control)this.Makro);
-            this.Controls.Add((Control)this.label5);
-            this.Controls.Add((Control)this.Kurzbez);
-            this.Controls.Add((Control)this.label4);
-            this.Controls.Add((Control)this.label3);
-            this.Controls.Add((Control)this.Bez);
-            this.Controls.Add((Control)this.button1);
-            this.Controls.Add((Control)this.PshChangeDb);
-            this.Controls.Add((Control)this.pshSave);
-            this.Controls.Add((Control)this.PshNewList);
-            this.Controls.Add((Control)this.KbUpdate);
-            this.Controls.Add((Control)this.label2);
-            this.Controls.Add((Control)this.label1);
-            this.Controls.Add((Control)this.Psh_SortDown);
-            this.Controls.Add((Control)this.Psh_SortUp);
-            this.Controls.Add((Control)this.InsertTbToLst);
-            this.Controls.Add((Control)this.DeleteTbFromLst);
-            this.Controls.Add((Control)this.LV);
-            this.Controls.Add((Control)this.TV);
+            this.Controls.Add(this.UpdateAutoText);
+            this.Controls.Add(this.chkDialog);
+            this.Controls.Add(this.Formular);
+            this.Controls.Add(this.label6);
+            this.Controls.Add(this.Makro);
+            this.Controls.Add(this.label5);
+            this.Controls.Add(this.Kurzbez);
+            this.Controls.Add(this.label4);
+            this.Controls.Add(this.label3);
+            this.Controls.Add(this.Bez);
+            this.Controls.Add(this.button1);
+            this.Controls.Add(this.PshChangeDb);
+            this.Controls.Add(this.pshSave);
+            this.Controls.Add(this.PshNewList);
+            this.Controls.Add(this.KbUpdate);
+            this.Controls.Add(this.label2);
+            this.Controls.Add(this.label1);
+            this.Controls.Add(this.Psh_SortDown);
+            this.Controls.Add(this.Psh_SortUp);
+            this.Controls.Add(this.InsertTbToLst);
+            this.Controls.Add(this.DeleteTbFromLst);
+            this.Controls.Add(this.LV);
+            this.Controls.Add(this.TV);
             this.Name = nameof(Kombitext);
             this.ShowInTaskbar = false;
             this.FormClosing += new FormClosingEventHandler(this.ev_FormClosing);
