@@ -87,15 +87,15 @@ namespace tManager
         return;
       ListViewItem listViewItem = this.LV.SelectedItems[0];
       int num = listViewItem.Index;
-      string text1 = listViewItem.Tag.ToString();
-      string text2 = this.LV.Items[num + 1].Tag.ToString();
+      string cTbNr = listViewItem.Tag.ToString();
+      string cNachbarNr = this.LV.Items[num + 1].Tag.ToString();
       AdsConnection adsConnection = new AdsConnection();
       adsConnection.ConnectionString = "data source=" + Globals.cTempPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
       adsConnection.Open();
       AdsCommand adsCommand = adsConnection.CreateCommand();
-      adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT-1 Where TBNR = " + Convert.ToInt32(text1).ToString();
+      adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT-1 Where TBNR = " + Convert.ToInt32(cTbNr).ToString();
       adsCommand.ExecuteReader().Close();
-      adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT+1 Where TBNR = " + Convert.ToInt32(text2).ToString();
+      adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT+1 Where TBNR = " + Convert.ToInt32(cNachbarNr).ToString();
       AdsDataReader adsDataReader2 = adsCommand.ExecuteReader();
       GlobalMethods.CloseDataServer(adsConnection, adsDataReader2, adsCommand);
     }
@@ -117,15 +117,15 @@ namespace tManager
         return;
       ListViewItem listViewItem = this.LV.SelectedItems[0];
       int num = listViewItem.Index;
-      string text1 = listViewItem.Tag.ToString();
-      string text2 = this.LV.Items[num - 1].Tag.ToString();
+      string cTbNr = listViewItem.Tag.ToString();
+      string cNachbarNr = this.LV.Items[num - 1].Tag.ToString();
       AdsConnection adsConnection = new AdsConnection();
       adsConnection.ConnectionString = "data source=" + Globals.cTempPfad + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
       adsConnection.Open();
       AdsCommand adsCommand = adsConnection.CreateCommand();
-      adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT+1 Where TBNR = " + Convert.ToInt32(text1).ToString();
+      adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT+1 Where TBNR = " + Convert.ToInt32(cTbNr).ToString();
       adsCommand.ExecuteReader().Close();
-      adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT-1 Where TBNR = " + Convert.ToInt32(text2).ToString();
+      adsCommand.CommandText = "UPDATE tbListe SET SORT = SORT-1 Where TBNR = " + Convert.ToInt32(cNachbarNr).ToString();
       AdsDataReader adsDataReader2 = adsCommand.ExecuteReader();
       GlobalMethods.CloseDataServer(adsConnection, adsDataReader2, adsCommand);
     }

@@ -119,19 +119,18 @@ namespace tManager {
             this.Formular.SelectedValue = reader["FORM"].ToString().TrimEnd().ToString();
         }
         private void Fill_LV(byte nArt) {
-            AdsConnection adsConnection1 = new AdsConnection();
-            adsConnection1.ConnectionString = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
-            AdsConnection adsConnection2 = adsConnection1;
-            adsConnection2.Open();
-            AdsCommand adsCommand = adsConnection2.CreateCommand();
+            AdsConnection adsConnection = new AdsConnection();
+            adsConnection.ConnectionString = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
+            adsConnection.Open();
+            AdsCommand adsCommand = adsConnection.CreateCommand();
             adsCommand.CommandText = "select * from tbListe Order by SORT";
             AdsDataReader adsDataReader = adsCommand.ExecuteReader();
             // The query only checks that tbListe has the expected column count. The list items
             // themselves come from the main window, not from this reader.
             if (adsDataReader.FieldCount < this.oMain.GeneratorFields) {
-                GlobalMethods.CloseDataServer(adsConnection2, adsDataReader, adsCommand);
+                GlobalMethods.CloseDataServer(adsConnection, adsDataReader, adsCommand);
                 if (!this.oMain.UpdateGenDb(Globals.cUserPath, "tbListe")) {
-                    GlobalMethods.CloseDataServer(adsConnection2, adsDataReader, adsCommand);
+                    GlobalMethods.CloseDataServer(adsConnection, adsDataReader, adsCommand);
                     MessageBox.Show(this.rm.GetString("msg_no_update"), this.rm.GetString("msg_error"), MessageBoxButtons.OK, MessageBoxIcon.Hand);
                     return;
                 }
@@ -143,7 +142,7 @@ namespace tManager {
             } else {
                 this.LV.Items.AddRange(this.oMain.LV.Items.Cast<ListViewItem>().Select<ListViewItem, ListViewItem>(item => (ListViewItem)item.Clone()).ToArray<ListViewItem>());
             }
-            GlobalMethods.CloseDataServer(adsConnection2, adsDataReader, adsCommand);
+            GlobalMethods.CloseDataServer(adsConnection, adsDataReader, adsCommand);
         }
         private void Fill_TV() {
             new TreeNode("Root Node").Expand();
@@ -189,11 +188,10 @@ namespace tManager {
         }
         private void TV_BuildChild(int nNr) {
             new ImageList();
-            AdsConnection adsConnection1 = new AdsConnection();
-            adsConnection1.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + ";Shared=True";
-            AdsConnection adsConnection2 = adsConnection1;
-            adsConnection2.Open();
-            AdsCommand adsCommand = adsConnection2.CreateCommand();
+            AdsConnection adsConnection = new AdsConnection();
+            adsConnection.ConnectionString = "data source= " + Globals.cQuellPfad + "; ServerType = " + Globals.AdsServerType + ";Shared=True";
+            adsConnection.Open();
+            AdsCommand adsCommand = adsConnection.CreateCommand();
             adsCommand.CommandText = "select * from [" + Globals.ctmDatabase + "] Where PARNR = " + Convert.ToString(nNr) + " Order by PARNR,NF";
             AdsDataReader adsDataReader = adsCommand.ExecuteReader();
             while (adsDataReader.Read()) {
@@ -218,7 +216,7 @@ namespace tManager {
                 }
             }
             adsDataReader.Close();
-            adsConnection2.Close();
+            adsConnection.Close();
         }
         private void TV_AfterSelect(object sender, TreeViewEventArgs e) {
             // Keeps the selected icon equal to the node's own icon instead of the list default.
@@ -557,19 +555,19 @@ namespace tManager {
             this.LV.Items[index - 1].Selected = true;
             ListViewItem listViewItem = this.LV.SelectedItems[0];
             int num = listViewItem.Index;
-            string str1 = listViewItem.Tag.ToString();
-            string str2 = this.LV.Items[num + 1].Tag.ToString();
+            string cTbNr = listViewItem.Tag.ToString();
+            string cNachbarNr = this.LV.Items[num + 1].Tag.ToString();
             checked {
                 AdsConnection adsConnection = new AdsConnection();
                 adsConnection.ConnectionString = "data source=" + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + ";Shared=True";
                 adsConnection.Open();
                 AdsCommand adsCommand = adsConnection.CreateCommand();
                 adsCommand.CommandText = "UPDATE " + Globals.cTblName + " SET SORT = SORT-1 Where TBNR = :tbnr";
-                AdsParameter tbnrParameter = new AdsParameter("tbnr", str1);
+                AdsParameter tbnrParameter = new AdsParameter("tbnr", cTbNr);
                 adsCommand.Parameters.Add(tbnrParameter);
                 adsCommand.ExecuteReader();
                 adsCommand.CommandText = "UPDATE " + Globals.cTblName + " SET SORT = SORT+1 Where TBNR = :tbnr";
-                tbnrParameter.Value = str2;
+                tbnrParameter.Value = cNachbarNr;
                 AdsDataReader adsDataReader = adsCommand.ExecuteReader();
                 adsConnection.Close();
                 adsDataReader.Close();
@@ -589,19 +587,19 @@ namespace tManager {
             this.LV.Items[index + 1].Selected = true;
             ListViewItem listViewItem = this.LV.SelectedItems[0];
             int num = listViewItem.Index;
-            string str1 = listViewItem.Tag.ToString();
-            string str2 = this.LV.Items[num - 1].Tag.ToString();
+            string cTbNr = listViewItem.Tag.ToString();
+            string cNachbarNr = this.LV.Items[num - 1].Tag.ToString();
             checked {
                 AdsConnection adsConnection = new AdsConnection();
                 adsConnection.ConnectionString = "data source=" + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + ";Shared=True";
                 adsConnection.Open();
                 AdsCommand adsCommand = adsConnection.CreateCommand();
                 adsCommand.CommandText = "UPDATE " + Globals.cTblName + " SET SORT = SORT+1 Where TBNR = :tbnr";
-                AdsParameter tbnrParameter = new AdsParameter("tbnr", str1);
+                AdsParameter tbnrParameter = new AdsParameter("tbnr", cTbNr);
                 adsCommand.Parameters.Add(tbnrParameter);
                 adsCommand.ExecuteReader();
                 adsCommand.CommandText = "UPDATE " + Globals.cTblName + " SET SORT = SORT-1 Where TBNR = :tbnr";
-                tbnrParameter.Value = str2;
+                tbnrParameter.Value = cNachbarNr;
                 AdsDataReader adsDataReader = adsCommand.ExecuteReader();
                 adsConnection.Close();
                 adsDataReader.Close();
@@ -750,15 +748,14 @@ namespace tManager {
             }
         }
         private void Psh_UpdateLv(object sender, EventArgs e) {
-            AdsConnection adsConnection1 = new AdsConnection();
-            adsConnection1.ConnectionString = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
-            AdsConnection adsConnection2 = adsConnection1;
-            adsConnection2.Open();
-            AdsCommand adsCommand = adsConnection2.CreateCommand();
+            AdsConnection adsConnection = new AdsConnection();
+            adsConnection.ConnectionString = "data source= " + Globals.cUserPath + "; ServerType = " + Globals.AdsServerType + "; Shared=TRUE";
+            adsConnection.Open();
+            AdsCommand adsCommand = adsConnection.CreateCommand();
             adsCommand.CommandText = "Select * from tbListe";
             AdsExtendedReader adsExtendedReader = adsCommand.ExecuteExtendedReader();
             if (!adsExtendedReader.HasRows) {
-                GlobalMethods.CloseDataServer(adsConnection2, adsExtendedReader, adsCommand);
+                GlobalMethods.CloseDataServer(adsConnection, adsExtendedReader, adsCommand);
             } else {
                 bool flag = false;
                 while (adsExtendedReader.Read()) {
@@ -809,7 +806,7 @@ namespace tManager {
                 // Rebuilds the view with subitems path, DBNAME and NR. UpdateAutoText reads NR
                 // from SubItems[3].
                 this.LV.Items.Clear();
-                adsCommand = adsConnection2.CreateCommand();
+                adsCommand = adsConnection.CreateCommand();
                 adsCommand.CommandText = "select * from tbListe Order by SORT";
                 adsExtendedReader = adsCommand.ExecuteExtendedReader();
                 while (adsExtendedReader.Read()) {
@@ -824,7 +821,7 @@ namespace tManager {
                     listViewItem.ImageIndex = (int)this.oMain.FillLvIcons(adsExtendedReader);
                     this.LV.Items.Add(listViewItem);
                 }
-                GlobalMethods.CloseDataServer(adsConnection2, adsExtendedReader, adsCommand);
+                GlobalMethods.CloseDataServer(adsConnection, adsExtendedReader, adsCommand);
                 if (this.LV.Items.Count > 0) {
                     this.LV.Items[0].Selected = true;
                     this.LV.Items[0].EnsureVisible();

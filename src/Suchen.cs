@@ -417,7 +417,7 @@ public class Suchen : Form
             return;
         }
         AdsDataReader adsDataReader = Form1.SearchTxtNr(cTxtNr, Globals.cQuellPfad, Globals.ctmDatabase);
-        string text4 = "";
+        string cTempDatei = "";
         adsDataReader.Read();
         // Entries of type 2, 3 or blank get no preview, and whatever is already shown stays in
         // place.
@@ -437,32 +437,32 @@ public class Suchen : Form
         }
         if (Globals.lLawVersion)
         {
-            string text = adsDataReader["MOJAHR"].ToString().TrimEnd();
-            if (!string.IsNullOrEmpty(text))
+            string cStatus = adsDataReader["MOJAHR"].ToString().TrimEnd();
+            if (!string.IsNullOrEmpty(cStatus))
             {
-                text = text.Insert(2, ".") + "   ";
-                text += adsDataReader["GARTIKEL"].ToString().TrimEnd();
-                text = text.Replace("\n", "").Replace("\r", "");
+                cStatus = cStatus.Insert(2, ".") + "   ";
+                cStatus += adsDataReader["GARTIKEL"].ToString().TrimEnd();
+                cStatus = cStatus.Replace("\n", "").Replace("\r", "");
             }
-            Statusanzeige2.Text = text;
+            Statusanzeige2.Text = cStatus;
         }
         // With a WORDVRL entry, fast preview exports the TXT blob to the fixed tm_preview.rtf.
         // Otherwise the file comes from GetVkpDatei. Without WORDVRL, the blob is exported
         // straight to a temp .rtf.
-        string text2 = adsDataReader["WORDVRL"].ToString();
-        string text3;
-        if (text2.TrimEnd().Length > 0)
+        string cWordVrl = adsDataReader["WORDVRL"].ToString();
+        string cDatei;
+        if (cWordVrl.TrimEnd().Length > 0)
         {
             if (oMain.lFastPreview)
             {
-                text3 = Globals.cTempPfad + "\\tm_preview.rtf";
-                if (!Form1.ExportBlob(adsDataReader, text3, "TXT"))
+                cDatei = Globals.cTempPfad + "\\tm_preview.rtf";
+                if (!Form1.ExportBlob(adsDataReader, cDatei, "TXT"))
                 {
                     MessageBox.Show("Textblock PreVIew Error!", "Attention");
                 }
                 try
                 {
-                    oMain.richEdit.LoadFile(text3);
+                    oMain.richEdit.LoadFile(cDatei);
                 }
                 catch
                 {
@@ -471,15 +471,15 @@ public class Suchen : Form
             }
             else
             {
-                text3 = GlobalMethods.GetVkpDatei(text2);
+                cDatei = GlobalMethods.GetVkpDatei(cWordVrl);
             }
             // The preview always opens a temp copy, not the source file. A failed copy aborts the
             // preview.
-            text4 = Form1.GetTempFileName(Path.GetExtension(text3));
+            cTempDatei = Form1.GetTempFileName(Path.GetExtension(cDatei));
             try
             {
-                File.Copy(text3, text4, overwrite: true);
-                text3 = text4;
+                File.Copy(cDatei, cTempDatei, overwrite: true);
+                cDatei = cTempDatei;
             }
             catch
             {
@@ -491,21 +491,21 @@ public class Suchen : Form
         }
         else
         {
-            text4 = Form1.GetTempFileName(".rtf");
-            Form1.ExportBlob(adsDataReader, text4, "TXT");
-            text3 = text4;
+            cTempDatei = Form1.GetTempFileName(".rtf");
+            Form1.ExportBlob(adsDataReader, cTempDatei, "TXT");
+            cDatei = cTempDatei;
         }
         // Paths that start with a backslash are kept as they are. Every other path has each
         // backslash doubled before it is opened, so C:\Temp\a.rtf becomes C:\\Temp\\a.rtf.
-        text3 = ((text3.Substring(0, 1) == "\\") ? text3 : text3.Replace("\\", "\\\\"));
+        cDatei = ((cDatei.Substring(0, 1) == "\\") ? cDatei : cDatei.Replace("\\", "\\\\"));
         if (Form1.lWordPrvActive)
         {
             oMain.tmEditor1.NewDoc();
             Form1.lWordPrvActive = false;
         }
-        if (File.Exists(text3.TrimEnd()))
+        if (File.Exists(cDatei.TrimEnd()))
         {
-            if (!oMain.Check_FileLock(text3))
+            if (!oMain.Check_FileLock(cDatei))
             {
                 oMain.tmEditor1.NewDoc();
                 MessageBox.Show(rm.GetString("msg_islocked"), "Information");
@@ -516,12 +516,12 @@ public class Suchen : Form
                 if (oMain.lFastPreview)
                 {
                     oMain.richEdit.Show();
-                    oMain.richEdit.LoadFile(text3);
+                    oMain.richEdit.LoadFile(cDatei);
                     Form1.lWordPrvActive = false;
                 }
                 else
                 {
-                    oMain.tmEditor1.Open(text3.TrimEnd());
+                    oMain.tmEditor1.Open(cDatei.TrimEnd());
                 }
             }
             catch
@@ -547,14 +547,14 @@ public class Suchen : Form
                 MessageBox.Show(Form1.tempVorschau.TrimEnd() + " " + rm.GetString("msg_no_del"), rm.GetString("msg_error"));
             }
         }
-        cActDocument = text3;
+        cActDocument = cDatei;
         // VRL "1" makes PasteInWord open the file as a new Word document instead of inserting it
         // at the selection.
         lVrl = adsDataReader["VRL"].ToString() == "1";
         // cTxtNr is reused for the parent number, whose BEZ becomes the category caption.
         cTxtNr = adsDataReader["PARNR"].ToString();
         adsDataReader.Close();
-        Form1.tempVorschau = text4;
+        Form1.tempVorschau = cTempDatei;
         adsDataReader = Form1.SearchTxtNr(cTxtNr, Globals.cQuellPfad, Globals.ctmDatabase);
         if (adsDataReader.HasRows)
         {
